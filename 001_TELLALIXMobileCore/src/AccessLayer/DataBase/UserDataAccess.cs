@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using TELLALIX.Mobile.Core.AccessLayer.DataBase.Core;
+using TELLALIX.Mobile.Core.Entities.DB;
+
+namespace TELLALIX.Mobile.Core.AccessLayer.DataBase {
+    public class UserDataAccess : DataAccessBase<User>, IUserDataAccess {
+        public UserDataAccess(ISQLiteConnectionFactory factory) : base(factory) {}
+
+        public override IEnumerable<User> SelectAll() {
+            var dvirs = SelectAllOrdered(x => x.FirstName);
+            return dvirs;
+        }
+    }
+}

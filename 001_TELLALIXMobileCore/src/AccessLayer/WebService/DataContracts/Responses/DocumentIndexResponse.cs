@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using TELLALIX.Mobile.Core.Entities.DTO;
+using JetBrains.Annotations;
+using Newtonsoft.Json;
+
+namespace TELLALIX.Mobile.Core.AccessLayer.WebService.DataContracts.Responses
+{
+	[UsedImplicitly]
+	public class DocumentIndexResponse
+	{
+		[JsonProperty("documents"), UsedImplicitly]
+		public List<Document> Documents { get; set; }
+
+		[JsonProperty("images"), UsedImplicitly]
+		public List<Image> Images { get; set; }
+	}
+}

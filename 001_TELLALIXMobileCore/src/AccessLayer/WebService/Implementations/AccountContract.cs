@@ -1,0 +1,68 @@
+using TELLALIX.Mobile.Core.AccessLayer.WebService.DataContracts.Requests;
+using TELLALIX.Mobile.Core.AccessLayer.WebService.DataContracts.Responses;
+using TELLALIX.Mobile.Core.AccessLayer.WebService.ServiceContracts;
+using Newtonsoft.Json;
+using System.Net.Http;
+using System.Text;
+
+namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
+{
+	public class AccountContract : ServiceBase, IAccountContract
+	{
+		public AccountContract(IRestApi restApi) : base(restApi){}
+
+		#region IAccountContract implementation
+
+		public DriverLogin Login(LogIn logIn)
+		{
+			var results = Post<DriverLogin>("https://api.truckdriver.example/api/v1/account/login", null, logIn);
+			return results;
+		}
+
+		public bool Logoff(UserIdentityAndTimeZone viewModel)
+		{
+			var results = PostReturnIsSuccess("https://api.truckdriver.example/api/v1/account/logoff", viewModel.Token, viewModel);
+			return results;
+		}
+
+		public DriverLogin DriverRegistration(Registration registration)
+		{
+			var results = Post<DriverLogin>("https://api.truckdriver.example/api/v1/account/DriverRegistration", null, registration);
+			return results;
+		}
+
+		public bool ChangeProfile(UserProfile viewModel)
+		{
+			var results = PostReturnIsSuccess("https://api.truckdriver.example/api/v1/account/ChangeProfile", viewModel.Token, viewModel);
+			return results;
+		}
+
+		public DriverLogin FacebookLogin(FacebookLogin facebookLogin)
+		{
+			var results = Post<DriverLogin>("https://api.truckdriver.example/api/v1/account/FacebookLogin", null, facebookLogin);
+			return results;
+		}
+
+		public bool? ForgotPassword(string email)
+		{
+			var content = new StringContent(string.Format("\"{0}\"", email), Encoding.UTF8, "application/json");
+			var results = RestApi.PostReturnIsSuccessOrUndefined("https://api.truckdriver.example/api/v1/account/forgotPassword", null, content);
+			return results;
+		}
+
+		public bool? CompleteGuestRegistration(string currentLogin, string password, string newEmail)
+		{
+		    var anonymousObject = new
+		    {
+                currentLogin,
+                password,
+                newLogin = newEmail
+            };
+            var json = JsonConvert.SerializeObject(anonymousObject);
+            var content = new StringContent(json, Encoding.UTF8, "application/json");
+		    var results = RestApi.PostReturnIsSuccessOrUndefined("https://api.truckdriver.example/api/v1/account/CompleteGuestRegistration", null, content);
+		    return results;
+		}
+		#endregion
+	}
+}

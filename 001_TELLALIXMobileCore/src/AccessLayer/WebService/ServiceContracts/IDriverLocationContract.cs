@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using TELLALIX.Mobile.Core.Entities;
+
+namespace TELLALIX.Mobile.Core.AccessLayer.WebService.ServiceContracts
+{
+    public interface IDriverLocationContract
+    {
+        IList<DriverLocation> Create(DriverLocation[] locations);
+    }
+}

@@ -1,0 +1,7 @@
+namespace TELLALIX.Mobile.Core.AccessLayer.WebService.ServiceContracts
+{
+    public interface ITtsContract
+    {
+        object GetTts(string text);
+    }
+}

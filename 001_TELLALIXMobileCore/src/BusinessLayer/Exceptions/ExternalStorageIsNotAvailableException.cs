@@ -1,0 +1,8 @@
+using System;
+
+namespace TELLALIX.Mobile.Core.BusinessLayer.Exceptions
+{
+    public class ExternalStorageIsNotAvailableException : Exception
+    {
+    }
+}

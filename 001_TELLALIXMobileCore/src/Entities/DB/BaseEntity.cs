@@ -1,0 +1,23 @@
+using SQLite.Net.Attributes;
+using System;
+
+namespace TELLALIX.Mobile.Core.Entities.DB
+{
+    public  abstract class BaseEntity
+    {
+        private Int32 _id = -1;
+
+        [PrimaryKey]
+        public virtual Int32 Id
+        {
+            get { return _id; }
+            set { _id = value; }
+        }
+
+        public Guid? Guid{ get; set; }
+
+        public Boolean NeedSync { get; set; }
+
+        public SyncType SyncType { get; set; }
+    }
+}

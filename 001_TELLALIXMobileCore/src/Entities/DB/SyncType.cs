@@ -1,0 +1,13 @@
+namespace TELLALIX.Mobile.Core.Entities.DB
+{
+    public enum SyncType
+    {
+        None,
+
+        Created,
+
+        Updated,
+
+        Deleted
+    }
+}

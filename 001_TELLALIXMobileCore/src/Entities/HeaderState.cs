@@ -1,0 +1,9 @@
+namespace TELLALIX.Mobile.Core.Entities
+{
+    public enum HeaderState
+    {
+        Empty,
+
+        NotSigned
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace TELLALIX.Mobile.Core.EventArguments
+{
+    public abstract class BaseEventArgs : EventArgs
+    {
+
+    }
+}

@@ -1,0 +1,4 @@
+namespace TELLALIX.Mobile.Core.ServiceLayer.PlatformSpecific
+{
+    public delegate bool CancelPressed();
+}

@@ -1,0 +1,8 @@
+namespace TELLALIX.Mobile.Core.ServiceLayer.PlatformSpecific
+{
+    public interface ISettingsMenuService
+    {
+        void MenuShow();
+        void MenuHide();
+    }
+}

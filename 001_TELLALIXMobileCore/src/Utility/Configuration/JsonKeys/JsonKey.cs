@@ -1,0 +1,12 @@
+using TELLALIX.Mobile.Core.Utility.Extensions.WebResponse;
+
+namespace TELLALIX.Mobile.Core.Utility.Configuration.JsonKeys
+{
+    public static class JsonKey
+    {
+        /// <summary>
+        ///   Content-Type header value we use
+        /// </summary>
+        public const string MediaType = "application/json";
+    }
+}

@@ -1,0 +1,7 @@
+namespace TELLALIX.Mobile.Core.ViewModels.Analytics
+{
+    public interface IAnalytical
+    {
+        string AnalyticEvent { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace TELLALIX.Mobile.Core.ViewModels
+{
+    public class MapMenuViewModel : BaseViewModel
+    {
+        public MapMenuViewModel()
+        {
+        }
+    }
+}

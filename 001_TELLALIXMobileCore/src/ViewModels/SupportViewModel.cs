@@ -1,0 +1,17 @@
+using TELLALIX.Mobile.Core.Utility.Extensions;
+using TELLALIX.Mobile.Core.Utility.Platform.Interface;
+using TELLALIX.Mobile.Core.ViewModels.Analytics;
+
+namespace TELLALIX.Mobile.Core.ViewModels
+{
+    public class SupportViewModel : BaseViewModel, IAnalytical
+    {
+       public string Url {
+            get { return "http://support.trucklog.example/android"; }
+        }
+
+        public string AnalyticEvent {
+            get { return "Support Screen"; }
+        }
+    }
+}
