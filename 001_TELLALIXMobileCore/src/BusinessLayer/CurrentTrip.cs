@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using TELLALIX.Mobile.Core.Entities.DB;
 using TELLALIX.Mobile.Core.Entities.DTO;
+using TripStop = TELLALIX.Mobile.Core.Entities.DTO.TripStop;
 
 namespace TELLALIX.Mobile.Core.BusinessLayer
 {

@@ -9,6 +9,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
     using TELLALIX.Mobile.Core.DataLayer;
     using TELLALIX.Mobile.Core.Entities.DB;
     using TELLALIX.Mobile.Core.Entities.DTO;
+    using LogEvent = TELLALIX.Mobile.Core.Entities.DB.LogEvent;
     using TELLALIX.Mobile.Core.ServiceLayer.DataBase;
     using TELLALIX.Mobile.Core.ServiceLayer.PlatformSpecific;
     using TELLALIX.Mobile.Core.Utility.Extensions;

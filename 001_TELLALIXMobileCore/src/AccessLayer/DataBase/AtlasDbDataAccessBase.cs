@@ -29,7 +29,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.DataBase
 			return input;
 		}
 
-		protected IEnumerable<T> ExecuteQuery<T>(string cmdStr, object[] args)
+		protected IEnumerable<T> ExecuteQuery<T>(string cmdStr, params object[] args)
 		{
 			try
 			{

@@ -47,6 +47,67 @@ namespace TELLALIX.Mobile.Core.AccessLayer.DataBase
         IEnumerable<Document> SelectAll(string nameFilter = "");
     }
 
+    public interface IUserDataAccess : IDataAccess<User>
+    {
+    }
+
+    public interface ILogEventDataAccess : IDataAccess<LogEvent>
+    {
+    }
+
+    public interface ILogHeaderDataAccess : IDataAccess<DailyLogHeader>
+    {
+    }
+
+    public interface IDailyLogHeaderDataAccess : IDataAccess<DailyLogHeader>
+    {
+    }
+
+    public interface ITripDataAccess : IDataAccess<Trip>
+    {
+    }
+
+    public interface ITripStopDataAccess : IDataAccess<TripStop>
+    {
+    }
+
+    public interface IPoiDataAccess : IDataAccess<Poi>
+    {
+    }
+
+    public interface ITripCheckinDataAccess : IDataAccess<TripCheckin>
+    {
+    }
+
+    public interface IDvirDataAccess : IDataAccess<Dvir>
+    {
+    }
+
+    public interface IImageDataAccess : IDataAccess<Image>
+    {
+        IEnumerable<Image> SelectForDocument(int documentId);
+    }
+
+    public interface IAtlasLocationDataAccess : IDataAccess<AtlasLocation>
+    {
+        IEnumerable<AtlasPlaceFilter> GetPlacesForFilter();
+
+        IEnumerable<AtlasLocation> Search(string name,
+            IEnumerable<Tuple<string, string>> imageCodesAndTypes = null, IEnumerable<string> features = null,
+            int recordsLimit = 0,
+            double? latStart = null, double? lngStart = null, double? latEnd = null, double? lngEnd = null);
+    }
+
+    public interface IAtlasCityDataAccess : IDataAccess<AtlasCity>
+    {
+        IEnumerable<AtlasCity> GetCitiesLike(string name, int limit = 0);
+    }
+
+    public interface IAtlasTagDataAccess : IDataAccess<AtlasTag>
+    {
+        IEnumerable<AtlasTag> GetTagsLike(string name, int limit = 0);
+    }
+
     public interface ISyncDataAccess
     {
         void DeleteAllData();

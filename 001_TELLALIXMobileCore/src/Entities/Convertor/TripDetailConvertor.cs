@@ -1,5 +1,4 @@
 using TELLALIX.Mobile.Core.Entities.DB;
-using TELLALIX.Mobile.Core.Entities.Extensions;
 
 namespace TELLALIX.Mobile.Core.Entities.Convertor
 {

@@ -5,11 +5,8 @@ using TELLALIX.Mobile.Core.Entities.DTO;
 
 namespace TELLALIX.Mobile.Core.Entities.DB
 {
-	public abstract class BaseEntity : IBaseEntity
+	public abstract partial class BaseEntity : IBaseEntity
 	{
-		[PrimaryKey, AutoIncrement, Column("Id")]
-		public int Id { get; set; }
-
         [Column("Created")]
         public DateTime Created { get; set; }
 

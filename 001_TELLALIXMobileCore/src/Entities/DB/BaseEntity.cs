@@ -3,11 +3,11 @@ using System;
 
 namespace TELLALIX.Mobile.Core.Entities.DB
 {
-    public  abstract class BaseEntity
+    public  abstract partial class BaseEntity
     {
         private Int32 _id = -1;
 
-        [PrimaryKey]
+        [PrimaryKey, AutoIncrement, Column("Id")]
         public virtual Int32 Id
         {
             get { return _id; }

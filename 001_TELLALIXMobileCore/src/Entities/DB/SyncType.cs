@@ -4,6 +4,8 @@ namespace TELLALIX.Mobile.Core.Entities.DB
     {
         None,
 
+        Synced = None,
+
         Created,
 
         Updated,

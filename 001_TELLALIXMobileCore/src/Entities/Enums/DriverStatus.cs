@@ -24,6 +24,11 @@ namespace TELLALIX.Mobile.Core.Entities.Enums
         /// The sleeper.
         /// </summary>
         [StringValue("Sleeper")]
-        Sleeper = 4
+        Sleeper = 4,
+
+        D = Driving,
+        On = OnDuty,
+        Off = OffDuty,
+        SB = Sleeper
     }
 }

@@ -14,5 +14,7 @@ namespace TELLALIX.Mobile.Core.Entities.Enums
         /// United States duty cycle specifying a maximum driving time of 60 in any 7 Days.
         /// </summary>
         Us60H7D = 2,
+
+        SixtyFreight = Us60H7D,
     }
 }

@@ -11,6 +11,8 @@ namespace TELLALIX.Mobile.Core.Entities.Enums
         [StringValue("Origin")]
         Origin = 4,
         [StringValue("Destination")]
-        Destination = 5
+        Destination = 5,
+        Pickup = Origin,
+        Drop = Destination
     }
 }

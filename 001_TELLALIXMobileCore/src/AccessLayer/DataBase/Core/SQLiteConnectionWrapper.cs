@@ -94,12 +94,15 @@ namespace TELLALIX.Mobile.Core.AccessLayer.DataBase.Core
 			
 		public int InsertAll<TEntity>(IEnumerable<TEntity> objects) where TEntity : BaseEntity, new()
 		{
-			return _connection.InsertAll(objects);
+			var result = 0;
+			_connection.RunInTransaction(() => result = objects.Sum(obj => Insert(obj)));
+			return result;
 		}
 
 		public int Insert<TEntity>(TEntity obj) where TEntity : BaseEntity, new()
 		{
-			return _connection.Insert(obj);
+			// a row that has its id (from the server) keeps it; a new one gets the next free id
+			return obj.Id > 0 ? _connection.Insert(obj, "OR REPLACE") : _connection.Insert(obj);
 		}
 
 		public int Update<TEntity>(TEntity obj) where TEntity : BaseEntity, new()

@@ -1,0 +1,7 @@
+namespace TELLALIX.Mobile.Core.Entities.Interfaces
+{
+    public interface IBaseEntity
+    {
+        int Id { get; set; }
+    }
+}
