@@ -1,0 +1,243 @@
+// Stand-in for the app's own backend: the in-memory data (drivers, tokens, one generic store for every entity type, deletions, trips from the start file).
+using System.Text.Json.Nodes;
+
+namespace Backend;
+
+sealed class User
+{
+    public int Id;
+    public string Login, Password, FirstName, LastName, Email, FacebookId, TimeZoneName, WeekBegin = "Monday", VersionCode;
+    public string SignaturePath, DeviceId, NotificationToken;
+    public int? TimeZoneKey;
+    public int TimeZoneOffset, DutyCycleRuleId = 1;
+    public bool AutoChangeStatus, LogsEnabled = true, JustRegistered, Online;
+    public double? Latitude, Longitude;
+    public DateTime RegistrationDate = DateTime.UtcNow;
+    public byte[] Signature;
+}
+
+/// <summary>One stored entity: its JSON as the app sent it, its owner (null: seen by all), and when it last changed.</summary>
+sealed class Rec
+{
+    public JsonObject Item;
+    public int? Owner;
+    public string OwnerLogin;
+    public DateTime Stamp;
+    public byte[] File;
+    public string FileType;
+    public readonly List<string> SharedWith = new();
+    public int Id => Item.Int("Id") ?? 0;
+}
+
+sealed class Store
+{
+    public const string LogHeaders = "LogHeaders", LogEvents = "LogEvents", Dvir = "DVIR", TripOrders = "TripOrders",
+        TripStops = "TripStops", Pois = "Pois", TripCheckins = "TripCheckins", Documents = "Documents", Images = "Images",
+        DriverLocations = "DriverLocations", Messages = "Messages";
+
+    // entity type → JSON keys of its index (plural) and item (singular) wrappers
+    static readonly Dictionary<string, (string Many, string One)> Keys = new(StringComparer.OrdinalIgnoreCase)
+    {
+        [LogHeaders] = ("logHeaders", "logHeader"), [LogEvents] = ("logEvents", "logEvent"), [Dvir] = ("dvirs", "dvir"),
+        [TripOrders] = ("tripOrders", "tripOrder"), [TripStops] = ("tripStops", "tripStop"), [Pois] = ("pois", "poi"),
+        [TripCheckins] = ("tripCheckins", "tripCheckin"), [Documents] = ("documents", "document"), [Images] = ("images", "image"),
+        [DriverLocations] = ("locations", "location"), [Messages] = ("messages", "message")
+    };
+
+    public readonly object Gate = new();
+    public readonly List<User> Users = new();
+    readonly Dictionary<string, User> _tokens = new();
+    readonly Dictionary<string, Dictionary<int, Rec>> _types = new(StringComparer.OrdinalIgnoreCase);
+    readonly Dictionary<string, List<(int Id, int? Owner, DateTime At)>> _deleted = new(StringComparer.OrdinalIgnoreCase);
+    readonly Dictionary<string, int> _lastId = new(StringComparer.OrdinalIgnoreCase);
+    public readonly Dictionary<string, (string Type, int Id)> PublicFiles = new();
+    int _lastUserId;
+
+    #region types and keys
+
+    /// <summary>The entity type a URL segment names ("logEvents", "log-events", "dvir", "Poi"...).</summary>
+    public static string Canon(string segment)
+    {
+        var s = new string(segment.Where(char.IsLetterOrDigit).ToArray()).ToLowerInvariant();
+        foreach (var k in Keys.Keys)
+        {
+            var n = k.ToLowerInvariant();
+            if (s == n || s + "s" == n || s == Keys[k].Many.ToLowerInvariant()) return k;
+        }
+        return s switch
+        {
+            "dvirs" or "vehicleinspection" or "vehicleinspections" => Dvir,
+            "dailylogheaders" or "dailylogheader" => LogHeaders,
+            "checkins" or "checkin" => TripCheckins,
+            "poi" or "pointsofinterest" => Pois,
+            _ => segment
+        };
+    }
+
+    public static string Many(string type) => Keys.TryGetValue(type, out var k) ? k.Many : char.ToLowerInvariant(type[0]) + type[1..];
+
+    public static string One(string type) => Keys.TryGetValue(type, out var k) ? k.One : Many(type).TrimEnd('s');
+
+    #endregion
+
+    #region drivers and tokens
+
+    public User ByLogin(string login) => string.IsNullOrWhiteSpace(login) ? null :
+        Users.FirstOrDefault(u => string.Equals(u.Login, login.Trim(), StringComparison.OrdinalIgnoreCase));
+
+    public User ByEmail(string email) => string.IsNullOrWhiteSpace(email) ? null :
+        Users.FirstOrDefault(u => string.Equals(u.Email, email.Trim(), StringComparison.OrdinalIgnoreCase));
+
+    public User ByToken(string token) => token != null && _tokens.TryGetValue(token, out var u) ? u : null;
+
+    public string NewToken(User u)
+    {
+        var token = Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N");
+        _tokens[token] = u;
+        return token;
+    }
+
+    public User AddUser(User u)
+    {
+        u.Id = u.Id > 0 ? u.Id : _lastUserId + 1;
+        _lastUserId = Math.Max(_lastUserId, u.Id);
+        Users.Add(u);
+        Bind(u);
+        return u;
+    }
+
+    /// <summary>Hands the driver the trips the dispatcher gave to his login.</summary>
+    public void Bind(User u)
+    {
+        foreach (var type in new[] { TripOrders, TripStops })
+            foreach (var r in Of(type).Where(r => r.Owner == null && !string.IsNullOrEmpty(r.OwnerLogin)
+                                                  && string.Equals(r.OwnerLogin, u.Login, StringComparison.OrdinalIgnoreCase)))
+            {
+                r.Owner = u.Id;
+                r.OwnerLogin = null;
+                r.Stamp = DateTime.UtcNow;
+                if (type == TripOrders) r.Item["DriverId"] = u.Id;
+            }
+    }
+
+    #endregion
+
+    #region entities
+
+    public IEnumerable<Rec> Of(string type) => _types.TryGetValue(type, out var d) ? d.Values : Enumerable.Empty<Rec>();
+
+    public static bool Sees(User u, Rec r) => r.Owner == u.Id || (r.Owner == null && r.OwnerLogin == null);
+
+    public IEnumerable<Rec> Visible(string type, User u) => Of(type).Where(r => Sees(u, r)).OrderBy(r => r.Id);
+
+    public Rec Find(string type, int id, User u) =>
+        _types.TryGetValue(type, out var d) && d.TryGetValue(id, out var r) && (u == null || Sees(u, r)) ? r : null;
+
+    public Rec Add(string type, JsonObject item, int? owner, string ownerLogin = null)
+    {
+        var d = _types.TryGetValue(type, out var x) ? x : _types[type] = new Dictionary<int, Rec>();
+        var id = item.Int("Id") ?? 0;
+        if (id <= 0 || d.ContainsKey(id)) id = (_lastId.TryGetValue(type, out var last) ? last : 0) + 1;
+        _lastId[type] = Math.Max(id, _lastId.TryGetValue(type, out var l) ? l : 0);
+        item["Id"] = id;
+        if (item.Date("Created") is not DateTime c || c == default) item["Created"] = Json.Iso(DateTime.UtcNow);
+        var r = new Rec { Item = item, Owner = owner, OwnerLogin = ownerLogin, Stamp = DateTime.UtcNow };
+        d[id] = r;
+        return r;
+    }
+
+    /// <summary>Writes the given fields over the stored ones (the id stays the server's).</summary>
+    public static void Merge(Rec r, JsonObject fields)
+    {
+        foreach (var (k, v) in fields.ToList())
+            if (!string.Equals(k, "Id", StringComparison.OrdinalIgnoreCase)) r.Item[k] = Json.Copy(v);
+        r.Stamp = DateTime.UtcNow;
+    }
+
+    public void Remove(string type, Rec r)
+    {
+        _types[type].Remove(r.Id);
+        var list = _deleted.TryGetValue(type, out var x) ? x : _deleted[type] = new();
+        list.Add((r.Id, r.Owner, DateTime.UtcNow));
+    }
+
+    public IEnumerable<int> DeletedSince(string type, User u, DateTime? since) =>
+        (_deleted.TryGetValue(type, out var x) ? x : new())
+        .Where(d => (d.Owner == null || d.Owner == u.Id) && (since == null || d.At >= since)).Select(d => d.Id);
+
+    #endregion
+
+    #region driver's days
+
+    /// <summary>The driver's home time zone: his Olson name, else the offset the app sends (hours, or minutes when large).</summary>
+    public static TimeZoneInfo Zone(User u, int? offset)
+    {
+        if (!string.IsNullOrEmpty(u.TimeZoneName) && TimeZoneInfo.TryFindSystemTimeZoneById(u.TimeZoneName, out var tz)) return tz;
+        var o = offset ?? u.TimeZoneOffset;
+        var span = Math.Abs(o) <= 14 ? TimeSpan.FromHours(o) : TimeSpan.FromMinutes(o);
+        return TimeZoneInfo.CreateCustomTimeZone("home", span, "home", "home");
+    }
+
+    /// <summary>The driver's duty events in home time, oldest first.</summary>
+    public List<(DateTime Local, JsonObject Event)> Events(User u, TimeZoneInfo zone) =>
+        Visible(LogEvents, u)
+            .Select(r => (Started: r.Item.Date("Started") ?? r.Item.Date("Created"), r.Item))
+            .Where(x => x.Started != null)
+            .Select(x => (TimeZoneInfo.ConvertTimeFromUtc(Json.Utc(x.Started.Value), zone), x.Item))
+            .OrderBy(x => x.Item1).ToList();
+
+    /// <summary>The events of one home day, led by the status the day began in.</summary>
+    public List<(DateTime Local, JsonObject Event)> Day(User u, TimeZoneInfo zone, DateTime day)
+    {
+        var all = Events(u, zone);
+        var result = all.Where(x => x.Local < day.Date).TakeLast(1).ToList();
+        result.AddRange(all.Where(x => x.Local >= day.Date && x.Local < day.Date.AddDays(1)));
+        return result;
+    }
+
+    public Rec Header(User u, DateTime day) =>
+        Visible(LogHeaders, u).Where(r => r.Item.Date("Date")?.Date == day.Date).OrderByDescending(r => r.Stamp).FirstOrDefault();
+
+    public int Status(User u) =>
+        Visible(LogEvents, u).OrderBy(r => r.Item.Date("Started") is DateTime d ? Json.Utc(d) : DateTime.MinValue)
+            .Select(r => r.Item.Int("Status")).LastOrDefault() ?? 3;
+
+    #endregion
+
+    #region trips file
+
+    /// <summary>Loads the dispatcher's data: {Drivers:[...], Pois:[...], TripOrders:[{..., DriverId or DriverLogin, TripStops:[...]}]}.</summary>
+    public void LoadTrips(string text)
+    {
+        var root = Json.Parse(text) as JsonObject ?? throw new InvalidDataException("The trips file holds no JSON object.");
+        foreach (var d in (root.P("Drivers") as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+            AddUser(new User
+            {
+                Id = d.Int("Id") ?? 0, Login = d.Str("Login"), Password = d.Str("Password"), FirstName = d.Str("FirstName"),
+                LastName = d.Str("LastName"), Email = d.Str("Email") ?? d.Str("Login"), TimeZoneName = d.Str("TimeZoneId")
+            });
+        foreach (var p in (root.P("Pois") as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+            Add(Pois, (JsonObject)Json.Copy(p), null);
+        foreach (var t in (root.P("TripOrders") as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+        {
+            var trip = (JsonObject)Json.Copy(t);
+            var stops = trip.P("TripStops") as JsonArray ?? new JsonArray();
+            var login = trip.Str("DriverLogin");
+            trip.Remove("TripStops");
+            trip.Remove("DriverLogin");
+            var driverId = trip.Int("DriverId");
+            var owner = driverId ?? ByLogin(login)?.Id;
+            if (owner != null) trip["DriverId"] = owner;
+            login = owner == null ? login ?? "" : null; // a trip given to nobody stays with the dispatcher
+            var tripId = Add(TripOrders, trip, owner, login).Id;
+            foreach (var s in stops.OfType<JsonObject>())
+            {
+                var stop = (JsonObject)Json.Copy(s);
+                stop["TripId"] = tripId;
+                Add(TripStops, stop, owner, login);
+            }
+        }
+    }
+
+    #endregion
+}
