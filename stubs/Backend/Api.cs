@@ -238,7 +238,7 @@ sealed partial class Api(Store store)
         fields["Date"] = Json.Iso(day.Date);
         fields["DriverId"] = u.Id;
         foreach (var (k, v) in Now(u)) fields[k] = Json.Copy(v);
-        var r = (b.Int("Id") is int id && id > 0 ? store.Find(Store.LogHeaders, id, u) : null) ?? store.Header(u, day);
+        var r = store.Header(u, day); // one header a day: the Id the app sends may be its own row's
         if (r != null)
         {
             Store.Merge(r, fields);
@@ -260,7 +260,7 @@ sealed partial class Api(Store store)
         foreach (var k in new[] { "Id", "Token", "TimeZone" }) fields.Remove(k);
         fields["Date"] = Json.Iso(day.Date);
         fields["DriverId"] = u.Id;
-        var r = (b.Int("Id") is int id && id > 0 ? store.Find(Store.Dvir, id, u) : null) ?? Dvir(u, day);
+        var r = Dvir(u, day); // one inspection a day, as the app keeps them
         if (r != null)
         {
             foreach (var (k, v) in Now(u)) fields[k] = Json.Copy(v);

@@ -36,7 +36,7 @@ sealed partial class Api
             {
                 "GET" when action.Contains("deleted") => Json.Ok(new JsonObject
                 {
-                    ["Ids"] = new JsonArray(store.DeletedSince(type, u, Since(ctx.Request.Query["since"])).Select(x => (JsonNode)x).ToArray())
+                    ["ids"] = new JsonArray(store.DeletedSince(type, u, Since(ctx.Request.Query["since"])).Select(x => (JsonNode)x).ToArray())
                 }),
                 "GET" when id != null => store.Find(type, id.Value, u) is Rec r
                     ? Json.Ok(new JsonObject { [Store.One(type)] = Json.Copy(r.Item) })

@@ -33,7 +33,7 @@ sealed class Store
 {
     public const string LogHeaders = "LogHeaders", LogEvents = "LogEvents", Dvir = "DVIR", TripOrders = "TripOrders",
         TripStops = "TripStops", Pois = "Pois", TripCheckins = "TripCheckins", Documents = "Documents", Images = "Images",
-        DriverLocations = "DriverLocations", Messages = "Messages";
+        DriverLocations = "DriverLocations", DriverCompanies = "DriverCompanies", Messages = "Messages";
 
     // entity type → JSON keys of its index (plural) and item (singular) wrappers
     static readonly Dictionary<string, (string Many, string One)> Keys = new(StringComparer.OrdinalIgnoreCase)
@@ -41,7 +41,8 @@ sealed class Store
         [LogHeaders] = ("logHeaders", "logHeader"), [LogEvents] = ("logEvents", "logEvent"), [Dvir] = ("dvirs", "dvir"),
         [TripOrders] = ("tripOrders", "tripOrder"), [TripStops] = ("tripStops", "tripStop"), [Pois] = ("pois", "poi"),
         [TripCheckins] = ("tripCheckins", "tripCheckin"), [Documents] = ("documents", "document"), [Images] = ("images", "image"),
-        [DriverLocations] = ("locations", "location"), [Messages] = ("messages", "message")
+        [DriverLocations] = ("locations", "location"), [DriverCompanies] = ("driverCompanies", "driverCompany"),
+        [Messages] = ("messages", "message")
     };
 
     public readonly object Gate = new();
@@ -106,17 +107,17 @@ sealed class Store
         return u;
     }
 
-    /// <summary>Hands the driver the trips the dispatcher gave to his login.</summary>
+    /// <summary>Hands the driver the trips and fleet memberships the dispatcher gave to his login.</summary>
     public void Bind(User u)
     {
-        foreach (var type in new[] { TripOrders, TripStops })
+        foreach (var type in new[] { TripOrders, TripStops, DriverCompanies })
             foreach (var r in Of(type).Where(r => r.Owner == null && !string.IsNullOrEmpty(r.OwnerLogin)
                                                   && string.Equals(r.OwnerLogin, u.Login, StringComparison.OrdinalIgnoreCase)))
             {
                 r.Owner = u.Id;
                 r.OwnerLogin = null;
                 r.Stamp = DateTime.UtcNow;
-                if (type == TripOrders) r.Item["DriverId"] = u.Id;
+                if (type != TripStops) r.Item["DriverId"] = u.Id;
             }
     }
 
@@ -206,37 +207,40 @@ sealed class Store
 
     #region trips file
 
-    /// <summary>Loads the dispatcher's data: {Drivers:[...], Pois:[...], TripOrders:[{..., DriverId or DriverLogin, TripStops:[...]}]}.</summary>
+    /// <summary>Loads the dispatcher's data: {Drivers, Pois, DriverCompanies, TripOrders (with TripStops)}; a driver is named by DriverId or DriverLogin.</summary>
     public void LoadTrips(string text)
     {
         var root = Json.Parse(text) as JsonObject ?? throw new InvalidDataException("The trips file holds no JSON object.");
-        foreach (var d in (root.P("Drivers") as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+        IEnumerable<JsonObject> List(string name) => (root.P(name) as JsonArray ?? new JsonArray()).OfType<JsonObject>().Select(o => (JsonObject)Json.Copy(o));
+        foreach (var d in List("Drivers"))
             AddUser(new User
             {
                 Id = d.Int("Id") ?? 0, Login = d.Str("Login"), Password = d.Str("Password"), FirstName = d.Str("FirstName"),
                 LastName = d.Str("LastName"), Email = d.Str("Email") ?? d.Str("Login"), TimeZoneName = d.Str("TimeZoneId")
             });
-        foreach (var p in (root.P("Pois") as JsonArray ?? new JsonArray()).OfType<JsonObject>())
-            Add(Pois, (JsonObject)Json.Copy(p), null);
-        foreach (var t in (root.P("TripOrders") as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+        foreach (var p in List("Pois")) Add(Pois, p, null);
+        foreach (var c in List("DriverCompanies")) Assign(DriverCompanies, c);
+        foreach (var trip in List("TripOrders"))
         {
-            var trip = (JsonObject)Json.Copy(t);
             var stops = trip.P("TripStops") as JsonArray ?? new JsonArray();
-            var login = trip.Str("DriverLogin");
             trip.Remove("TripStops");
-            trip.Remove("DriverLogin");
-            var driverId = trip.Int("DriverId");
-            var owner = driverId ?? ByLogin(login)?.Id;
-            if (owner != null) trip["DriverId"] = owner;
-            login = owner == null ? login ?? "" : null; // a trip given to nobody stays with the dispatcher
-            var tripId = Add(TripOrders, trip, owner, login).Id;
-            foreach (var s in stops.OfType<JsonObject>())
+            var r = Assign(TripOrders, trip);
+            foreach (var stop in stops.OfType<JsonObject>().Select(s => (JsonObject)Json.Copy(s)))
             {
-                var stop = (JsonObject)Json.Copy(s);
-                stop["TripId"] = tripId;
-                Add(TripStops, stop, owner, login);
+                stop["TripId"] = r.Id;
+                Add(TripStops, stop, r.Owner, r.OwnerLogin);
             }
         }
+    }
+
+    /// <summary>Stores an item the dispatcher gave to a driver; one given to nobody stays with the dispatcher.</summary>
+    Rec Assign(string type, JsonObject item)
+    {
+        var login = item.Str("DriverLogin");
+        item.Remove("DriverLogin");
+        var owner = item.Int("DriverId") ?? ByLogin(login)?.Id;
+        if (owner != null) item["DriverId"] = owner;
+        return Add(type, item, owner, owner == null ? login ?? "" : null);
     }
 
     #endregion
