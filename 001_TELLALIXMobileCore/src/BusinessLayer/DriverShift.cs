@@ -3,7 +3,6 @@ using TELLALIX.Mobile.Core.Entities;
 using TELLALIX.Mobile.Core.Entities.DB;
 using TELLALIX.Mobile.Core.Entities.DTO;
 using TELLALIX.Mobile.Core.Entities.Enums;
-using TELLALIX.Mobile.Core.Entities.LocalSetting;
 using TELLALIX.Mobile.Core.Utility.Extensions;
 
 namespace TELLALIX.Mobile.Core.BusinessLayer

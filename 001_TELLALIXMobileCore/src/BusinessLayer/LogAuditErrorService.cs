@@ -7,7 +7,6 @@ using TELLALIX.Mobile.Core.ServiceLayer.PlatformSpecific;
 using TELLALIX.Mobile.Core.Utility.Configuration;
 using TELLALIX.Mobile.Core.Utility.Extensions;
 using TELLALIX.Mobile.Core.ViewModels;
-using TELLALIX.Mobile.Core.ViewModels.Adjustments;
 using TELLALIX.Mobile.Core.Utility;
 
 namespace TELLALIX.Mobile.Core.BusinessLayer

@@ -68,7 +68,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
             if (readyToConfirmLog == null)
                 return null;
             readyToConfirmLog.IsRegisteredUser = !_loggedUser.IsGuest;
-            if (readyToConfirmLog.Header != LoginConfirmationLevel.Undefined || readyToConfirmLog.Signature != LoginConfirmationLevel.Undefined)
+            if (readyToConfirmLog.Header == LoginConfirmationLevel.Undefined || readyToConfirmLog.Signature == LoginConfirmationLevel.Undefined)
                 return readyToConfirmLog;
             header = _logHeaderDataAccess.SelectWhere(x => x.CreatedBy == loggedUser.Id && x.Date.Date == date).FirstOrDefault();
             readyToConfirmLog.Confirmed = header != null;

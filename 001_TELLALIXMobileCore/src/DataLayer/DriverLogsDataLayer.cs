@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using TELLALIX.Mobile.Core.BusinessLayer;
-using TELLALIX.Mobile.Core.Entities.Configuration;
 using TELLALIX.Mobile.Core.Entities.DB;
 using TELLALIX.Mobile.Core.Entities.DTO;
 using TELLALIX.Mobile.Core.Entities.Enums;

@@ -1,5 +1,3 @@
-using TELLALIX.Mobile.Core.Utility.Extensions.WebResponse;
-
 namespace TELLALIX.Mobile.Core.Utility.Configuration.JsonKeys
 {
     public static class JsonKey
