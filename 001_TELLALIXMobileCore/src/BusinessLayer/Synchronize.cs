@@ -86,7 +86,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
             var syncProfile = (user.SyncType == SyncType.Updated ||
                                user.SyncType == SyncType.Created ||
                                user.NeedSync)
-                ? (bool?) (!authorize.ChangeProfile(user))
+                ? (bool?) authorize.ChangeProfile(user)
                 : null;
 
             return syncProfile;
