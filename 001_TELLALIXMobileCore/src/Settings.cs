@@ -2,21 +2,21 @@ namespace TELLALIX.Mobile.Core
 {
     public class Settings
     {
-        public const string Url = "https://api.hauler.example/api/v1";
+        public static string Url { get; set; } = "https://api.hauler.example/api/v1";
 
-        public const string VersionedUrl = "https://api.hauler.example/api";
+        public static string VersionedUrl { get; set; } = "https://api.hauler.example/api";
 
-        public const string SiteUrl = "https://portal.hauler.example/";
+        public static string SiteUrl { get; set; } = "https://portal.hauler.example/";
 
-        public const string SupportUrl = "http://support.hauler.example/android";
+        public static string SupportUrl { get; set; } = "http://support.hauler.example/android";
 
-        public const string IndustryNews = "http://tools.hauler.example/androidtoolsmain/";
+        public static string IndustryNews { get; set; } = "http://tools.hauler.example/androidtoolsmain/";
 
         public const string VersionSuffix = "";
 
-        public const string ShipperRatingUrl = "http://portal.hauler.example/shippers2/";
+        public static string ShipperRatingUrl { get; set; } = "http://portal.hauler.example/shippers2/";
 
-        public const string LoadRadarTrackUrl = "https://loadradar.hauler.example/Loads/Track/";
+        public static string LoadRadarTrackUrl { get; set; } = "https://loadradar.hauler.example/Loads/Track/";
 
         public class Features
         {

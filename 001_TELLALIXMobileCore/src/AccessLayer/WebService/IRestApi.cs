@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Net.Http;
 using TELLALIX.Mobile.Core.AccessLayer.WebService.DataContracts.Responses;
+using TELLALIX.Mobile.Core.Entities.DTO;
 using Cirrious.CrossCore.Platform;
 
 

@@ -9,6 +9,7 @@ using System.Text;
 using TELLALIX.Mobile.Core.AccessLayer.WebService.DataContracts;
 using TELLALIX.Mobile.Core.AccessLayer.WebService.DataContracts.Requests;
 using TELLALIX.Mobile.Core.AccessLayer.WebService.DataContracts.Responses;
+using TELLALIX.Mobile.Core.Entities.DTO;
 using TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations.Exceptions;
 using TELLALIX.Mobile.Core.ServiceLayer.PlatformSpecific;
 using TELLALIX.Mobile.Core.Utility.Extensions;

@@ -1,6 +1,5 @@
 using TELLALIX.Mobile.Core.Entities;
 using TELLALIX.Mobile.Core.Entities.DB;
-using TELLALIX.Mobile.Core.Web;
 
 namespace TELLALIX.Mobile.Core.ServiceLayer.Web
 {

@@ -243,7 +243,7 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
 		{
 			var dateList = dates.Select(x => x.ToString("MM/dd/yyyy")).ToList();
 			var datesString = string.Join(",", dateList);
-			const string catalog = "https://logs.example/";
+			var catalog = Settings.SiteUrl;
 			var result = $"{catalog}Log/ExportToPDF?Date={encryption.DesEncrypt(datesString)}&DriverId={encryption.DesEncrypt(Convert.ToString(userId))}&Encrypted=true";
 
 			return result;

@@ -15,38 +15,38 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 
 		public DriverLogin Login(LogIn logIn)
 		{
-			var results = Post<DriverLogin>("https://api.truckdriver.example/api/v1/account/login", null, logIn);
+			var results = Post<DriverLogin>($"{Settings.Url}/account/login", null, logIn);
 			return results;
 		}
 
 		public bool Logoff(UserIdentityAndTimeZone viewModel)
 		{
-			var results = PostReturnIsSuccess("https://api.truckdriver.example/api/v1/account/logoff", viewModel.Token, viewModel);
+			var results = PostReturnIsSuccess($"{Settings.Url}/account/logoff", viewModel.Token, viewModel);
 			return results;
 		}
 
 		public DriverLogin DriverRegistration(Registration registration)
 		{
-			var results = Post<DriverLogin>("https://api.truckdriver.example/api/v1/account/DriverRegistration", null, registration);
+			var results = Post<DriverLogin>($"{Settings.Url}/account/DriverRegistration", null, registration);
 			return results;
 		}
 
 		public bool ChangeProfile(UserProfile viewModel)
 		{
-			var results = PostReturnIsSuccess("https://api.truckdriver.example/api/v1/account/ChangeProfile", viewModel.Token, viewModel);
+			var results = PostReturnIsSuccess($"{Settings.Url}/account/ChangeProfile", viewModel.Token, viewModel);
 			return results;
 		}
 
 		public DriverLogin FacebookLogin(FacebookLogin facebookLogin)
 		{
-			var results = Post<DriverLogin>("https://api.truckdriver.example/api/v1/account/FacebookLogin", null, facebookLogin);
+			var results = Post<DriverLogin>($"{Settings.Url}/account/FacebookLogin", null, facebookLogin);
 			return results;
 		}
 
 		public bool? ForgotPassword(string email)
 		{
 			var content = new StringContent(string.Format("\"{0}\"", email), Encoding.UTF8, "application/json");
-			var results = RestApi.PostReturnIsSuccessOrUndefined("https://api.truckdriver.example/api/v1/account/forgotPassword", null, content);
+			var results = RestApi.PostReturnIsSuccessOrUndefined($"{Settings.Url}/account/forgotPassword", null, content);
 			return results;
 		}
 
@@ -60,7 +60,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
             };
             var json = JsonConvert.SerializeObject(anonymousObject);
             var content = new StringContent(json, Encoding.UTF8, "application/json");
-		    var results = RestApi.PostReturnIsSuccessOrUndefined("https://api.truckdriver.example/api/v1/account/CompleteGuestRegistration", null, content);
+		    var results = RestApi.PostReturnIsSuccessOrUndefined($"{Settings.Url}/account/CompleteGuestRegistration", null, content);
 		    return results;
 		}
 		#endregion

@@ -36,13 +36,13 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 
 		public VehicleInspection GetDvir(VehicleInspection viewModel)
 		{
-			var results = Post<VehicleInspection>("https://api.truckdriver.example/api/v1/driver/GetDVIR", viewModel.Token, viewModel);
+			var results = Post<VehicleInspection>($"{Settings.Url}/driver/GetDVIR", viewModel.Token, viewModel);
 			return results;
 		}
 
 		public bool AddDvir(VehicleInspection viewModel)
 		{
-			var results = PostReturnIsSuccess("https://api.truckdriver.example/api/v1/driver/AddDVIR", viewModel.Token, viewModel);
+			var results = PostReturnIsSuccess($"{Settings.Url}/driver/AddDVIR", viewModel.Token, viewModel);
 			return results;
 		}
 
@@ -52,15 +52,15 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 			return results;
 		}
 
-		public DriverSignature IsSignatureExist(DriverLogHeader viewModel)
+		public DataContracts.Responses.DriverSignature IsSignatureExist(DriverLogHeader viewModel)
 		{
-			var results = Post<DriverSignature>(Urls.DriverIsSignatureExist, viewModel.Token, viewModel);
+			var results = Post<DataContracts.Responses.DriverSignature>(Urls.DriverIsSignatureExist, viewModel.Token, viewModel);
 			return results;
 		}
 
 		public bool Checkin(CheckIn viewModel)
 		{
-			var results = PostReturnIsSuccess("https://api.truckdriver.example/api/v1/driver/checkin", viewModel.Token, viewModel);
+			var results = PostReturnIsSuccess($"{Settings.Url}/driver/checkin", viewModel.Token, viewModel);
 			return results;
 		}
 
@@ -71,7 +71,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
                 viewModel
             };
 
-			var results = PostReturnIsSuccess("https://api.truckdriver.example/api/v1/driver/SetDeviceToken", viewModel.Token, container);
+			var results = PostReturnIsSuccess($"{Settings.Url}/driver/SetDeviceToken", viewModel.Token, container);
 
 			return results;
 		}

@@ -4,7 +4,7 @@ using System.Linq;
 using TELLALIX.Mobile.Core.AccessLayer.WebService.ServiceContracts;
 using TELLALIX.Mobile.Core.BusinessLayer;
 using TELLALIX.Mobile.Core.Entities.DTO;
-using TELLALIX.Mobile.Core.Utility.Configuration.Urls;
+using static TELLALIX.Mobile.Core.Utility.Configuration.Urls;
 
 namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 {
@@ -24,6 +24,25 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 		public virtual IList<T> Index(DateTime? since = null)
 		{
 			var parameters = new Dictionary<string, string>();
+			if (since.HasValue)
+			{
+				parameters.Add("since", since.Value.ToString("O"));
+			}
+			var response = Get<TIndexResponse>(EntityTypeType, Actions.Index, LoggedUser.User.Token, parameters);
+			return response != null ? GetList(response) : new List<T>();
+		}
+
+		protected IList<T> IndexBetween(DateTime? beginDate, DateTime? endDate, DateTime? since)
+		{
+			var parameters = new Dictionary<string, string>();
+			if (beginDate.HasValue)
+			{
+				parameters.Add("begin", beginDate.Value.ToString("O"));
+			}
+			if (endDate.HasValue)
+			{
+				parameters.Add("end", endDate.Value.ToString("O"));
+			}
 			if (since.HasValue)
 			{
 				parameters.Add("since", since.Value.ToString("O"));

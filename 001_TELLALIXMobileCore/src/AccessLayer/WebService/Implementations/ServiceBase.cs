@@ -18,7 +18,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
             return RestApi.Post<T>(url, token, value);
         }
 
-        protected T Post<T>(Urls.EntityTypes entityType, Urls.Actions action, object value, string token, int? id)
+        protected T Post<T>(Urls.EntityTypes entityType, Urls.Actions action, object value, string token, int? id = null)
         {
             var actionWithFolder = Urls.BuildActionForEntity(entityType, action, id);
             return RestApi.Post<T>(actionWithFolder, token, value);
@@ -31,7 +31,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
         }
 
         protected T Get<T>(Urls.EntityTypes entityType, Urls.Actions action, string token,
-            IDictionary<string, string> queryParams, int? id)
+            IDictionary<string, string> queryParams, int? id = null)
         {
             var actionWithFolder = Urls.BuildActionForEntity(entityType, action, id);
             return RestApi.Get<T>(actionWithFolder, token, queryParams);

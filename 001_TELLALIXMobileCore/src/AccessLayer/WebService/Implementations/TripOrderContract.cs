@@ -8,18 +8,18 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations {
 
         public DataContracts.Responses.TripOrder GetTripOrder(DataContracts.Requests.TripOrder viewModel) {
             var res =
-                Post<DataContracts.Responses.TripOrder>("https://api.fleetlog.example/api/v1/triporder/gettriporder", viewModel.Token, viewModel);
+                Post<DataContracts.Responses.TripOrder>($"{Settings.Url}/triporder/gettriporder", viewModel.Token, viewModel);
             return res;
         }
 
         public bool ChangeStatus(TripOrderStatusChange viewModel) {
-            var res = PostReturnIsSuccess("https://api.fleetlog.example/api/v1/triporder/ChangeStatus", viewModel.Token,
+            var res = PostReturnIsSuccess($"{Settings.Url}/triporder/ChangeStatus", viewModel.Token,
                 viewModel);
             return res;
         }
 
         public TripOrderList GetTripOrderList(UserIdentityAndTimeZone viewModel) {
-            var res = Post<TripOrderList>("https://api.fleetlog.example/api/v1/triporder/GetTripOrderList",
+            var res = Post<TripOrderList>($"{Settings.Url}/triporder/GetTripOrderList",
                 viewModel.Token, viewModel);
             return res;
         }

@@ -25,7 +25,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.ServiceContracts
 
         bool SignHeader(DriverSignHeader viewModel);
 
-        DriverSignature IsSignatureExist(DriverLogHeader viewModel);
+        DataContracts.Responses.DriverSignature IsSignatureExist(DriverLogHeader viewModel);
 
         bool Checkin(CheckIn viewModel);
 
