@@ -84,7 +84,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
 		{
 			PreAuthenticate();
 			var loggedInEvent = LoggedIn;
-			var authenticateViaLocal = AuthenticateViaLocal(login);
+			var authenticateViaLocal = AuthenticateViaLocal(login, password);
 			if (authenticateViaLocal)
 			{
 				loggedInEvent?.Invoke(this, new EventArgs());
@@ -116,13 +116,13 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
 			return authenticateViaWebService;
 		}
 
-		private bool AuthenticateViaLocal(string login)
+		private bool AuthenticateViaLocal(string login, string password)
 		{
 			var users = _userDataAccess.SelectWhere(x => string.Equals(x.Login, login, StringComparison.CurrentCultureIgnoreCase))
 				.ToList();
 			var user = users.FirstOrDefault();
 
-			if (user == null)
+			if (user == null || user.Pass != password)
 				return false;
 
 			_loggedUser.User = user;
