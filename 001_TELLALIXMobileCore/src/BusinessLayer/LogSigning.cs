@@ -9,6 +9,7 @@ using TELLALIX.Mobile.Core.Entities.DB;
 using TELLALIX.Mobile.Core.Entities.DTO;
 using TELLALIX.Mobile.Core.Utility.Configuration;
 using TELLALIX.Mobile.Core.Utility.Extensions;
+using DailyLogHeader = TELLALIX.Mobile.Core.Entities.DB.DailyLogHeader;
 
 namespace TELLALIX.Mobile.Core.BusinessLayer
 {

@@ -9,6 +9,7 @@ using TELLALIX.Mobile.Core.Entities.DTO;
 using TELLALIX.Mobile.Core.ServiceLayer.PlatformSpecific;
 using TELLALIX.Mobile.Core.Utility.Configuration;
 using TELLALIX.Mobile.Core.Utility.Extensions;
+using LogEvent = TELLALIX.Mobile.Core.Entities.DB.LogEvent;
 
 namespace TELLALIX.Mobile.Core.BusinessLayer
 {

@@ -6,6 +6,7 @@ using TELLALIX.Mobile.Core.Entities.Enums;
 using TELLALIX.Mobile.Core.ServiceLayer.Web;
 using TELLALIX.Mobile.Core.Utility.Configuration;
 using TELLALIX.Mobile.Core.Utility.Extensions;
+using LogEvent = TELLALIX.Mobile.Core.Entities.DB.LogEvent;
 using JetBrains.Annotations;
 
 namespace TELLALIX.Mobile.Core.DataLayer

@@ -1,5 +1,6 @@
 using TELLALIX.Mobile.Core.Entities.DB;
 using TELLALIX.Mobile.Core.Entities.DTO;
+using DailyLogHeader = TELLALIX.Mobile.Core.Entities.DB.DailyLogHeader;
 
 namespace TELLALIX.Mobile.Core.BusinessLayer.Reports
 {
