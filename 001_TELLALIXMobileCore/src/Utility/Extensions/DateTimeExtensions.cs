@@ -37,11 +37,11 @@ namespace TELLALIX.Mobile.Core.Utility.Extensions
         }
 
         /// <summary>
-        /// Gets the last second of the day.
+        /// Gets the last moment of the day.
         /// </summary>
         public static DateTime EndOfDay(this DateTime date)
         {
-            return date.Date.AddDays(1).AddSeconds(-1);
+            return date.Date.AddDays(1).AddTicks(-1);
         }
 
         /// <summary>
