@@ -215,6 +215,7 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.DataBase
                     "TripOrders",
                     "TripCheckins",
                     "TripStops",
+                    "Pois",
                     "Messages"
                 };
 
