@@ -9,6 +9,7 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.DataBase
     using TELLALIX.Mobile.Core.BusinessLayer;
     using Entities.DB;
     using Entities.DTO;
+    using LogEvent = Entities.DB.LogEvent;
     using ServiceLayer.Web;
     using Utility.Extensions;
 
