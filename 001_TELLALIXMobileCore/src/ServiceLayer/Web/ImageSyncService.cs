@@ -9,9 +9,12 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
 {
     public class ImageSyncService : LightEntitySyncService<DB.Image, DTO.Image>, IImageSyncService
     {
+        private readonly IImageContract _contract;
+
         public ImageSyncService(IImageDataAccess dataAccess, IImageContract contract, IAppConfigurationService appConfig)
             : base(dataAccess, contract, appConfig, "Images")
         {
+            _contract = contract;
         }
 
         protected override DTO.Image ToDto(DB.Image item)
@@ -22,6 +25,14 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
         protected override DB.Image ToEntity(DTO.Image item)
         {
             return item.ToEntity();
+        }
+
+        /// <summary>
+        /// A new page goes to the server with its picture file.
+        /// </summary>
+        protected override DTO.Image Create(DTO.Image item)
+        {
+            return _contract.UploadImage(item);
         }
     }
 }
