@@ -17,6 +17,12 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
         bool? ForgotPassword(string email);
 
         /// <summary>
+        /// Turns the logged guest into a registered user with the email and password given.
+        /// </summary>
+        /// <returns>true if registered, null if the server refused the email, false on error.</returns>
+        bool? CompleteGuestRegistration(string newEmail, string password);
+
+        /// <summary>
         /// Authenticates the user with the username and password provided.
         /// </summary>
         /// <param name="login">Login input by the user.</param>

@@ -80,6 +80,21 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
 			return result;
 		}
 
+		public bool? CompleteGuestRegistration(string newEmail, string password)
+		{
+			var user = _loggedUser.User;
+			var result = _authorize.CompleteGuestRegistration(user.Login, password, newEmail);
+			if (result != true)
+				return result;
+
+			user.Login = newEmail;
+			user.Email = newEmail;
+			user.Pass = password;
+			_userDataAccess.Update(user, false);
+			_autoLogin.SetCredentials(newEmail, password);
+			return result;
+		}
+
 		public int? Authenticate(string login, string password, out AuthenticationType authenticationType)
 		{
 			PreAuthenticate();

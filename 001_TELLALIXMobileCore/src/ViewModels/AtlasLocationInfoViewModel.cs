@@ -487,7 +487,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 				"Current agent does not set postal code.".ToastAsync();
 				return;
 			}
-			string url = $"{"http://m.weather.com/weather/tomorrow"}/{postalCode}";
+			string url = $"{Settings.WeatherUrl}/{postalCode}";
 			ShowWebView(url);
 		}
 
@@ -516,8 +516,8 @@ namespace TELLALIX.Mobile.Core.ViewModels
 			string messageText = $"Location name: {Name}\nCoordinates: {text}, {text2}";
 			DoShowViewModel<SendFeedbackViewModel>(new
 			{
-				feedbackText = messageText,
-				emailSubject = "Location Info"
+				body = messageText,
+				subject = "Location Info"
 			});
 		}
 	}

@@ -230,7 +230,7 @@ namespace TELLALIX.Mobile.Core.ViewModels {
 			    const string PreloaderAppMessage = "Setting up Fleet Log...";
 			    await DialogServiceExtensions.ShowPreloaderAsync(PreloaderAppMessage, async () => await SyncData());
 			    if (_hasErrors) return;
-			    this.DoShowViewModel<MainViewModel>(new { useBarcodeGestures = true });
+			    this.DoShowViewModel<MainViewModel>(new { justRegisteredUser = true });
 		    }
 		    catch (Exception ex)
 		    {
@@ -318,7 +318,7 @@ namespace TELLALIX.Mobile.Core.ViewModels {
             {
                 this.DoShowViewModel<WebViewModel>(new
                 {
-                    url = "https://app.fleetlog.example//Account/ForgotPassword"
+                    url = $"{Settings.SiteUrl}/Account/ForgotPassword"
                 });
             }
             catch (Exception ex)
@@ -331,7 +331,7 @@ namespace TELLALIX.Mobile.Core.ViewModels {
         {
             try
             {
-                this.DoShowViewModel<WebViewModel>(new { url = "http://support.fleetlog.example/android" });
+                this.DoShowViewModel<WebViewModel>(new { url = Settings.SupportUrl });
             }
             catch (Exception ex)
             {

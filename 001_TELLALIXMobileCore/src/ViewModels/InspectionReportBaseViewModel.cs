@@ -58,7 +58,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
                     this.DoShowViewModel<AuthenticationViewModel>(new
                     {
                         login = LoggedUser.IsFacebookUser ? string.Empty : LoggedUser.User.Login,
-                        showLoginView = true
+                        supressAutoLogin = true
                     });
                 }
             }

@@ -49,13 +49,13 @@ namespace TELLALIX.Mobile.Core.ViewModels
                     case InspectionMode.Pdf:
                         DoShowViewModel<InspectionReportPdfViewModel>(new
                         {
-                            DaysCount = inspectionDaysCount
+                            daysCount = inspectionDaysCount
                         });
                         break;
                     case InspectionMode.Screen:
                         DoShowViewModel<InspectionReportViewModel>(new
                         {
-                            DaysCount = inspectionDaysCount
+                            daysCount = inspectionDaysCount
                         });
                         break;
                 }

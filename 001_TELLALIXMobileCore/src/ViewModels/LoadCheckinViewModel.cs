@@ -55,7 +55,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
             get
             {
                 return String.Format("{0}{1}?lat={2}&long={3}",
-                    "https://tracking.example/Loads/Track/", _loadId,
+                    Settings.LoadRadarTrackUrl, _loadId,
                     _currentLocation.Location.Lat, _currentLocation.Location.Lng);
             }
         }

@@ -58,6 +58,8 @@ namespace TELLALIX.Mobile.Core.ViewModels
         {
         }
 
+        protected override void Validate() { }
+
         public virtual void Init(string logDate = "")
         {
             LogDate = GetInitDate(logDate);
@@ -104,8 +106,8 @@ namespace TELLALIX.Mobile.Core.ViewModels
                 {
                     DoShowViewModel<LogHeaderEditViewModel>(new
                         {
-                            LogDate = LogDateField.ToString("MM/dd/yyyy", Config.CultureInfo),
-                            SignNow = signImmediately
+                            logDate = LogDateField.ToString("MM/dd/yyyy", Config.CultureInfo),
+                            signImmediately
                         });
                 }
 

@@ -13,6 +13,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
     using TELLALIX.Mobile.Core.Entities.DB;
     using TELLALIX.Mobile.Core.Entities.DTO;
     using TELLALIX.Mobile.Core.AccessLayer.DataBase;
+    using DailyLogHeader = TELLALIX.Mobile.Core.Entities.DTO.DailyLogHeader;
 
     public abstract class LogHeaderBaseViewModel : LogsNavigationBaseViewModel
     {

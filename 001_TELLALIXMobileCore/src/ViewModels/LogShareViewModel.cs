@@ -80,8 +80,8 @@ namespace TELLALIX.Mobile.Core.ViewModels {
                 string databasePath, path;
                     _pdfReports.DoGetPdfLink(SelectedDates, out databasePath, out path);
                     this.DoShowViewModel<LogShareEmailViewModel>(new {
-                        sourcePath = databasePath,
-                        fileName = path
+                        link = databasePath,
+                        subject = path
                     });
                 } else {
                     DialogServiceExtensions.ShowAlertWithOkBtn("Please choose at least one day to print/send log!",
@@ -133,7 +133,7 @@ namespace TELLALIX.Mobile.Core.ViewModels {
                     return;
                 }
                 var fileSource = _fileService.SavePdf(result.Entity, "DriverLog.pdf");
-                this.DoShowViewModel<OpenPdfViewModel>(new { fileSource });
+                this.DoShowViewModel<OpenPdfViewModel>(new { fileName = fileSource });
             } catch (Exception e) {
                 e.Log();
             }

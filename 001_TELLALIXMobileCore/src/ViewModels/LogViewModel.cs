@@ -233,7 +233,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
                 {
                     DoShowViewModel<LogShareViewModel>(new
                     {
-                        LogDate = LogDateField.ToString("MM/dd/yyyy", Config.CultureInfo)
+                        logDate = LogDateField.ToString("MM/dd/yyyy", Config.CultureInfo)
                     });
                 }
             }
@@ -252,7 +252,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
                 {
                     DoShowViewModel<DvirViewModel>(new
                     {
-                        LogDate = LogDateField.ToString("MM/dd/yyyy", Config.CultureInfo)
+                        logDate = LogDateField.ToString("MM/dd/yyyy", Config.CultureInfo)
                     });
                 }
             }
@@ -268,7 +268,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
             {
                 var canEdit = await CanHandleLogForCurrentDateAsync();
                 if(canEdit)
-                    DoShowViewModel<LogEditBViewModel>(new {LogDate = LogDateField.ToString("MM/dd/yyyy", Config.CultureInfo)});
+                    DoShowViewModel<LogEditBViewModel>(new {logDate = LogDateField.ToString("MM/dd/yyyy", Config.CultureInfo)});
             }
             catch (Exception ex)
             {

@@ -103,7 +103,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
 			try
 			{
-				DoShowViewModel<AuthenticationViewModel>(new {authenticate = true});
+				DoShowViewModel<AuthenticationViewModel>(new {supressAutoLogin = false});
 			}
 			catch (Exception ex)
 			{
@@ -157,12 +157,12 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
 		public void RateShipper(string shipperId)
 		{
-			DoShowViewModel<RateShippersViewModel>(new {action = RateShippersViewModel.RateAction.Rate, entityId = Convert.ToInt32(shipperId)});
+			DoShowViewModel<RateShippersViewModel>(new {action = RateShippersViewModel.RateAction.Rate, shipperId = Convert.ToInt32(shipperId)});
 		}
 
 		public void ShowShipperRatings(string shipperId)
 		{
-			DoShowViewModel<RateShippersViewModel>(new {action = RateShippersViewModel.RateAction.View, entityId = Convert.ToInt32(shipperId)});
+			DoShowViewModel<RateShippersViewModel>(new {action = RateShippersViewModel.RateAction.View, shipperId = Convert.ToInt32(shipperId)});
 		}
 
 		public void ShowDocument(string documentId)
@@ -197,7 +197,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
 		public void ShowRecap()
 		{
-			DoShowViewModel<LogViewModel>(new {date = "", from = "recap"});
+			DoShowViewModel<LogViewModel>(new {logDate = "", tab = "recap"});
 		}
 
 		public void ShowAtlas()
@@ -217,7 +217,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
 		public void ShowServiceCenters()
 		{
-			DoShowViewModel<MapScreenViewModel>(new {link = "Goodyear"});
+			DoShowViewModel<MapScreenViewModel>(new {filter = "Goodyear"});
 		}
 
 		public void ShowTools()

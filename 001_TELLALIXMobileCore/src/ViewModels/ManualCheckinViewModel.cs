@@ -173,8 +173,8 @@ namespace TELLALIX.Mobile.Core.ViewModels
             await PerformSend();
             DoShowViewModel<RateShippersViewModel>(new
                 {
-                    Parameter = RateShippersViewModel.RateAction.Rate,
-                    Data = TripStop.PoiId.ToString()
+                    action = RateShippersViewModel.RateAction.Rate,
+                    shipperId = TripStop.PoiId.ToString()
                 });
         }
 

@@ -262,7 +262,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
                 return;
             }
 
-            this.DoShowViewModel<LogViewModel>(new{ AddDays = errorDay.Value.ToString()});
+            this.DoShowViewModel<LogViewModel>(new{ logDate = errorDay.Value.ToString()});
         }
 
     }

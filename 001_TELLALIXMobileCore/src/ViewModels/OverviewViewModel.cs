@@ -17,6 +17,7 @@ using TELLALIX.Mobile.Core.ServiceLayer.Web;
 using TELLALIX.Mobile.Core.Utility;
 using TELLALIX.Mobile.Core.Utility.Extensions;
 using TELLALIX.Mobile.Core.Entities.Convertor;
+using TripStop = TELLALIX.Mobile.Core.Entities.DTO.TripStop;
 
 namespace TELLALIX.Mobile.Core.ViewModels
 {
@@ -103,7 +104,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
         private void DoSearchShippersCommand()
         {
-            DoShowViewModel<RateShippersViewModel>(new { forAction = RateShippersViewModel.RateAction.Nearby, id = (int?)null });
+            DoShowViewModel<RateShippersViewModel>(new { action = RateShippersViewModel.RateAction.Nearby, shipperId = (int?)null });
         }
 
         private void DoAddTripCommand()
@@ -343,8 +344,8 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
             DoShowViewModel<RateShippersViewModel>(new
             {
-                forAction = RateShippersViewModel.RateAction.Rate,
-                id = poi.Id.ToString()
+                action = RateShippersViewModel.RateAction.Rate,
+                shipperId = poi.Id.ToString()
             });
         }
 

@@ -16,7 +16,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
             View
         }
 
-        private const string _rateShippersBaseUrl = "https://ratings.example/shippers2/";
+        private static string _rateShippersBaseUrl => Settings.ShipperRatingUrl;
 
         private RateAction _action;
         private int? _shipperId =  null;

@@ -92,7 +92,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
                 if (_hasErrors)
                     return;
 
-                DoShowViewModel<MainViewModel>(new { isNewRegister = true });
+                DoShowViewModel<MainViewModel>(new { justRegisteredUser = true });
             }
             catch (Exception ex)
             {

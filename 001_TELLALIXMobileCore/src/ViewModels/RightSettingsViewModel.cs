@@ -311,7 +311,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
         {
             DoBackCommand();
             this.DoShowViewModel<RateShippersViewModel>(
-                new { startMode = RateShippersViewModel.RateAction.Nearby, expandedRatingItemId = default(int?) });
+                new { action = RateShippersViewModel.RateAction.Nearby, shipperId = default(int?) });
         }
 
         private void DoShowDashboardCommand()

@@ -7,7 +7,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
     public class SupportViewModel : BaseViewModel, IAnalytical
     {
        public string Url {
-            get { return "http://support.trucklog.example/android"; }
+            get { return Settings.SupportUrl; }
         }
 
         public string AnalyticEvent {

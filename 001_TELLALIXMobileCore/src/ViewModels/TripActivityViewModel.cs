@@ -41,7 +41,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 		{
             get
             {
-                return $"{"https://portal.example/"}/TripDiary/Index?token={WebUtility.UrlEncode(_loggedUser.User.Token)}";
+                return $"{Settings.SiteUrl}/TripDiary/Index?token={WebUtility.UrlEncode(_loggedUser.User.Token)}";
             }
         }
 

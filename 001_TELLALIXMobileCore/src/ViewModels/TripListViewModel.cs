@@ -213,7 +213,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
 		private void DoShowTripCommand(TripItem item)
 		{
-			DoShowViewModel<TripViewModel>(new {tripOrderId = item.TripOrderId});
+			DoShowViewModel<TripViewModel>(new {tripId = item.TripOrderId});
 		}
 
 		private void DoShowTripActivityCommand()

@@ -690,7 +690,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
             }
             var ts = _tripOrder.TripStops[tsPoi.Position];
 
-            this.DoShowViewModel<RateShippersViewModel>(new { rateAction = RateShippersViewModel.RateAction.View, poiId = ts.PoiId.ToString() });
+            this.DoShowViewModel<RateShippersViewModel>(new { action = RateShippersViewModel.RateAction.View, shipperId = ts.PoiId.ToString() });
         }
 
         private void DoRateShipperCommand(int position)
@@ -702,7 +702,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
             }
             var ts = _tripOrder.TripStops[tsPoi.Position];
 
-            this.DoShowViewModel<RateShippersViewModel>(new { rateAction = RateShippersViewModel.RateAction.Rate, poiId = ts.PoiId.ToString() });           
+            this.DoShowViewModel<RateShippersViewModel>(new { action = RateShippersViewModel.RateAction.Rate, shipperId = ts.PoiId.ToString() });           
         }                
         
         private void SetButtons()

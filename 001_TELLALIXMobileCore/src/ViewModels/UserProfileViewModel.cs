@@ -265,7 +265,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 					await DialogServiceExtensions.ShowPreloaderAsync(SignOutUser);
 
 				//show auth screen
-				DoShowViewModel<AuthenticationViewModel>(new { removeHistory = true });
+				DoShowViewModel<AuthenticationViewModel>(new { supressAutoLogin = true });
 			}
 			catch (Exception ex)
 			{

@@ -38,6 +38,19 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
             }
         }
 
+        public bool? CompleteGuestRegistration(string currentLogin, string password, string newEmail)
+        {
+            try
+            {
+                return _accountContract.CompleteGuestRegistration(currentLogin, password, newEmail);
+            }
+            catch (Exception e)
+            {
+                e.Log();
+                return false;
+            }
+        }
+
         public bool LogOff(int id)
         {
             try

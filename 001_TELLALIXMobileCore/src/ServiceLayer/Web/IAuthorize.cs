@@ -15,5 +15,6 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
         DriverLogged LogInFacebook(FacebookData facebookData, int version, Location location);
         bool ChangeProfile(User user);
         DriverLogged Registration(UserRegistrationData userRegistration, int version, Location location);
+        bool? CompleteGuestRegistration(string currentLogin, string password, string newEmail);
     }
 }
