@@ -9,11 +9,9 @@ using TELLALIX.Mobile.Core.Entities.Enums;
 using TELLALIX.Mobile.Core.ServiceLayer.PlatformSpecific;
 using TELLALIX.Mobile.Core.Utility.Extensions;
 using TELLALIX.Mobile.Core.ViewModels.Analytics;
-using TELLALIX.Mobile.Core.ViewModels.Documents;
 using Cirrious.MvvmCross.ViewModels;
 using JetBrains.Annotations;
 using Location = TELLALIX.Mobile.Core.Entities.DTO.Location;
-using TELLALIX.Mobile.Core.Strings;
 using TELLALIX.Mobile.Core.ServiceLayer.DataBase;
 using TELLALIX.Mobile.Core.DataLayer;
 

@@ -16,7 +16,6 @@ namespace TELLALIX.Mobile.Core.ViewModels
     using TELLALIX.Mobile.Core.BusinessLayer;
     using TELLALIX.Mobile.Core.DataLayer;
     using TELLALIX.Mobile.Core.ViewModels.Analytics;
-    using TELLALIX.Mobile.Core.Utility.FileConstInfo;
     using TELLALIX.Mobile.Core.ServiceLayer.PlatformSpecific;
 
     using Cirrious.MvvmCross.ViewModels;

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Cirrious.MvvmCross.ViewModels;
 using TELLALIX.Mobile.Core.BusinessLayer;
-using TELLALIX.Mobile.Core.BusinessLayer.DriverLogEvents;
 using TELLALIX.Mobile.Core.DataLayer;
 using TELLALIX.Mobile.Core.BusinessLayer.Exceptions;
 using TELLALIX.Mobile.Core.Entities.DB;

@@ -80,7 +80,7 @@ namespace TELLALIX.Mobile.Core.ViewModels {
         protected override void Validate()
         {
             UpdateError(OdometerEndLong.HasValue && OdometerStartLong > OdometerEndLong,
-                "OdometerEnd", Strings.Validation.OdometerEnd);
+                "OdometerEnd", Utility.Strings.Validation.OdometerEnd);
         }
 
         #region commands

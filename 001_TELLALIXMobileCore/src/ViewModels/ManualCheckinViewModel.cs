@@ -216,12 +216,12 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
             _arriveEnabled =
                 !_tripCheckinDataAccess.SelectWhere(
-                    x => x.CheckInType == CheckInType.Arrive && x.PoiId == _tripStop.PoiId && x.TripId == _tripStop.TripId)
+                    x => x.CheckInType == (int) CheckInType.Arrive && x.PoiId == _tripStop.PoiId && x.TripId == _tripStop.TripId)
                     .Any();
 
             _departEnabled =
                 !_tripCheckinDataAccess.SelectWhere(
-                    x => x.CheckInType == CheckInType.Depart && x.PoiId == _tripStop.PoiId && x.TripId == _tripStop.TripId)
+                    x => x.CheckInType == (int) CheckInType.Depart && x.PoiId == _tripStop.PoiId && x.TripId == _tripStop.TripId)
                     .Any();
         }
 

@@ -8,7 +8,6 @@ using Cirrious.MvvmCross.ViewModels;
 using TELLALIX.Mobile.Core.AccessLayer.DataBase;
 using TELLALIX.Mobile.Core.AccessLayer.WebService.ServiceContracts;
 using TELLALIX.Mobile.Core.BusinessLayer;
-using TELLALIX.Mobile.Core.Contracts;
 using TELLALIX.Mobile.Core.Entities;
 using TELLALIX.Mobile.Core.Entities.DB;
 using TELLALIX.Mobile.Core.Entities.DTO;

@@ -1,5 +1,4 @@
 using TELLALIX.Mobile.Core.Utility.Extensions;
-using TELLALIX.Mobile.Core.Utility.Platform.Interface;
 using TELLALIX.Mobile.Core.ViewModels.Analytics;
 
 namespace TELLALIX.Mobile.Core.ViewModels
