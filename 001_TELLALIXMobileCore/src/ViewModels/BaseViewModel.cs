@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using TELLALIX.Mobile.Core.ServiceLayer.PlatformSpecific;
 using TELLALIX.Mobile.Core.Utility.Extensions;
 using Cirrious.MvvmCross.ViewModels;
 
@@ -36,12 +37,12 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
         protected virtual bool IsInternetConnectionAvailable()
         {
-            return ToolsExtensions.IsInternetConnectionAvailable();
+            return ContainerExtensions.Resolve<IToolService>().IsInternetAvailable();
         }
 
         protected virtual Task<bool> IsInternetConnectionAvailableAsync()
         {
-            return ToolsExtensions.IsInternetConnectionAvailableAsync();
+            return ContainerExtensions.Resolve<IToolService>().IsInternetAvailableAsync();
         }
 
         public virtual void Dispose()

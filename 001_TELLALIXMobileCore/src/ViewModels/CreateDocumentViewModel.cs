@@ -35,7 +35,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
         public decimal? Gallons { get; set; }
 
-        public int? Odometer { get; set; }
+        public decimal? Odometer { get; set; }
 
         public decimal? ActualWeight { get; set; }
 
