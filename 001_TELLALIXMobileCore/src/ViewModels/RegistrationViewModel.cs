@@ -4,9 +4,7 @@ using System.Text.RegularExpressions;
 using JetBrains.Annotations;
 using Cirrious.MvvmCross.ViewModels;
 using TELLALIX.Mobile.Core.AccessLayer.DataBase;
-using TELLALIX.Mobile.Core.AccessLayer.WebService.Dto.Request;
 using TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations;
-using TELLALIX.Mobile.Core.AccessLayer.WebService.Interface;
 using TELLALIX.Mobile.Core.BusinessLayer;
 using TELLALIX.Mobile.Core.BusinessLayer.Exceptions;
 using TELLALIX.Mobile.Core.Entities.DB;
@@ -92,7 +90,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
                 if (_hasErrors)
                     return;
 
-                DoShowViewModel<MainViewModel>(new { isNewRegister = true });
+                DoShowViewModel<MainViewModel>(new { justRegisteredUser = true });
             }
             catch (Exception ex)
             {

@@ -1,5 +1,4 @@
 using TELLALIX.Mobile.Core.Utility.Extensions;
-using TELLALIX.Mobile.Core.Utility.Platform.Interface;
 using TELLALIX.Mobile.Core.ViewModels.Analytics;
 
 namespace TELLALIX.Mobile.Core.ViewModels
@@ -7,7 +6,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
     public class SupportViewModel : BaseViewModel, IAnalytical
     {
        public string Url {
-            get { return "http://support.trucklog.example/android"; }
+            get { return Settings.SupportUrl; }
         }
 
         public string AnalyticEvent {
