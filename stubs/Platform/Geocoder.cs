@@ -9,12 +9,12 @@ namespace Stubs.Platform
     using System.Linq;
 
     using TELLALIX.Mobile.Core.ServiceLayer.PlatformSpecific;
+    using TELLALIX.Mobile.Core.Utility.Extensions;
     using TELLALIX.Mobile.Core.ViewModels;
 
     public class Geocoder : IGeocoder
     {
-        private const double MaxDistanceKm = 50;
-        private const double EarthRadiusKm = 6371;
+        private const double MaxDistanceInMeters = 50000;
 
         private readonly List<Tuple<string, string, double, double>> _places;
 
@@ -32,25 +32,12 @@ namespace Stubs.Platform
         public List<Address> GetFromLocation(double lat, double lng)
         {
             return _places
-                .Select(place => new { place, distance = DistanceKm(lat, lng, place.Item3, place.Item4) })
-                .Where(x => x.distance <= MaxDistanceKm)
+                .Select(place => new { place, distance = lng.CircleRadiusInMeters(lat, place.Item4, place.Item3) })
+                .Where(x => x.distance <= MaxDistanceInMeters)
                 .OrderBy(x => x.distance)
                 .Take(1)
                 .Select(x => new Address { City = x.place.Item1, State = x.place.Item2 })
                 .ToList();
-        }
-
-        private static double DistanceKm(double lat1, double lng1, double lat2, double lng2)
-        {
-            var dLat = ToRadians(lat2 - lat1);
-            var dLng = ToRadians(lng2 - lng1);
-            var a = Math.Pow(Math.Sin(dLat / 2), 2) + Math.Cos(ToRadians(lat1)) * Math.Cos(ToRadians(lat2)) * Math.Pow(Math.Sin(dLng / 2), 2);
-            return 2 * EarthRadiusKm * Math.Asin(Math.Sqrt(a));
-        }
-
-        private static double ToRadians(double degrees)
-        {
-            return degrees * Math.PI / 180;
         }
     }
 }
