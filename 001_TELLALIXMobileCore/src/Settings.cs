@@ -18,6 +18,10 @@ namespace TELLALIX.Mobile.Core
 
         public static string LoadRadarTrackUrl { get; set; } = "https://loadradar.hauler.example/Loads/Track/";
 
+        public static string DatabasePath { get; set; } = "tellalix.db3";
+
+        public static string AtlasDatabasePath { get; set; } = "atlas.db3";
+
         public class Features
         {
             public const bool Documents = true;
