@@ -7,6 +7,7 @@ namespace Stubs.Platform
     using System.Linq;
 
     using TELLALIX.Mobile.Core.BusinessLayer.Reports;
+    using TELLALIX.Mobile.Core.Entities.DTO;
     using TELLALIX.Mobile.Core.ServiceLayer;
     using TELLALIX.Mobile.Core.ServiceLayer.PlatformSpecific;
 
@@ -56,7 +57,7 @@ namespace Stubs.Platform
                 document.Line($"Odometer: {header.OdemeterStart} - {header.OdometerEnd}   Driver miles: {header.DriverMiles}   Team miles: {header.TeamMiles}");
                 document.Line($"Shipping no.: {header.ShippingNumber}   Notes: {header.Notes}");
             }
-            var logs = (log.Logs ?? Enumerable.Empty<TELLALIX.Mobile.Core.Entities.DTO.DriverStatuses>()).OrderBy(x => x.Date).ToList();
+            var logs = (log.Logs ?? Enumerable.Empty<DriverStatuses>()).OrderBy(x => x.Date).ToList();
             var firstMinute = logs.Any() ? (int)(logs[0].Date - log.Date).TotalMinutes : 0;
             DrawGraph(document, log.LogsForPdf ?? new int[0], firstMinute);
             foreach (var status in logs)
