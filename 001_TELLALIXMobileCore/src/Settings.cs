@@ -18,6 +18,8 @@ namespace TELLALIX.Mobile.Core
 
         public static string LoadRadarTrackUrl { get; set; } = "https://loadradar.hauler.example/Loads/Track/";
 
+        public static string WeatherUrl { get; set; } = "http://m.weather.com/weather/tomorrow";
+
         public static string DatabasePath { get; set; } = "tellalix.db3";
 
         public static string AtlasDatabasePath { get; set; } = "atlas.db3";

@@ -35,12 +35,12 @@ namespace TELLALIX.Mobile.Core.Utility.Extensions
             return DialogService.DoActionWithPreloaderAsync(message, action);
         }
 
-        public static void ShowAlertWithOkBtn(string message, string title = "")
+        public static void ShowAlertWithOkBtn(this string message, string title = "")
         {
             DialogService.ShowAlert(message, title, Button.Ok, () => true);
         }
 
-        public static void ShowAlert(string message, string title, string okButtonContent, OKPressed okFunc)
+        public static void ShowAlert(this string message, string title, string okButtonContent, OKPressed okFunc)
         {
             DialogService.ShowAlert(message, title, okButtonContent, okFunc);
         }
@@ -57,7 +57,7 @@ namespace TELLALIX.Mobile.Core.Utility.Extensions
             DialogService.ShowAsync(message, title, Button.Yes, Button.No, yesFunc, noFunc, cancelable);
         }
 
-        public static Task ToastAsync(string message)
+        public static Task ToastAsync(this string message)
         {
             DialogService.ShowToast(message);
             return Task.CompletedTask;
