@@ -64,7 +64,7 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
         {
             try
             {
-                var request = new Requests.TripOrder
+                var request = new AccessLayer.WebService.DataContracts.Requests.TripOrder
                     {
                         DriverId = driverId,
                         TripOrderId = tripId,
@@ -119,7 +119,7 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
             DateTime beginningOfThisWeek = FindBeginningOfThisWeek();
             DateTime endOfThisWeek = beginningOfThisWeek.AddDays(7);
 
-            IEnumerable<int> tripIdsForLastWeek = _tripStopDataAccess.SelectWhere(x => x.StopType == Entities.Enums.TripStopType.Pickup && x.Arrival >= beginningOfThisWeek && x.Arrival < endOfThisWeek).Select(s => s.TripId).Distinct();
+            IEnumerable<int> tripIdsForLastWeek = _tripStopDataAccess.SelectWhere(x => x.StopType == (int)Entities.Enums.TripStopType.Pickup && x.Arrival >= beginningOfThisWeek && x.Arrival < endOfThisWeek).Select(s => s.TripId).Distinct();
            
             
             return _tripDataAccess.SelectWhere(x => tripIdsForLastWeek.Contains(x.Id)).Select(t => t.ToDto()).ToList();
@@ -142,8 +142,8 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
         {
             List<Entities.DTO.TripStop> stopList = GetStopsForTrip(tripId).OrderBy(x => x.Arrival).ToList();
             if (stopList.Count < 2) return "";
-            var begin = stopList.FirstOrDefault(x => x.StopType == Entities.Enums.TripStopType.Pickup);
-            var end = stopList.FirstOrDefault(x => x.StopType == Entities.Enums.TripStopType.Drop);
+            var begin = stopList.FirstOrDefault(x => x.StopType == (int)Entities.Enums.TripStopType.Pickup);
+            var end = stopList.FirstOrDefault(x => x.StopType == (int)Entities.Enums.TripStopType.Drop);
             if (begin == null || end == null) return "";
             var dbBegin = _poiDataAccess.Select(begin.PoiId);
             var dbEnd = _poiDataAccess.Select(end.PoiId);
