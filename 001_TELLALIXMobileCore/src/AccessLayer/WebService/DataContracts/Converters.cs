@@ -11,7 +11,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.DataContracts
 {
 	public static class Converters
 	{
-		public static TripOrder ConvertResponceTripOrderToTripOrder(Trip item)
+		public static TripOrder ConvertResponceTripOrderToTripOrder(Responses.TripOrder item)
 		{
 			if (item == null) return null;
 
