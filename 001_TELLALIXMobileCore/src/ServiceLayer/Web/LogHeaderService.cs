@@ -148,7 +148,7 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
 			{
 				var dateList = dates.Select(x => x.ToString(format: "MM/dd/yyyy", provider: Config.CultureInfo)).ToList();
 				var datesString = string.Join(",", dateList);
-				var request = new DriverLog
+				var request = new AccessLayer.WebService.DataContracts.Requests.DriverLog
 				{
 					DriverId = userId,
 					Token = token,
