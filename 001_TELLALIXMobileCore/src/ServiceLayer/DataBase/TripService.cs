@@ -151,9 +151,9 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.DataBase
                 listTripStops = listTripStops.Except(tripStopsInDb, tripStopComparer).ToList();
                 listPoi = listPoi.Except(poiInDb, poiComparer).ToList();
 
-                _tripDataAccess.InsertAll(listTrip, true);
-                _tripStopDataAccess.InsertAll(listTripStops, true);
-                _poiDataAccess.InsertAll(listPoi, true);
+                _tripDataAccess.InsertAll(listTrip, false);
+                _tripStopDataAccess.InsertAll(listTripStops, false);
+                _poiDataAccess.InsertAll(listPoi, false);
             }
             catch (Exception exc)
             {

@@ -9,7 +9,7 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
 {
     public class PoiSyncService : LightEntitySyncService<DB.Poi, DTO.POI>, IPoiSyncService
     {
-        public PoiSyncService(IPoiDataAccess dataAccess, IEntityContract<DTO.POI> contract, IAppConfigurationService appConfig)
+        public PoiSyncService(IPoiDataAccess dataAccess, IPoiContract contract, IAppConfigurationService appConfig)
             : base(dataAccess, contract, appConfig, "Pois")
         {
         }

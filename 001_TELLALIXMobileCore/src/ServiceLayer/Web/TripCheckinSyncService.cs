@@ -9,7 +9,7 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
 {
     public class TripCheckinSyncService : LightEntitySyncService<DB.TripCheckin, DTO.TripCheckin>, ITripCheckinSyncService
     {
-        public TripCheckinSyncService(ITripCheckinDataAccess dataAccess, IEntityContract<DTO.TripCheckin> contract, IAppConfigurationService appConfig)
+        public TripCheckinSyncService(ITripCheckinDataAccess dataAccess, ITripCheckinContract contract, IAppConfigurationService appConfig)
             : base(dataAccess, contract, appConfig, "TripCheckins")
         {
         }

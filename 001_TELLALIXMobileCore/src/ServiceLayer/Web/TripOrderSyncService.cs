@@ -9,7 +9,7 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
 {
     public class TripOrderSyncService : LightEntitySyncService<DB.Trip, DTO.TripOrder>, ITripOrderSyncService
     {
-        public TripOrderSyncService(ITripDataAccess dataAccess, IEntityContract<DTO.TripOrder> contract, IAppConfigurationService appConfig)
+        public TripOrderSyncService(ITripDataAccess dataAccess, ITripOrderContractV2 contract, IAppConfigurationService appConfig)
             : base(dataAccess, contract, appConfig, "TripOrders")
         {
         }

@@ -57,7 +57,7 @@ namespace TELLALIX.Mobile.Core.Utility.Extensions
             DialogService.ShowAsync(message, title, Button.Yes, Button.No, yesFunc, noFunc, cancelable);
         }
 
-        public static Task ToastAsync(string message)
+        public static Task ToastAsync(this string message)
         {
             DialogService.ShowToast(message);
             return Task.CompletedTask;

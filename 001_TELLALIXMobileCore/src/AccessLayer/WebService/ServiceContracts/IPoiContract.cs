@@ -1,0 +1,8 @@
+using TELLALIX.Mobile.Core.Entities.DTO;
+
+namespace TELLALIX.Mobile.Core.AccessLayer.WebService.ServiceContracts
+{
+    public interface IPoiContract : IEntityContract<POI>
+    {
+    }
+}
