@@ -84,6 +84,9 @@ namespace TELLALIX.Mobile.Core
 			Mvx.LazyConstructAndRegisterSingleton<ITripStopContractV2, TripStopContractV2>();
 			Mvx.LazyConstructAndRegisterSingleton<IDriverLocationContract, DriverLocationContract>();
 			Mvx.LazyConstructAndRegisterSingleton<IDriverCompanyContract, DriverCompanyContract>();
+			Mvx.LazyConstructAndRegisterSingleton<ITripOrderContractV2, TripOrderContractV2>();
+			Mvx.LazyConstructAndRegisterSingleton<IPoiContract, PoiContract>();
+			Mvx.LazyConstructAndRegisterSingleton<ITripCheckinContract, TripCheckinContract>();
 		}
 
 		private static void RegisterServices()

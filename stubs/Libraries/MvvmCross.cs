@@ -273,17 +273,14 @@ namespace Cirrious.MvvmCross.ViewModels
         bool Close(IMvxViewModel viewModel);
     }
 
-    /// <summary>Builds a requested view model: container construction, Init with the values matched by name, then Start.</summary>
+    /// <summary>Builds a requested view model: container construction, each Init with the values matched by name, then Start.</summary>
     public static class MvxViewModelLoader
     {
         public static IMvxViewModel LoadViewModel(MvxViewModelRequest request)
         {
             var viewModel = (IMvxViewModel)Mvx.Container.IocConstruct(request.ViewModelType);
-            var init = request.ViewModelType.GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                .Where(m => m.Name == "Init")
-                .OrderByDescending(m => m.GetParameters().Count(p => request.ParameterValues.ContainsKey(p.Name)))
-                .FirstOrDefault();
-            if (init != null)
+            foreach (var init in request.ViewModelType.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                         .Where(m => m.Name == "Init"))
                 init.Invoke(viewModel, init.GetParameters().Select(p => ArgumentFor(p, request.ParameterValues)).ToArray());
             viewModel.Start();
             return viewModel;
