@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using TELLALIX.Host;
+using Cirrious.MvvmCross.ViewModels;
+
+namespace TELLALIX.Mobile.Core.Tests.Jobs
+{
+    /// <summary>
+    ///     The app as the host example starts it: the backend stand-in on 127.0.0.1 (one for all tests),
+    ///     the platform stand-ins, a fresh data folder, and the presenter that the tests drive.
+    /// </summary>
+    public sealed class AppHarness
+    {
+        private static readonly Lazy<string> BackendUrl = new Lazy<string>(StartBackend);
+
+        public AppHarness(string answers = "")
+        {
+            DataFolder = Path.Combine(Path.GetTempPath(), "tellalix-" + Guid.NewGuid().ToString("N"));
+            Presenter = new Setup
+            {
+                BackendUrl = Backend, DataFolder = DataFolder, Input = new StringReader(answers), Output = Output
+            }.Start();
+        }
+
+        public static string Backend => BackendUrl.Value;
+
+        public string DataFolder { get; }
+
+        public TextWriter Output { get; } = TextWriter.Synchronized(new StringWriter());
+
+        public TextPresenter Presenter { get; }
+
+        public T Screen<T>() where T : class, IMvxViewModel
+        {
+            var screen = Presenter.WaitFor<T>();
+            if (screen == null)
+                throw new TimeoutException($"{typeof(T).Name} not shown; on screen: {Presenter.Current?.GetType().Name}\n{Output}");
+            return screen;
+        }
+
+        /// <summary>Waits until the condition holds (background work of the view models).</summary>
+        public static void Until(Func<bool> condition, int timeoutMilliseconds = 20000)
+        {
+            var until = DateTime.UtcNow.AddMilliseconds(timeoutMilliseconds);
+            while (!condition())
+            {
+                if (DateTime.UtcNow > until)
+                    throw new TimeoutException("condition not met in time");
+                Thread.Sleep(50);
+            }
+        }
+
+        private static string StartBackend()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var trips = Path.Combine(AppContext.BaseDirectory, "trips.json");
+            var args = new[] { "--urls", url, "--trips", trips };
+            Task.Run(() => System.Reflection.Assembly.Load("Backend").EntryPoint.Invoke(null, new object[] { args }));
+            Until(() =>
+            {
+                try
+                {
+                    using (var client = new TcpClient()) client.Connect(IPAddress.Loopback, new Uri(url).Port);
+                    return true;
+                }
+                catch (SocketException)
+                {
+                    return false;
+                }
+            });
+            return url;
+        }
+    }
+}
