@@ -49,8 +49,25 @@ namespace TELLALIX.Mobile.Core.Utility
             return OlsonNames.FirstOrDefault(n =>
             {
                 var candidate = FindSystemTimeZone(n);
-                return candidate != null && candidate.HasSameRules(timeZoneInfo);
+                return candidate != null && KeepsSameTime(candidate, timeZoneInfo);
             });
+        }
+
+        /// <summary>
+        /// Whether two zones have the same offset from UTC on every day of this year.
+        /// </summary>
+        private static bool KeepsSameTime(TimeZoneInfo timeZone, TimeZoneInfo other)
+        {
+            var day = new DateTime(DateTime.UtcNow.Year, 1, 1, 12, 0, 0, DateTimeKind.Utc);
+            for (var i = 0; i < 366; i++, day = day.AddDays(1))
+            {
+                if (timeZone.GetUtcOffset(day) != other.GetUtcOffset(day))
+                {
+                    return false;
+                }
+            }
+
+            return true;
         }
 
         private static TimeZoneInfo FindSystemTimeZone(string timeZone)
