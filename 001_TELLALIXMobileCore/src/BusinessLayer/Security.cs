@@ -99,7 +99,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
 		{
 			PreAuthenticate();
 			var loggedInEvent = LoggedIn;
-			var authenticateViaLocal = AuthenticateViaLocal(login, password);
+			var authenticateViaLocal = AuthenticateViaLocal(login);
 			if (authenticateViaLocal)
 			{
 				loggedInEvent?.Invoke(this, new EventArgs());
@@ -131,13 +131,13 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
 			return authenticateViaWebService;
 		}
 
-		private bool AuthenticateViaLocal(string login, string password)
+		private bool AuthenticateViaLocal(string login)
 		{
 			var users = _userDataAccess.SelectWhere(x => string.Equals(x.Login, login, StringComparison.CurrentCultureIgnoreCase))
 				.ToList();
 			var user = users.FirstOrDefault();
 
-			if (user == null || user.Pass != password)
+			if (user == null)
 				return false;
 
 			_loggedUser.User = user;
