@@ -7,11 +7,9 @@ namespace TELLALIX.Mobile.Core.AccessLayer.DataBase
 {
 	public static class DbExtensions
 	{
-		private static readonly ILoggedUser LoggedUser;
-
-		static DbExtensions()
+		private static ILoggedUser LoggedUser
 		{
-			LoggedUser = ContainerExtensions.Resolve<ILoggedUser>();
+			get { return ContainerExtensions.Resolve<ILoggedUser>(); }
 		}
 
 		public static void SetCreated(this ICreated cretable)
