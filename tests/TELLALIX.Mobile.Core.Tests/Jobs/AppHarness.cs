@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using TELLALIX.Host;
 using Cirrious.MvvmCross.ViewModels;
+using TELLALIX.Mobile.Core.ViewModels;
 
 namespace TELLALIX.Mobile.Core.Tests.Jobs
 {
@@ -41,6 +42,21 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
                 throw new TimeoutException($"{typeof(T).Name} not shown; on screen: {Presenter.Current?.GetType().Name}\n{Output}");
             return screen;
         }
+
+        /// <summary>Signs a new driver up through the registration screen; gives the main screen.</summary>
+        public MainViewModel SignUp(string password = "secret1")
+        {
+            Screen<AuthenticationViewModel>().ShowRegistrationCommand.Execute(null);
+            var registration = Screen<RegistrationViewModel>();
+            Email = $"driver{Guid.NewGuid():N}@example.com";
+            registration.Login = Email;
+            registration.Password = password;
+            registration.SignUpCommand.Execute(null);
+            return Screen<MainViewModel>();
+        }
+
+        /// <summary>The login of the driver that <see cref="SignUp"/> registered.</summary>
+        public string Email { get; private set; }
 
         /// <summary>Waits until the condition holds (background work of the view models).</summary>
         public static void Until(Func<bool> condition, int timeoutMilliseconds = 20000)
