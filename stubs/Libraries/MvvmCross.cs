@@ -255,6 +255,12 @@ namespace Cirrious.MvvmCross.ViewModels
             ParameterValues = new Dictionary<string, object>(StringComparer.Ordinal);
             if (parameterValuesObject == null)
                 return;
+            if (parameterValuesObject is IDictionary<string, string> values) // taken as the values themselves, as MvvmCross does
+            {
+                foreach (var pair in values)
+                    ParameterValues[pair.Key] = pair.Value;
+                return;
+            }
             foreach (var property in parameterValuesObject.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
                 if (property.GetIndexParameters().Length == 0)
                     ParameterValues[property.Name] = property.GetValue(parameterValuesObject);

@@ -132,13 +132,13 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
 		/// </summary>
 		/// <param name="tripId">The trip identifier.</param>
 		/// <param name="tripOrderStatus">The trip status to change.</param>
-		public async void ChangeTripStatus(int tripId, TripOrderStatus tripOrderStatus)
+		public void ChangeTripStatus(int tripId, TripOrderStatus tripOrderStatus)
 		{
 			var needSync = true;
 
 			try
 			{
-				bool internetAvailable = await _toolService.IsInternetAvailableAsync();
+				bool internetAvailable = _toolService.IsInternetAvailable();
 
 				if (!internetAvailable)
 				{

@@ -35,7 +35,14 @@ namespace TELLALIX.Mobile.Core.ViewModels
             var cts = new CancellationTokenSource();
             var ct = cts.Token;
             var infoStartingTask = Task.Factory.StartNew(()=> ChangeStatus(TripOrderStatus.InProgress, cts), ct).ContinueWith((task)=> AfterTaskStatusChanged("Started successfully", "Start a trip(in progress)", ct), ct);
-            await infoStartingTask;
+            try
+            {
+                await infoStartingTask;
+            }
+            catch (OperationCanceledException)
+            {
+                // the status change failed and said so; the screen stays open
+            }
         }
 
         private void ChangeStatus(TripOrderStatus newStatus,CancellationTokenSource cts)
