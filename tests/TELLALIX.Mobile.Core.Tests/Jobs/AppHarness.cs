@@ -31,7 +31,8 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
 
         public string DataFolder { get; }
 
-        public TextWriter Output { get; } = TextWriter.Synchronized(new StringWriter());
+        /// <summary>What the stand-ins printed; ToString gives the text.</summary>
+        public TextWriter Output { get; } = new Printout();
 
         public TextPresenter Presenter { get; }
 
@@ -67,6 +68,34 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
                 if (DateTime.UtcNow > until)
                     throw new TimeoutException("condition not met in time");
                 Thread.Sleep(50);
+            }
+        }
+
+        private sealed class Printout : StringWriter
+        {
+            public override void Write(char value)
+            {
+                lock (this) base.Write(value);
+            }
+
+            public override void Write(string value)
+            {
+                lock (this) base.Write(value);
+            }
+
+            public override void Write(char[] buffer, int index, int count)
+            {
+                lock (this) base.Write(buffer, index, count);
+            }
+
+            public override void WriteLine(string value)
+            {
+                lock (this) base.WriteLine(value);
+            }
+
+            public override string ToString()
+            {
+                lock (this) return base.ToString();
             }
         }
 
