@@ -50,9 +50,9 @@ namespace TELLALIX.Mobile.Core.ViewModels
             Password = Password.Trim();
         }
 
-        protected override async void Validate()
+        protected override void Validate()
         {
-            var isConnected = await IsInternetConnectionAvailableAsync();
+            var isConnected = IsInternetConnectionAvailable();
 
             if (!isConnected)
             {
