@@ -146,8 +146,11 @@ sealed partial class Api
         return Json.Ok(true);
     }
 
+    /// <summary>The app asks the images' URL by a document's id: the document's first page answers.</summary>
     IResult PublicUrl(HttpContext ctx, User u, string type, int id)
     {
+        if (type == Store.Images)
+            id = store.Visible(type, u).Where(i => i.Item.Int("DocumentId") == id).OrderBy(i => i.Item.Int("PageNumber") ?? 0).FirstOrDefault()?.Id ?? 0;
         if (store.Find(type, id, u) == null) return Json.Fail(404, $"{type} {id} not found.");
         var key = store.PublicFiles.FirstOrDefault(p => p.Value == (type, id)).Key;
         if (key == null) store.PublicFiles[key = Guid.NewGuid().ToString("N")] = (type, id);
