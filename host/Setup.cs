@@ -63,6 +63,7 @@ namespace TELLALIX.Host
 
             var app = new App();
             app.Initialize();
+            Mvx.Resolve<ILocationService>(); // the device's position reaches ICurrentLocation from the start, as the location provider's does
             app.AppStart.Start();
             return presenter;
         }

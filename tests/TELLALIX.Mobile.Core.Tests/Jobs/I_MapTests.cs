@@ -1,0 +1,138 @@
+using System.Linq;
+using TELLALIX.Mobile.Core.AccessLayer.DataBase.Core;
+using TELLALIX.Mobile.Core.Entities.DTO;
+using TELLALIX.Mobile.Core.ViewModels;
+using Xunit;
+
+namespace TELLALIX.Mobile.Core.Tests.Jobs
+{
+    public class I_MapTests
+    {
+        private const string Big = "Big Rig Plaza", Goodyear = "Goodyear Fleet Center", Coast = "Space Coast Fuel";
+
+        /// <summary>A driver in Tampa (the host's position) on the map screen, with places in the atlas.</summary>
+        private static MapScreenViewModel Map(AppHarness app, bool goodyear = false)
+        {
+            using (var db = new SQLite.SQLiteConnection(Settings.AtlasDatabasePath))
+            {
+                foreach (var statement in SQLiteAtlasConnectionFactory.Schema.Split(';').Where(s => s.Trim() != ""))
+                    db.Execute(statement);
+                const string place = "INSERT INTO Location (Id, Name, Type, ImageCode, Tags, Latitude, Longitude, Address1, City, State, " +
+                                     "PostalCode, Phone, Website, ParkingSpaces, Showers) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)";
+                db.Execute(place, 1, Big, "Truckstop", "TS", "diesel", 27.96, -82.46, "1 Port Rd", "Tampa", "FL", "33602", "813-555-0100", null, "40", "12");
+                db.Execute(place, 2, Goodyear, "Service", "Goodyear", "Goodyear tires", 28.05, -82.40, null, "Tampa", "FL", null, null, null, null, null);
+                db.Execute(place, 3, Coast, "Truckstop", "TS", "diesel", 28.08, -80.61, null, "Melbourne", "FL", null, null, null, null, null);
+                db.Execute(place, 4, "Miami Stop", "Truckstop", "TS", "diesel", 25.76, -80.19, null, "Miami", "FL", null, null, null, null, null);
+                db.Execute("INSERT INTO City (City, State, Zip, Latitude, Longitude) VALUES ('Orlando', 'FL', '32801', 28.54, -81.38)");
+                db.Execute("INSERT INTO Tag (Name) VALUES ('Goodyear')");
+            }
+            var main = app.SignUp();
+            if (goodyear)
+                main.ShowServiceCenters();
+            else
+                main.ShowAtlas();
+            var map = app.Screen<MapScreenViewModel>();
+            if (!goodyear)
+                map.MapLoadedCommand.Execute(null);
+            AppHarness.Until(() => map.MapPins.Any());
+            return map;
+        }
+
+        private static string[] Names(MapScreenViewModel map) => map.AtlasLocationItems.Select(i => i.Name).ToArray();
+
+        [Fact]
+        public void I1_TheMapShowsThePlacesAroundTheDriverAndAddsThoseOfAPlaceMovedTo()
+        {
+            var map = Map(new AppHarness());
+            Assert.Equal(new[] { Big, Goodyear }, Names(map));
+            Assert.Equal("0.6 mi", map.AtlasLocationItems.First().Distance);
+
+            map.MapLocation = new Location { Lat = 28.08, Lng = -80.61 };
+
+            AppHarness.Until(() => map.MapPins.Count() == 3);
+            Assert.Equal(new[] { Big, Goodyear, Coast }, Names(map));
+        }
+
+        [Fact]
+        public void I2_ServiceCentersAndACitySearchedForAreFound()
+        {
+            var app = new AppHarness();
+            var map = Map(app, goodyear: true);
+            Assert.Equal(new[] { Goodyear }, Names(map));
+            AppHarness.Until(() => map.Tags.Any(t => t.Name == "Goodyear"));
+
+            map.SearchTagText = "";
+            map.SearchCityText = "Orl";
+            AppHarness.Until(() => map.Cities.Count() == 2);
+            map.SelectedCity = map.Cities.Last();
+            map.SearchCommand.Execute(null);
+
+            AppHarness.Until(() => map.MapPins.Count() == 3);
+            Assert.Equal("Orlando, FL", map.SearchCityText);
+            Assert.Equal(28.54, map.MapLocation.Lat);
+        }
+
+        [Fact]
+        public void I3_FiltersKeepThePlacesOfTheChosenTypeOrAmenity()
+        {
+            var app = new AppHarness();
+            var map = Map(app);
+            map.ShowFiltersCommand.Execute(null);
+            var filters = app.Screen<MapFiltersViewModel>();
+            Assert.Equal(new[] { "Places", "Service - Goodyear", "Truckstop - TS", "Features" },
+                filters.AllFilters.Select(f => f.Name).Take(4));
+
+            filters.AllFilters.Single(f => f.Name == "Showers").ToggleIsActiveCommand.Execute(null);
+            filters.ApplyFiltersCommand.Execute(null);
+
+            app.Screen<MapScreenViewModel>();
+            AppHarness.Until(() => map.MapPins.Count() == 1);
+            Assert.Equal(new[] { Big }, Names(map));
+            Assert.True(map.HasActiveFilters);
+        }
+
+        [Fact]
+        public void I4_APinOpensThePlaceCardAndItsFullDetails()
+        {
+            var app = new AppHarness();
+            var map = Map(app);
+            map.OnAtlasPinClickedCommand.Execute(map.MapPins.Single(p => p.LocationId == 2));
+            AppHarness.Until(() => H_DocumentTests.Printed(app).Contains("Goodyear pin tapped"));
+            app.Screen<AtlasLocationInfoShortViewModel>().CloseCommand.Execute(null);
+
+            map.OnAtlasPinClickedCommand.Execute(map.MapPins.Single(p => p.LocationId == 1));
+            var card = app.Screen<AtlasLocationInfoShortViewModel>();
+            Assert.Equal(new[] { Big, "1 Port Rd", "Tampa, FL", "Truckstop" }, new[] { card.Name, card.AddressLine1, card.AddressLine2, card.LocationType });
+            Assert.True(card.HasParking);
+
+            card.ShowFullInfoCommand.Execute(null);
+            var info = app.Screen<AtlasLocationInfoViewModel>();
+            Assert.Equal(new[] { Big, "Yes", "Yes", "No" }, new[] { info.Name, info.Parking, info.Showers, info.TruckWash });
+            Assert.True(info.ShowersVisible);
+            Assert.False(info.TruckWashVisible);
+        }
+
+        [Fact]
+        public void I5_APlaceIsCalledRoutedShownAndItsWeatherOpened()
+        {
+            var app = new AppHarness();
+            var map = Map(app);
+            map.OnAtlasPinClickedCommand.Execute(map.MapPins.Single(p => p.LocationId == 1));
+            var card = app.Screen<AtlasLocationInfoShortViewModel>();
+            card.PhoneCallCommand.Execute(null);
+            card.PathOnMapCommand.Execute(null);
+            card.ShowFullInfoCommand.Execute(null);
+            var info = app.Screen<AtlasLocationInfoViewModel>();
+            info.ShowOnMapCommand.Execute(null);
+            info.ShowOnWebCommand.Execute(null);
+            info.ShowWeatherCommand.Execute(null);
+
+            Assert.Equal(Settings.WeatherUrl + "/33602", app.Screen<WebViewModel>().Url);
+            var printed = H_DocumentTests.Printed(app);
+            Assert.Contains("[dial] 813-555-0100", printed);
+            Assert.Contains("[map] route from 27.951,-82.457 to 27.96,-82.46", printed);
+            Assert.Contains("[map] 27.96,-82.46 (Satellite)", printed);
+            AppHarness.Until(() => H_DocumentTests.Printed(app).Contains("Current agent does not set web site."));
+        }
+    }
+}
