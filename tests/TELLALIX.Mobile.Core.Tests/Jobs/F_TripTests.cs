@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Cirrious.CrossCore;
 using TELLALIX.Mobile.Core.AccessLayer.DataBase;
 using TELLALIX.Mobile.Core.AccessLayer.WebService.ServiceContracts;
@@ -49,11 +48,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             return trip;
         }
 
-        /// <summary>What the stand-ins printed (app.Output is a synchronized wrapper whose ToString is not the text).</summary>
-        private static string Printed(AppHarness app) =>
-            app.Output.GetType().GetField("_out", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(app.Output)?.ToString() ?? app.Output.ToString();
-
-        private static void Toasted(AppHarness app, string text) => AppHarness.Until(() => Printed(app).Contains(text));
+        private static void Toasted(AppHarness app, string text) => AppHarness.Until(() => app.Output.ToString().Contains(text));
 
         [Fact]
         public void F1_TripListShowsTheDispatchedTrips()
