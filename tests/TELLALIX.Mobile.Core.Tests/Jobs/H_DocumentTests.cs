@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
 using Cirrious.CrossCore;
 using TELLALIX.Mobile.Core.AccessLayer.DataBase;
 using TELLALIX.Mobile.Core.AccessLayer.WebService.ServiceContracts;
@@ -17,10 +16,6 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
     public class H_DocumentTests
     {
         private static byte[] Picture(int page) => new byte[] { 0x89, 0x50, 0x4E, 0x47, (byte)page };
-
-        /// <summary>What the stand-ins printed (toasts and alerts).</summary>
-        internal static string Printed(AppHarness app) =>
-            app.Output.GetType().GetField("_out", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(app.Output).ToString();
 
         /// <summary>A document with its pages, put on the server as another device of the driver would.</summary>
         private static Document OnServer(AppHarness app, string type, int pages = 1)
@@ -75,7 +70,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             create.DocumentType = "Fuel";
             create.Amount = 120.5m;
             create.SaveCommand.Execute(null);
-            AppHarness.Until(() => Printed(app).Contains("Please add at least one page."));
+            AppHarness.Until(() => app.Output.ToString().Contains("Please add at least one page."));
 
             var photo = Path.Combine(app.DataFolder, "page1.png");
             File.WriteAllBytes(photo, Picture(1));
@@ -120,13 +115,13 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             share.ToggleDocumentCommand.Execute(share.Documents.Single());
             share.Email = "dispatch@example";
             share.ShareCommand.Execute(null);
-            AppHarness.Until(() => Printed(app).Contains("Please enter a valid Email address"));
+            AppHarness.Until(() => app.Output.ToString().Contains("Please enter a valid Email address"));
 
             share.Email = "dispatch@example.com";
             share.ShareCommand.Execute(null);
 
             app.Screen<DocumentListViewModel>();
-            AppHarness.Until(() => Printed(app).Contains("Successfully shared 1 document with dispatch@example.com"));
+            AppHarness.Until(() => app.Output.ToString().Contains("Successfully shared 1 document with dispatch@example.com"));
         }
     }
 }

@@ -97,7 +97,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             var app = new AppHarness();
             var map = Map(app);
             map.OnAtlasPinClickedCommand.Execute(map.MapPins.Single(p => p.LocationId == 2));
-            AppHarness.Until(() => H_DocumentTests.Printed(app).Contains("Goodyear pin tapped"));
+            AppHarness.Until(() => app.Output.ToString().Contains("Goodyear pin tapped"));
             app.Screen<AtlasLocationInfoShortViewModel>().CloseCommand.Execute(null);
 
             map.OnAtlasPinClickedCommand.Execute(map.MapPins.Single(p => p.LocationId == 1));
@@ -128,11 +128,11 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             info.ShowWeatherCommand.Execute(null);
 
             Assert.Equal(Settings.WeatherUrl + "/33602", app.Screen<WebViewModel>().Url);
-            var printed = H_DocumentTests.Printed(app);
+            var printed = app.Output.ToString();
             Assert.Contains("[dial] 813-555-0100", printed);
             Assert.Contains("[map] route from 27.951,-82.457 to 27.96,-82.46", printed);
             Assert.Contains("[map] 27.96,-82.46 (Satellite)", printed);
-            AppHarness.Until(() => H_DocumentTests.Printed(app).Contains("Current agent does not set web site."));
+            AppHarness.Until(() => app.Output.ToString().Contains("Current agent does not set web site."));
         }
     }
 }
