@@ -33,10 +33,13 @@ namespace TELLALIX.Host
 
         public bool ShowViewModel(MvxViewModelRequest request)
         {
+            int position;
+            lock (_stack) position = _stack.Count;
             var viewModel = MvxViewModelLoader.LoadViewModel(request);
             lock (_stack)
             {
-                _stack.Add(viewModel);
+                // a screen that its own Init sends on to another one stays below that one
+                _stack.Insert(Math.Min(position, _stack.Count), viewModel);
                 Monitor.PulseAll(_stack);
             }
             return true;
