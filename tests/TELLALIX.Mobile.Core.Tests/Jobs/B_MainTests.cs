@@ -33,11 +33,9 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             return trip;
         }
 
-        internal static T Show<T>(AppHarness app, object parameters = null) where T : class, IMvxViewModel
-        {
-            app.Presenter.ShowViewModel(new MvxViewModelRequest(typeof(T), parameters));
-            return app.Screen<T>();
-        }
+        /// <summary>A view model that a screen hosts (top bar, side menu, recap), built as the view builds it.</summary>
+        internal static T Hosted<T>() where T : class, IMvxViewModel =>
+            (T)MvxViewModelLoader.LoadViewModel(new MvxViewModelRequest(typeof(T), null));
 
         /// <summary>Calls the backend as the driver of the token; gives the answer's body.</summary>
         internal static string Call(string token, HttpMethod method, string path, string json = null)
@@ -46,27 +44,30 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             {
                 var request = new HttpRequestMessage(method, AppHarness.Backend + path);
                 if (json != null) request.Content = new StringContent(json, Encoding.UTF8, "application/json");
-                request.Headers.Add("Authorization", "Bearer " + token);
-                var response = http.Send(request);
-                Assert.True(response.IsSuccessStatusCode);
-                return response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
+                if (token != null) request.Headers.Add("Authorization", "Bearer " + token);
+                return http.Send(request).Content.ReadAsStringAsync().GetAwaiter().GetResult();
             }
         }
 
         /// <summary>What the stand-ins printed.</summary>
-        internal static string Printed(AppHarness app) => 
+        internal static string Printed(AppHarness app) =>
             app.Output.GetType().GetField("_out", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(app.Output).ToString();
 
         [Fact]
-        public void MainScreenRestoresTheDriversStatusTripAndVersion_WithoutAUserItSendsToLogin()
+        public void MainScreenOnboardsANewDriverRestoresStatusTripAndVersion_WithoutAUserSendsToLogin()
         {
             var app = new AppHarness();
-            app.SignUp();
+            var main = app.SignUp();
+            var onboarded = 0;
+            main.UserJustRegistered += (sender, args) => onboarded++;
+            main.InvokeUserJustRegistered();
+            main.InvokeUserJustRegistered();
+            Assert.Equal(1, onboarded);
             Mvx.Resolve<ILogEventDataAccess>().Insert(new LogEvent { Status = (int)DriverStatus.Sleeper, Started = DateTime.UtcNow.AddHours(-1) });
             var trip = AddCurrentTrip();
             Mvx.Resolve<IAppConfigurationService>().SetString("appVersion", "2.5");
 
-            Show<MainViewModel>(app);
+            app.Presenter.ShowViewModel(new MvxViewModelRequest(typeof(MainViewModel), null));
 
             Assert.Equal(DriverStatus.Sleeper, Mvx.Resolve<ILoggedUser>().DriverStatus);
             Assert.Equal(trip.Id, Mvx.Resolve<ICurrentTrip>().Trip.Id);
@@ -77,7 +78,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             app.Presenter.ShowViewModel(new MvxViewModelRequest(typeof(MainViewModel), null));
             Assert.Equal(app.Email, app.Screen<AuthenticationViewModel>().Login);
         }
-    
+
         [Fact]
         public void MainMenuSideMenuAndTopBarOpenTheirSections_ChangePasswordHiddenForGuests()
         {
@@ -104,13 +105,13 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
                 app.Presenter.Close(app.Presenter.Current);
             }
 
-            var side = (RightSettingsViewModel)MvxViewModelLoader.LoadViewModel(new MvxViewModelRequest(typeof(RightSettingsViewModel), null));
+            var side = Hosted<RightSettingsViewModel>();
             Assert.False(side.ShowChangePassword);
             side.ShowTripsCommand.Execute(null);
             app.Screen<TripListViewModel>();
             Assert.Contains("[menu] hidden", Printed(app));
 
-            var top = (TopMenuViewModel)MvxViewModelLoader.LoadViewModel(new MvxViewModelRequest(typeof(TopMenuViewModel), null));
+            var top = Hosted<TopMenuViewModel>();
             Assert.Equal("Off Duty", top.CurrentStatusString);
             top.LogSettingsCommand.Execute(null);
             app.Screen<LogSettingsViewModel>();

@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
 using System.Net.Http;
+using System.Threading.Tasks;
 using Cirrious.CrossCore;
-using Cirrious.MvvmCross.ViewModels;
 using TELLALIX.Mobile.Core.AccessLayer.DataBase;
 using TELLALIX.Mobile.Core.BusinessLayer;
 using TELLALIX.Mobile.Core.Entities.DB;
@@ -16,9 +16,6 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
 {
     public class C_LogTests
     {
-        private static T Hosted<T>() where T : class, IMvxViewModel =>
-            (T)MvxViewModelLoader.LoadViewModel(new MvxViewModelRequest(typeof(T), null));
-
         /// <summary>Home time of today at the hour, in UTC.</summary>
         private static DateTime Today(double hours) =>
             TimeZoneInfo.ConvertTimeToUtc(Mvx.Resolve<ITimeZoneService>().GetLoggedUserNow().Date.AddHours(hours),
@@ -72,6 +69,134 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             Assert.Equal((int)DriverStatus.Sleeper, log.Statuses.Single(s => s.City == "Macon").DriverStatus);
             log.MoveToNextDayCommand.Execute(null);
             AppHarness.Until(() => log.LogDate == old.AddDays(1));
+        }
+    
+        [Fact]
+        public void EditDayEvents_WritesThePlaceBackAndUnsignsTheDay()
+        {
+            var app = new AppHarness();
+            var main = app.SignUp();
+            AddEvent(DriverStatus.OnDuty, Today(0), "Ocala");
+            AddEvent(DriverStatus.Driving, Today(0.5), "Orlando");
+            var today = Mvx.Resolve<ITimeZoneService>().GetLoggedUserNow().Date;
+            var headers = Mvx.Resolve<ILogHeaderDataAccess>();
+            headers.Insert(new DailyLogHeader { Date = today, DriverId = Mvx.Resolve<ILoggedUser>().User.Id, IsSigned = true });
+
+            main.ShowLogs();
+            app.Screen<LogViewModel>().GoToLogEditCommand.Execute(null);
+            var edit = app.Screen<LogEditBViewModel>();
+            AppHarness.Until(() => edit.StatusesList != null);
+            var position = edit.StatusesList.ToList().FindIndex(s => s.City == "Ocala");
+            edit.SelectedDriverStatus = edit.StatusesList[position];
+            edit.GetCurrentLocation.Execute(null);
+            AppHarness.Until(() => edit.SelectedDriverStatusCity == "Tampa");
+            edit.SaveCommand.Execute(position);
+
+            var events = Mvx.Resolve<ILogEventDataAccess>();
+            AppHarness.Until(() => events.SelectAll().Any(e => e.City == "Tampa" && e.State == "FL" && e.Status == (int)DriverStatus.OnDuty));
+            Assert.Contains(events.SelectAll(), e => e.City == "Orlando" && e.Started == Today(0.5));
+            AppHarness.Until(() => !headers.SelectAll().Single(h => h.Date == today).IsSigned);
+        }
+
+        [Fact]
+        public void EditHeader_RefusesAnOdometerGoingBack_SavesHeaderAndDriverName()
+        {
+            var app = new AppHarness();
+            var main = app.SignUp();
+            main.ShowLogs();
+            app.Screen<LogViewModel>().ShowEditHeaderCommand.Execute(null);
+            var edit = app.Screen<LogHeaderEditViewModel>();
+            AppHarness.Until(() => edit.DutyCycles != "");
+            edit.Driver = "Pat Long Hauler";
+            edit.Vehicle = "T-12";
+            edit.OdometerStart = "1000";
+            edit.OdometerEnd = "900";
+            edit.SaveHeaderCommand.Execute(null);
+            Assert.True(edit.Errors.ContainsKey("OdometerEnd"));
+
+            edit.OdometerEnd = "1250";
+            edit.SaveHeaderCommand.Execute(null);
+            var log = app.Screen<LogViewModel>();
+            AppHarness.Until(() => log.Vehicle == "T-12");
+            Assert.Equal("Pat Long Hauler", log.Driver);
+            Assert.Equal(1250, Mvx.Resolve<ILogHeaderDataAccess>().SelectAll().Single().OdometerEnd);
+            var token = Mvx.Resolve<ILoggedUser>().User.Token;
+            AppHarness.Until(() => Call(token, HttpMethod.Get, "/api/v2/LogHeaders").Contains("T-12"));
+            AppHarness.Until(() => Call(null, HttpMethod.Post, "/api/v1/account/login",
+                "{\"Login\":\"" + app.Email + "\",\"Password\":\"secret1\"}").Contains("Long Hauler"));
+        }
+
+        [Fact]
+        public void EnableLogbook_HidesTheOverlayAndTellsTheServer()
+        {
+            var email = $"driver{Guid.NewGuid():N}@example.com";
+            var login = "{\"Login\":\"" + email + "\",\"Password\":\"secret1\"}";
+            var token = Call(null, HttpMethod.Post, "/api/v1/account/DriverRegistration", login).Split("\"token\":\"")[1].Split('"')[0];
+            Call(token, HttpMethod.Post, "/api/v1/account/ChangeProfile", "{\"LogsEnabled\":false}");
+            var app = new AppHarness();
+            var authentication = app.Screen<AuthenticationViewModel>();
+            authentication.Login = email;
+            authentication.Password = "secret1";
+            authentication.WebAuthenticationCommand.Execute(null);
+            app.Screen<MainViewModel>().ShowLogs();
+            var log = app.Screen<LogViewModel>();
+            Assert.True(log.ShowDisabledOverlay);
+
+            log.RecapViewModel = Hosted<RecapViewModel>();
+            log.EnableLogbook.Execute(null);
+
+            Assert.False(log.ShowDisabledOverlay || log.RecapViewModel.ShowDisabledOverlay);
+            Assert.True(Mvx.Resolve<IUserDataAccess>().SelectAll().Single().LogsEnabled);
+            AppHarness.Until(() => Call(null, HttpMethod.Post, "/api/v1/account/login", login).Contains("\"LogsEnabled\":true"));
+        }
+
+        /// <summary>A driver registered days ago who drove 12 hours without a break yesterday and signed the day before.</summary>
+        private static DateTime OverDroveYesterday()
+        {
+            var users = Mvx.Resolve<IUserDataAccess>();
+            var user = Mvx.Resolve<ILoggedUser>().User;
+            user.RegistrationDate = DateTime.UtcNow.AddDays(-5);
+            users.Update(user);
+            AddEvent(DriverStatus.Driving, Today(-24));
+            AddEvent(DriverStatus.OffDuty, Today(-12));
+            var yesterday = Mvx.Resolve<ITimeZoneService>().GetLoggedUserNow().Date.AddDays(-1);
+            Mvx.Resolve<ILogHeaderDataAccess>().Insert(new DailyLogHeader { Date = yesterday.AddDays(-1), DriverId = user.Id, IsSigned = true });
+            return yesterday;
+        }
+
+        [Fact]
+        public async Task DayErrors_ShowOverDrivingAndUnsignedLog_TapOpensTheErrorDay()
+        {
+            var app = new AppHarness();
+            app.SignUp();
+            var yesterday = OverDroveYesterday();
+
+            var errors = Hosted<OnScreenErrorViewModel>();
+            await errors.CheckForErrors(yesterday);
+
+            Assert.StartsWith("Over Driving Hours at", errors.DrivingErrorString);
+            Assert.StartsWith("Break needed at", errors.BreakErrorString);
+            Assert.Equal("", errors.OnDutyErrorString);
+            Assert.True(errors.HasSigningError);
+            errors.Date = yesterday.AddDays(1);
+            errors.ErrorTappedCommand.Execute(null);
+            Assert.Equal(yesterday, app.Screen<LogViewModel>().LogDate.Date);
+        }
+
+        [Fact]
+        public void LogAudit_MarksTheMenuAndTheEarlierDayArrow()
+        {
+            var app = new AppHarness();
+            var main = app.SignUp();
+            OverDroveYesterday();
+
+            var top = Hosted<TopMenuViewModel>();
+            AppHarness.Until(() => top.HasLogErrors);
+            main.ShowLogs();
+            var log = app.Screen<LogViewModel>();
+            log.ResetButtonsStateCommand.Execute(null);
+            AppHarness.Until(() => log.ShowEarlierDateError);
+            Assert.False(log.ShowLaterDateError);
         }
     }
 }
