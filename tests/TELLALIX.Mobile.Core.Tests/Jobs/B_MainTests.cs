@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
 using System.Text;
 using Cirrious.CrossCore;
 using Cirrious.MvvmCross.ViewModels;
@@ -48,10 +47,6 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
                 return http.Send(request).Content.ReadAsStringAsync().GetAwaiter().GetResult();
             }
         }
-
-        /// <summary>What the stand-ins printed.</summary>
-        internal static string Printed(AppHarness app) =>
-            app.Output.GetType().GetField("_out", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(app.Output).ToString();
 
         [Fact]
         public void MainScreenOnboardsANewDriverRestoresStatusTripAndVersion_WithoutAUserSendsToLogin()
@@ -109,7 +104,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             Assert.False(side.ShowChangePassword);
             side.ShowTripsCommand.Execute(null);
             app.Screen<TripListViewModel>();
-            Assert.Contains("[menu] hidden", Printed(app));
+            Assert.Contains("[menu] hidden", app.Output.ToString());
 
             var top = Hosted<TopMenuViewModel>();
             Assert.Equal("Off Duty", top.CurrentStatusString);
