@@ -61,7 +61,7 @@ sealed partial class Api(Store store)
                 case "login":
                     var login = b.Str("Login");
                     var user = store.ByLogin(login) ?? store.ByEmail(login);
-                    if (user?.Password == null || user.Password != b.Str("Password")) return Json.Fail(401, "Incorrect login or password.");
+                    if (user?.Password == null || user.Password != b.Str("Password")) return Json.Fail(401, "Incorrect login or password or you are not a driver.");
                     Seen(user, b);
                     return Json.Ok(LoginResult(user, false));
                 case "logoff":

@@ -66,10 +66,10 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
 			_autoLogin.ForgetCredentials();
 			_authorize.LogOff(loggedUser.Id);
 			_userDataAccess.DeleteAll();
-			_loggedUser.User = null;
 			_isLogged = false;
 			var loggedOutEvent = LoggedOut;
 			loggedOutEvent?.Invoke(this, new EventArgs());
+			_loggedUser.User = null;
 
 			return true;
 		}

@@ -11,7 +11,7 @@ namespace TELLALIX.Mobile.Core.Utility.Configuration
         /// <summary>
         /// How often the geofence watcher checks the current location against the trip stops.
         /// </summary>
-        public static readonly TimeSpan AutoCheckinInterval = TimeSpan.FromMinutes(1);
+        public static TimeSpan AutoCheckinInterval = TimeSpan.FromMinutes(1);
 
         /// <summary>
         /// Culture used to format and parse dates and numbers sent to the server and shown to the driver.
