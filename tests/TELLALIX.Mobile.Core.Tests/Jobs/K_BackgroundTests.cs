@@ -29,10 +29,6 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
 
         private static User Driver => Get<ILoggedUser>().User;
 
-        /// <summary>What the stand-ins printed (Output is a synchronized writer around the text).</summary>
-        private static string Printed(AppHarness app) =>
-            app.Output.GetType().GetField("_out", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(app.Output).ToString();
-
         /// <summary>The device was offline and is back: the platform's tool service raises InternetConnectionChanged.</summary>
         private static void ConnectionComesBack()
         {
@@ -40,6 +36,14 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             tools.GetType().GetField("_available", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(tools, false);
             tools.IsInternetAvailable();
         }
+
+        /// <summary>Taps log in until the condition holds (a refused login may still be signing out).</summary>
+        private static void TapUntil(AuthenticationViewModel login, Func<bool> done) =>
+            AppHarness.Until(() =>
+            {
+                login.WebAuthenticationCommand.Execute(null);
+                return done();
+            });
 
         [Fact]
         public void K1_ConnectionBackSyncsWhatWasLeftAtMostHourly()
@@ -151,7 +155,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             status.SetDrivingCommand.Execute(null);
             status.ChangeStatusCommand.Execute(null);
 
-            AppHarness.Until(() => Printed(app).Contains("[notification] Your driving time is used up."));
+            AppHarness.Until(() => app.Output.ToString().Contains("[notification] Your driving time is used up."));
         }
 
         [Fact]
@@ -163,18 +167,16 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             login.Password = "wrong";
             login.WebAuthenticationCommand.Execute(null);
             AppHarness.Until(() => login.ValidationSummary == "Username or password is incorrect");
-            Assert.DoesNotContain("[crash]", Printed(app));
+            Assert.DoesNotContain("[crash]", app.Output.ToString());
 
             Settings.Url = AppHarness.Backend + "/moved/api/v1"; // the server answers 404
             login.Password = "secret1";
-            login.WebAuthenticationCommand.Execute(null);
-            AppHarness.Until(() => login.ValidationSummary.StartsWith("Sorry, some error occurred during authorization"));
-            Assert.Contains("[crash]", Printed(app));
+            TapUntil(login, () => login.ValidationSummary.StartsWith("Sorry, some error occurred during authorization"));
+            Assert.Contains("[crash]", app.Output.ToString());
 
             Settings.Url = AppHarness.Backend + "/api/v1";
-            login.WebAuthenticationCommand.Execute(null);
-            app.Screen<MainViewModel>();
-            Assert.Contains("[analytics] User logged in", Printed(app));
+            TapUntil(login, () => app.Presenter.WaitFor<MainViewModel>(500) != null);
+            Assert.Contains("[analytics] User logged in", app.Output.ToString());
         }
 
         [Fact]
