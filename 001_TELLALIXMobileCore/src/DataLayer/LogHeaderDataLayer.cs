@@ -68,6 +68,7 @@ namespace TELLALIX.Mobile.Core.DataLayer
                 return false;
             }
 
+            _logHeaderWebService.ConfirmLog(true, header.Date, loggedUser.Id, loggedUser.Token);
             header.NeedSync = true;
             header.IsSigned = true;
             var update = _logHeaderDataBaseAccess.Update(header, true);
