@@ -55,7 +55,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         private static void DrawSignature(AppHarness app, byte[] picture)
         {
             var signature = app.Screen<SignatureViewModel>();
-            Assert.NotNull(signature.SignatureData);
+            Assert.NotNull(signature.SignatureData); // the screen first shows the signature there is
             signature.SignaturePictureBytes = picture;
             signature.DrawPath = "M0,0 L20,10";
             signature.SaveSignatureCommand.Execute(null);
@@ -69,7 +69,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         }
 
         [Fact]
-        public void SignLog_AskesForASignature_SignsYesterday_AndTheServerRefusesToday()
+        public void SignLog_AsksForASignature_SignsYesterday_AndTheServerRefusesToday()
         {
             var app = new AppHarness();
             var log = Logs(app, 1);
@@ -129,9 +129,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             log.MoveToDayCommand.Execute(Today.AddDays(-20));
             AppHarness.Until(() => log.LogDate == Today.AddDays(-20));
             log.ShowLogShareCommand.Execute(null);
-            var share = app.Screen<LogShareViewModel>();
-            share.Dates.ForEach(d => d.Choosen = d.Date == Today.AddDays(-20));
-            share.GeneratePdfCommand.Execute(null);
+            app.Screen<LogShareViewModel>().GeneratePdfCommand.Execute(null);
             var older = File.ReadAllText(app.Screen<OpenPdfViewModel>().FileName, Encoding.Latin1);
             Assert.Contains("Log of " + Today.AddDays(-20).ToString("MM/dd/yyyy"), older);
         }

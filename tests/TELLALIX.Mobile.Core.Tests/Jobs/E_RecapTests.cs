@@ -1,20 +1,16 @@
 using System;
 using System.Linq;
 using Cirrious.CrossCore;
-using Cirrious.MvvmCross.ViewModels;
 using TELLALIX.Mobile.Core.AccessLayer.DataBase;
 using TELLALIX.Mobile.Core.ServiceLayer.PlatformSpecific;
 using TELLALIX.Mobile.Core.ViewModels;
 using Xunit;
+using static TELLALIX.Mobile.Core.Tests.Jobs.B_MainTests;
 
 namespace TELLALIX.Mobile.Core.Tests.Jobs
 {
     public class E_RecapTests
     {
-        /// <summary>A part of a screen that its view builds and hands to the screen's view model.</summary>
-        private static T Part<T>() where T : IMvxViewModel =>
-            (T)MvxViewModelLoader.LoadViewModel(new MvxViewModelRequest(typeof(T), null));
-
         [Fact]
         public void Recap_ShowsTheHoursLeftAfterAnHourOfDriving()
         {
@@ -22,7 +18,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             var main = app.SignUp();
             var now = Mvx.Resolve<ITimeZoneService>().GetLoggedUserNow();
             var start = now.TimeOfDay > TimeSpan.FromHours(1) ? now.TimeOfDay - TimeSpan.FromHours(1) : TimeSpan.Zero;
-            Part<TopMenuViewModel>().ChangeStatusCommand.Execute(null);
+            Hosted<TopMenuViewModel>().ChangeStatusCommand.Execute(null);
             var status = app.Screen<ChangeDriverStatusViewModel>();
             status.SetDrivingCommand.Execute(null);
             status.SelectedDriverStatusStartTime = start;
@@ -39,7 +35,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             app.Presenter.Close(dashboard);
             main.ShowRecap();
             var log = app.Screen<LogViewModel>();
-            log.RecapViewModel = Part<RecapViewModel>();
+            log.RecapViewModel = Hosted<RecapViewModel>();
             log.MoveToTodayCommand.Execute(null);
             var recap = log.RecapViewModel;
             AppHarness.Until(() => recap.CycleTimeRemainingString != "Loading...");
