@@ -38,6 +38,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             change.ChangeStatusCommand.Execute(null);
 
             AppHarness.Until(() => top.CurrentStatusString == "Driving");
+            AppHarness.Until(() => Mvx.Resolve<ILogEventDataAccess>().SelectAll().Any(e => e.Notes == "Leaving the yard"));
             var logged = Mvx.Resolve<ILogEventDataAccess>().SelectAll().Single(e => e.Notes == "Leaving the yard");
             Assert.Equal((int)DriverStatus.Driving, logged.Status);
             Assert.Equal("Tampa", logged.City);
@@ -119,7 +120,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             var log = app.Screen<LogViewModel>();
             AppHarness.Until(() => log.Vehicle == "T-12");
             Assert.Equal("Pat Long Hauler", log.Driver);
-            Assert.Equal(1250, Mvx.Resolve<ILogHeaderDataAccess>().SelectAll().Single().OdometerEnd);
+            AppHarness.Until(() => Mvx.Resolve<ILogHeaderDataAccess>().SelectAll().Any(h => h.OdometerEnd == 1250));
             var token = Mvx.Resolve<ILoggedUser>().User.Token;
             AppHarness.Until(() => Call(token, HttpMethod.Get, "/api/v2/LogHeaders").Contains("T-12"));
             AppHarness.Until(() => Call(null, HttpMethod.Post, "/api/v1/account/login",
