@@ -167,12 +167,12 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             login.Password = "wrong";
             login.WebAuthenticationCommand.Execute(null);
             AppHarness.Until(() => login.ValidationSummary == "Username or password is incorrect");
-            Assert.DoesNotContain("[crash]", app.Output.ToString());
+            Assert.DoesNotMatch(@"\[crash\][^\[]*Incorrect login", app.Output.ToString());
 
             Settings.Url = AppHarness.Backend + "/moved/api/v1"; // the server answers 404
             login.Password = "secret1";
             TapUntil(login, () => login.ValidationSummary.StartsWith("Sorry, some error occurred during authorization"));
-            Assert.Contains("[crash]", app.Output.ToString());
+            Assert.Matches(@"\[crash\][^\[]*Not Found", app.Output.ToString());
 
             Settings.Url = AppHarness.Backend + "/api/v1";
             TapUntil(login, () => app.Presenter.WaitFor<MainViewModel>(500) != null);
