@@ -48,7 +48,9 @@ namespace Stubs.Platform
                 {
                     _values[key] = value;
                 }
-                File.WriteAllText(_path, JsonConvert.SerializeObject(_values, Formatting.Indented));
+                // written beside, then moved over: a write cut short leaves the previous file
+                File.WriteAllText(_path + ".new", JsonConvert.SerializeObject(_values, Formatting.Indented));
+                File.Move(_path + ".new", _path, true);
             }
         }
 

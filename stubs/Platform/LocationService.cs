@@ -1,5 +1,6 @@
 // Stand-in for the Android app's location provider (ILocationService, and the source that keeps ICurrentLocation
-// up to date): the device's position is a setting; it is handed to ICurrentLocation at the start and on each request.
+// up to date): the device's position is a setting; it is handed to ICurrentLocation at the start, on each request and
+// each time the device moves.
 namespace Stubs.Platform
 {
     using System;
@@ -11,8 +12,8 @@ namespace Stubs.Platform
     public class LocationService : ILocationService
     {
         private readonly ICurrentLocation _currentLocation;
-        private readonly double _latitude;
-        private readonly double _longitude;
+        private double _latitude;
+        private double _longitude;
 
         /// <param name="currentLocation">The app's current location, fed by this service.</param>
         /// <param name="latitude">The device's latitude.</param>
@@ -31,6 +32,14 @@ namespace Stubs.Platform
         {
             Feed();
             LocationUpdated?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>The device moves: the new position is handed on as the provider hands on a fix.</summary>
+        public void MoveTo(double latitude, double longitude)
+        {
+            _latitude = latitude;
+            _longitude = longitude;
+            GetBestLocationImmediate();
         }
 
         private void Feed()

@@ -60,14 +60,13 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             Assert.Equal(1, onboarded);
             Mvx.Resolve<ILogEventDataAccess>().Insert(new LogEvent { Status = (int)DriverStatus.Sleeper, Started = DateTime.UtcNow.AddHours(-1) });
             var trip = AddCurrentTrip();
-            Mvx.Resolve<IAppConfigurationService>().SetString("appVersion", "2.5");
 
             app.Presenter.ShowViewModel(new MvxViewModelRequest(typeof(MainViewModel), null));
 
             Assert.Equal(DriverStatus.Sleeper, Mvx.Resolve<ILoggedUser>().DriverStatus);
             Assert.Equal(trip.Id, Mvx.Resolve<ICurrentTrip>().Trip.Id);
             var users = Mvx.Resolve<IUserDataAccess>();
-            Assert.Equal("2.5", users.SelectAll().Single().MobAppVersion);
+            Assert.Equal("1.0", users.SelectAll().Single().MobAppVersion); // the version the host writes at start
 
             users.DeleteAll();
             app.Presenter.ShowViewModel(new MvxViewModelRequest(typeof(MainViewModel), null));

@@ -143,8 +143,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             var log = app.Screen<LogViewModel>();
             Assert.True(log.ShowDisabledOverlay);
 
-            log.RecapViewModel = Hosted<RecapViewModel>();
-            log.EnableLogbook.Execute(null);
+            log.EnableLogbook.Execute(null); // the recap pane is the host's, as the layout's
 
             Assert.False(log.ShowDisabledOverlay || log.RecapViewModel.ShowDisabledOverlay);
             Assert.True(Mvx.Resolve<IUserDataAccess>().SelectAll().Single().LogsEnabled);

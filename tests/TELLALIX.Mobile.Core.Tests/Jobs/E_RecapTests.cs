@@ -35,7 +35,6 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             app.Presenter.Close(dashboard);
             main.ShowRecap();
             var log = app.Screen<LogViewModel>();
-            log.RecapViewModel = Hosted<RecapViewModel>();
             log.MoveToTodayCommand.Execute(null);
             var recap = log.RecapViewModel;
             AppHarness.Until(() => recap.CycleTimeRemainingString != "Loading...");

@@ -61,6 +61,9 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             var trip = list.ActiveTrips.Concat(list.CompletedTrips).Single(t => t.LoadReference == "LD-1001");
             Assert.Equal("Columbus, OH", trip.Origin);
             Assert.Equal("Cleveland, OH", trip.Destination);
+
+            app.Presenter.Execute($"do ShowTripCommand ActiveTrips[{list.ActiveTrips.IndexOf(trip)}]");
+            Assert.Equal(1, app.Screen<TripViewModel>().TripId);
         }
 
         [Fact]

@@ -1,5 +1,4 @@
 using System.Linq;
-using TELLALIX.Mobile.Core.AccessLayer.DataBase.Core;
 using TELLALIX.Mobile.Core.Entities.DTO;
 using TELLALIX.Mobile.Core.ViewModels;
 using Xunit;
@@ -10,22 +9,9 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
     {
         private const string Big = "Big Rig Plaza", Goodyear = "Goodyear Fleet Center", Coast = "Space Coast Fuel";
 
-        /// <summary>A driver in Tampa (the host's position) on the map screen, with places in the atlas.</summary>
+        /// <summary>A driver in Tampa (the host's position) on the map screen, with the host's sample places in the atlas.</summary>
         private static MapScreenViewModel Map(AppHarness app, bool goodyear = false)
         {
-            using (var db = new SQLite.SQLiteConnection(Settings.AtlasDatabasePath))
-            {
-                foreach (var statement in SQLiteAtlasConnectionFactory.Schema.Split(';').Where(s => s.Trim() != ""))
-                    db.Execute(statement);
-                const string place = "INSERT INTO Location (Id, Name, Type, ImageCode, Tags, Latitude, Longitude, Address1, City, State, " +
-                                     "PostalCode, Phone, Website, ParkingSpaces, Showers) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)";
-                db.Execute(place, 1, Big, "Truckstop", "TS", "diesel", 27.96, -82.46, "1 Port Rd", "Tampa", "FL", "33602", "813-555-0100", null, "40", "12");
-                db.Execute(place, 2, Goodyear, "Service", "Goodyear", "Goodyear tires", 28.05, -82.40, null, "Tampa", "FL", null, null, null, null, null);
-                db.Execute(place, 3, Coast, "Truckstop", "TS", "diesel", 28.08, -80.61, null, "Melbourne", "FL", null, null, null, null, null);
-                db.Execute(place, 4, "Miami Stop", "Truckstop", "TS", "diesel", 25.76, -80.19, null, "Miami", "FL", null, null, null, null, null);
-                db.Execute("INSERT INTO City (City, State, Zip, Latitude, Longitude) VALUES ('Orlando', 'FL', '32801', 28.54, -81.38)");
-                db.Execute("INSERT INTO Tag (Name) VALUES ('Goodyear')");
-            }
             var main = app.SignUp();
             if (goodyear)
                 main.ShowServiceCenters();
@@ -96,7 +82,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         {
             var app = new AppHarness();
             var map = Map(app);
-            map.OnAtlasPinClickedCommand.Execute(map.MapPins.Single(p => p.LocationId == 2));
+            app.Presenter.Execute("do OnAtlasPinClickedCommand MapPins[1]"); // the Goodyear pin, as a typed line picks it
             AppHarness.Until(() => app.Output.ToString().Contains("Goodyear pin tapped"));
             app.Screen<AtlasLocationInfoShortViewModel>().CloseCommand.Execute(null);
 
