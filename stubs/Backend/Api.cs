@@ -183,10 +183,10 @@ sealed partial class Api(Store store)
             {
                 case "getdriverlogs":
                     var logs = new JsonArray();
-                    foreach (var (local, e) in store.Day(u, Store.Zone(u, b.Int("TimeZone")), day.Value))
+                    foreach (var (_, e) in store.Day(u, Store.Zone(u, b.Int("TimeZone")), day.Value))
                         logs.Add(new JsonObject
                         {
-                            ["Id"] = e.Int("Id"), ["Date"] = Json.Iso(DateTime.SpecifyKind(local, DateTimeKind.Unspecified)),
+                            ["Id"] = e.Int("Id"), ["Date"] = Json.Iso(Json.Utc((e.Date("Started") ?? e.Date("Created")).Value)),
                             ["DriverStatus"] = e.Int("Status"), ["City"] = e.Str("City"), ["State"] = e.Str("State"), ["Note"] = e.Str("Notes")
                         });
                     return Json.Ok(logs);

@@ -55,8 +55,8 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             AddEvent(DriverStatus.Driving, Today(0.5), "Orlando");
             var old = Mvx.Resolve<ITimeZoneService>().GetLoggedUserNow().Date.AddDays(-20);
             var token = Mvx.Resolve<ILoggedUser>().User.Token;
-            Call(token, HttpMethod.Post, "/api/v2/LogEvents",
-                "{\"logEvent\":{\"Status\":4,\"City\":\"Macon\",\"Started\":\"" + Today(-20 * 24 + 3).ToString("o") + "\"}}");
+            Call(token, HttpMethod.Post, "/api/v2/LogEvents", "{\"logEvents\":[{\"Status\":4,\"City\":\"Macon\",\"Started\":\"" + Today(-20 * 24 + 3).ToString("o") +
+                "\"},{\"Status\":1,\"City\":\"Perry\",\"Started\":\"" + Today(-20 * 24 + 9).ToString("o") + "\"}]}");
 
             main.ShowLogs();
             var log = app.Screen<LogViewModel>();
@@ -68,6 +68,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             log.MoveToDayCommand.Execute(old);
             AppHarness.Until(() => log.LogDate == old && log.Statuses.Any(s => s.City == "Macon"));
             Assert.Equal((int)DriverStatus.Sleeper, log.Statuses.Single(s => s.City == "Macon").DriverStatus);
+            Assert.Equal(old.AddHours(9), log.Statuses.Single(s => s.City == "Perry").Date);
             log.MoveToNextDayCommand.Execute(null);
             AppHarness.Until(() => log.LogDate == old.AddDays(1));
         }
