@@ -154,7 +154,7 @@ sealed partial class Api(Store store)
         if (string.IsNullOrEmpty(newLogin)) return Json.Fail(400, "A new login is required.", "newLogin");
         if (string.IsNullOrEmpty(password)) return Json.Fail(400, "A password is required.", "password");
         var other = store.ByLogin(newLogin) ?? store.ByEmail(newLogin);
-        if (other != null && other != u) return Json.Fail(409, $"The login {newLogin} is already taken.", "newLogin");
+        if (other != null && other != u) return Json.Fail(400, $"The login {newLogin} is already taken.", "newLogin");
         u.Login = u.Email = newLogin;
         u.Password = password;
         store.Bind(u);

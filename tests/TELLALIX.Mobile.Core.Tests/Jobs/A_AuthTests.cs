@@ -111,9 +111,13 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
 
             main.ShowGuestRegistration();
             var register = app.Screen<GuestRegisterViewModel>();
+            register.Email = "driver@example.com";
+            register.Password = "secret1";
+            register.RegisterCommand.Execute(null);
+            AppHarness.Until(() => register.ValidationSummary == "This email can't be registered, please try another one.");
+
             var email = $"was{Guid.NewGuid():N}@example.com";
             register.Email = email;
-            register.Password = "secret1";
             register.RegisterCommand.Execute(null);
             app.Screen<MainViewModel>();
             Assert.False(Mvx.Resolve<ILoggedUser>().IsGuest);
