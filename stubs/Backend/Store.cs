@@ -216,7 +216,8 @@ sealed class Store
             AddUser(new User
             {
                 Id = d.Int("Id") ?? 0, Login = d.Str("Login"), Password = d.Str("Password"), FirstName = d.Str("FirstName"),
-                LastName = d.Str("LastName"), Email = d.Str("Email") ?? d.Str("Login"), TimeZoneName = d.Str("TimeZoneId")
+                LastName = d.Str("LastName"), Email = d.Str("Email") ?? d.Str("Login"), TimeZoneName = d.Str("TimeZoneId"),
+                RegistrationDate = d.Date("RegistrationDate") ?? DateTime.UtcNow
             });
         foreach (var p in List("Pois")) Add(Pois, p, null);
         foreach (var c in List("DriverCompanies")) Assign(DriverCompanies, c);

@@ -21,8 +21,8 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             TimeZoneInfo.ConvertTimeToUtc(Mvx.Resolve<ITimeZoneService>().GetLoggedUserNow().Date.AddHours(hours),
                 Mvx.Resolve<ITimeZoneService>().GetHomeTerminalTimeZone());
 
-        private static void AddEvent(DriverStatus status, DateTime startedUtc, string city = null) =>
-            Mvx.Resolve<ILogEventDataAccess>().Insert(new LogEvent { Status = (int)status, Started = startedUtc, City = city, Guid = Guid.NewGuid() });
+        private static void AddEvent(DriverStatus status, DateTime startedUtc, string city = null, bool send = true) =>
+            Mvx.Resolve<ILogEventDataAccess>().Insert(new LogEvent { Status = (int)status, Started = startedUtc, City = city, Guid = Guid.NewGuid() }, send);
 
         [Fact]
         public void ChangeDutyStatus_LogsItWithPlaceAndNote_TopBarAndServerFollow()
@@ -152,17 +152,22 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             AppHarness.Until(() => Call(null, HttpMethod.Post, "/api/v1/account/login", login).Contains("\"LogsEnabled\":true"));
         }
 
-        /// <summary>A driver registered days ago who drove 12 hours without a break yesterday and signed the day before.</summary>
-        private static DateTime OverDroveYesterday()
+        /// <summary>
+        ///     The sample driver, registered long ago, signs in; he drove 12 hours without a break yesterday and signed the day before
+        ///     (kept on this device: his data on the server stays as it is).
+        /// </summary>
+        private static DateTime OverDroveYesterday(AppHarness app)
         {
-            var users = Mvx.Resolve<IUserDataAccess>();
-            var user = Mvx.Resolve<ILoggedUser>().User;
-            user.RegistrationDate = DateTime.UtcNow.AddDays(-5);
-            users.Update(user);
-            AddEvent(DriverStatus.Driving, Today(-24));
-            AddEvent(DriverStatus.OffDuty, Today(-12));
+            var login = app.Screen<AuthenticationViewModel>();
+            login.Login = "driver@example.com";
+            login.Password = "secret1";
+            login.WebAuthenticationCommand.Execute(null);
+            app.Screen<MainViewModel>();
+            AddEvent(DriverStatus.Driving, Today(-24), send: false);
+            AddEvent(DriverStatus.OffDuty, Today(-12), send: false);
             var yesterday = Mvx.Resolve<ITimeZoneService>().GetLoggedUserNow().Date.AddDays(-1);
-            Mvx.Resolve<ILogHeaderDataAccess>().Insert(new DailyLogHeader { Date = yesterday.AddDays(-1), DriverId = user.Id, IsSigned = true });
+            var header = new DailyLogHeader { Date = yesterday.AddDays(-1), DriverId = Mvx.Resolve<ILoggedUser>().User.Id, IsSigned = true };
+            Mvx.Resolve<ILogHeaderDataAccess>().Insert(header, false);
             return yesterday;
         }
 
@@ -170,8 +175,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         public async Task DayErrors_ShowOverDrivingAndUnsignedLog_TapOpensTheErrorDay()
         {
             var app = new AppHarness();
-            app.SignUp();
-            var yesterday = OverDroveYesterday();
+            var yesterday = OverDroveYesterday(app);
 
             var errors = Hosted<OnScreenErrorViewModel>();
             await errors.CheckForErrors(yesterday);
@@ -189,8 +193,8 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         public void LogAudit_MarksTheMenuAndTheEarlierDayArrow()
         {
             var app = new AppHarness();
-            var main = app.SignUp();
-            OverDroveYesterday();
+            OverDroveYesterday(app);
+            var main = app.Screen<MainViewModel>();
 
             var top = Hosted<TopMenuViewModel>();
             AppHarness.Until(() => top.HasLogErrors);
