@@ -143,6 +143,9 @@ sealed partial class Api
             recs.Add(r);
         }
         foreach (var r in recs.Where(r => !r.SharedWith.Contains(email, StringComparer.OrdinalIgnoreCase))) r.SharedWith.Add(email.Trim());
+        // the mail itself is not sent by the stand-in: it prints what it would send
+        Console.WriteLine($"[mail] To: {email.Trim()}; Subject: Shared documents" + string.Concat(recs.Select(r =>
+            $"{Environment.NewLine}  {r.Item.Str("DocumentType")} (pages: {store.Visible(Store.Images, u).Count(i => i.Item.Int("DocumentId") == r.Id)})")));
         return Json.Ok(true);
     }
 

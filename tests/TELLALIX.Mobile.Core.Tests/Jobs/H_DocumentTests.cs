@@ -117,11 +117,22 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             share.ShareCommand.Execute(null);
             AppHarness.Until(() => app.Output.ToString().Contains("Please enter a valid Email address"));
 
-            share.Email = "dispatch@example.com";
-            share.ShareCommand.Execute(null);
+            var console = Console.Out;
+            var server = new StringWriter(); // the backend runs in this process: its console is the tests'
+            Console.SetOut(server);
+            try
+            {
+                share.Email = "dispatch@example.com";
+                share.ShareCommand.Execute(null);
 
-            app.Screen<DocumentListViewModel>();
-            AppHarness.Until(() => app.Output.ToString().Contains("Successfully shared 1 document with dispatch@example.com"));
+                app.Screen<DocumentListViewModel>();
+                AppHarness.Until(() => app.Output.ToString().Contains("Successfully shared 1 document with dispatch@example.com"));
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Contains("[mail] To: dispatch@example.com; Subject: Shared documents" + Environment.NewLine + "  Bill of lading (pages: 1)", server.ToString());
         }
     }
 }
