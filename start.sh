@@ -5,8 +5,9 @@ cd "$(dirname "$0")"
 port="${PORT:-5080}"
 dotnet build host/Host.csproj -v q -nologo >/dev/null
 dotnet build stubs/Backend/Backend.csproj -v q -nologo >/dev/null
-dotnet stubs/Backend/bin/Debug/net10.0/Backend.dll --urls "http://127.0.0.1:$port" --trips stubs/Backend/trips.json >backend.log 2>&1 &
+data="${DATA:-host/data}"
+dotnet stubs/Backend/bin/Debug/net10.0/Backend.dll --urls "http://127.0.0.1:$port" --trips stubs/Backend/trips.json --store "$data/backend.json" >backend.log 2>&1 &
 backend=$!
 trap 'kill $backend 2>/dev/null' EXIT
 until curl -s -o /dev/null "http://127.0.0.1:$port/"; do sleep 0.5; done
-dotnet host/bin/Debug/net10.0/TELLALIX.Host.dll --backend "http://127.0.0.1:$port" --data "${DATA:-host/data}" "$@"
+dotnet host/bin/Debug/net10.0/TELLALIX.Host.dll --backend "http://127.0.0.1:$port" --data "$data" "$@"

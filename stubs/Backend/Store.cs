@@ -1,5 +1,8 @@
-// Stand-in for the app's own backend: the in-memory data (drivers, tokens, one generic store for every entity type, deletions, trips from the start file).
+// Stand-in for the app's own backend: the data (drivers, tokens, one generic store for every entity type, deletions, trips from the start file),
+// in memory, or kept in the store file given at start.
+using System.Text.Json;
 using System.Text.Json.Nodes;
+using System.Text.Json.Serialization;
 
 namespace Backend;
 
@@ -202,6 +205,62 @@ sealed class Store
     public int Status(User u) =>
         Visible(LogEvents, u).OrderBy(r => r.Item.Date("Started") is DateTime d ? Json.Utc(d) : DateTime.MinValue)
             .Select(r => r.Item.Int("Status")).LastOrDefault() ?? 3;
+
+    #endregion
+
+    #region store file
+
+    /// <summary>What the store file keeps: the drivers, their tokens (by driver id), the entities, the deletions and the ids.</summary>
+    sealed class Saved
+    {
+        public List<User> Users;
+        public Dictionary<string, int> Tokens;
+        public Dictionary<string, List<Rec>> Types;
+        public Dictionary<string, List<(int Id, int? Owner, DateTime At)>> Deleted;
+        public Dictionary<string, int> LastId;
+        public Dictionary<string, (string Type, int Id)> PublicFiles;
+    }
+
+    static readonly JsonSerializerOptions FileOptions = new()
+    {
+        IncludeFields = true, PropertyNameCaseInsensitive = true, PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate
+    };
+
+    string _file, _written;
+
+    /// <summary>Keeps the data in the file from now on (none: in memory only); tells whether the file was there to load.</summary>
+    public bool Load(string file)
+    {
+        _file = file;
+        if (file == null || !File.Exists(file)) return false;
+        var saved = JsonSerializer.Deserialize<Saved>(File.ReadAllText(file), FileOptions);
+        foreach (var u in saved.Users) AddUser(u);
+        foreach (var (token, id) in saved.Tokens) _tokens[token] = Users.First(u => u.Id == id);
+        foreach (var (type, recs) in saved.Types) _types[type] = recs.ToDictionary(r => r.Id);
+        foreach (var (type, list) in saved.Deleted) _deleted[type] = list;
+        foreach (var (type, id) in saved.LastId) _lastId[type] = id;
+        foreach (var (key, f) in saved.PublicFiles) PublicFiles[key] = f;
+        return true;
+    }
+
+    /// <summary>Writes the data to the file when it changed: to a new file first, that then takes the old one's place.</summary>
+    public void Save()
+    {
+        if (_file == null) return;
+        lock (Gate)
+        {
+            var text = JsonSerializer.Serialize(new Saved
+            {
+                Users = Users, Tokens = _tokens.ToDictionary(t => t.Key, t => t.Value.Id),
+                Types = _types.ToDictionary(t => t.Key, t => t.Value.Values.ToList()), Deleted = _deleted, LastId = _lastId, PublicFiles = PublicFiles
+            }, FileOptions);
+            if (text == _written) return;
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(_file)));
+            File.WriteAllText(_file + ".tmp", text);
+            File.Move(_file + ".tmp", _file, true);
+            _written = text;
+        }
+    }
 
     #endregion
 

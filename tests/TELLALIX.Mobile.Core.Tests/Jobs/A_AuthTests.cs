@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -53,6 +54,23 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             Assert.Equal(("driver@example.com", "secret1"), (again.Login, again.Password));
             again.WebAuthenticationCommand.Execute(null);
             Assert.NotNull(presenter.WaitFor<MainViewModel>());
+        }
+
+        [Fact]
+        public void AfterTheServerRestartsOnItsStoreTheNextStartSignsInWithTheSavedTokenAndSavesTheProfile()
+        {
+            var store = Path.Combine(Path.GetTempPath(), "tellalix-" + Guid.NewGuid().ToString("N") + ".json");
+            var app = new AppHarness(backend: AppHarness.StartBackend("--store", store));
+            app.SignUp();
+
+            var presenter = new Setup { BackendUrl = AppHarness.StartBackend("--store", store), DataFolder = app.DataFolder, Output = app.Output }.Start();
+            presenter.WaitFor<AuthenticationViewModel>().WebAuthenticationCommand.Execute(null);
+            presenter.WaitFor<MainViewModel>().ShowAccount();
+            var profile = presenter.WaitFor<UserProfileViewModel>();
+            profile.AutoChangeStatus = true;
+            profile.SaveCommand.Execute(null);
+            Assert.NotNull(presenter.WaitFor<MainViewModel>());
+            Assert.False(StoredUser().NeedSync);
         }
 
         [Fact]

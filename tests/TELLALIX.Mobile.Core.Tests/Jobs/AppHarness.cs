@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -16,14 +17,16 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
     /// </summary>
     public sealed class AppHarness
     {
-        private static readonly Lazy<string> BackendUrl = new Lazy<string>(StartBackend);
+        private static readonly Lazy<string> BackendUrl =
+            new Lazy<string>(() => StartBackend("--trips", Path.Combine(AppContext.BaseDirectory, "trips.json")));
 
-        public AppHarness(string answers = "")
+        /// <param name="backend">The backend's URL; none: the one the tests share.</param>
+        public AppHarness(string answers = "", string backend = null)
         {
             DataFolder = Path.Combine(Path.GetTempPath(), "tellalix-" + Guid.NewGuid().ToString("N"));
             Presenter = new Setup
             {
-                BackendUrl = Backend, DataFolder = DataFolder, Input = new StringReader(answers), Output = Output
+                BackendUrl = backend ?? Backend, DataFolder = DataFolder, Input = new StringReader(answers), Output = Output
             }.Start();
         }
 
@@ -99,14 +102,14 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             }
         }
 
-        private static string StartBackend()
+        /// <summary>Starts a backend stand-in on a free port, with these arguments besides the URL; gives its URL.</summary>
+        internal static string StartBackend(params string[] arguments)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            var trips = Path.Combine(AppContext.BaseDirectory, "trips.json");
-            var args = new[] { "--urls", url, "--trips", trips };
+            var args = new[] { "--urls", url }.Concat(arguments).ToArray();
             Task.Run(() => System.Reflection.Assembly.Load("Backend").EntryPoint.Invoke(null, new object[] { args }));
             Until(() =>
             {
