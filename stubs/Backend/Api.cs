@@ -154,7 +154,7 @@ sealed partial class Api(Store store)
         if (string.IsNullOrEmpty(newLogin)) return Json.Fail(400, "A new login is required.", "newLogin");
         if (string.IsNullOrEmpty(password)) return Json.Fail(400, "A password is required.", "password");
         var other = store.ByLogin(newLogin) ?? store.ByEmail(newLogin);
-        if (other != null && other != u) return Json.Fail(409, $"The login {newLogin} is already taken.", "newLogin");
+        if (other != null && other != u) return Json.Fail(400, $"The login {newLogin} is already taken.", "newLogin");
         u.Login = u.Email = newLogin;
         u.Password = password;
         store.Bind(u);
@@ -183,10 +183,10 @@ sealed partial class Api(Store store)
             {
                 case "getdriverlogs":
                     var logs = new JsonArray();
-                    foreach (var (local, e) in store.Day(u, Store.Zone(u, b.Int("TimeZone")), day.Value))
+                    foreach (var (_, e) in store.Day(u, Store.Zone(u, b.Int("TimeZone")), day.Value))
                         logs.Add(new JsonObject
                         {
-                            ["Id"] = e.Int("Id"), ["Date"] = Json.Iso(DateTime.SpecifyKind(local, DateTimeKind.Unspecified)),
+                            ["Id"] = e.Int("Id"), ["Date"] = Json.Iso(Json.Utc((e.Date("Started") ?? e.Date("Created")).Value)),
                             ["DriverStatus"] = e.Int("Status"), ["City"] = e.Str("City"), ["State"] = e.Str("State"), ["Note"] = e.Str("Notes")
                         });
                     return Json.Ok(logs);
