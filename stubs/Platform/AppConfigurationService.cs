@@ -49,8 +49,9 @@ namespace Stubs.Platform
                     _values[key] = value;
                 }
                 // written beside, then moved over: a write cut short leaves the previous file
-                File.WriteAllText(_path + ".new", JsonConvert.SerializeObject(_values, Formatting.Indented));
-                File.Move(_path + ".new", _path, true);
+                var written = _path + "." + Path.GetRandomFileName();
+                File.WriteAllText(written, JsonConvert.SerializeObject(_values, Formatting.Indented));
+                File.Move(written, _path, true);
             }
         }
 
