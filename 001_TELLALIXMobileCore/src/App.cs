@@ -41,8 +41,10 @@ namespace TELLALIX.Mobile.Core
 
 			Mvx.LazyConstructAndRegisterSingleton<UserDaemon, UserDaemon>();
 			Mvx.LazyConstructAndRegisterSingleton<NetworkConnectionDaemon, NetworkConnectionDaemon>();
+			Mvx.LazyConstructAndRegisterSingleton<AutoCheckinDaemon, AutoCheckinDaemon>();
 			Mvx.Resolve<ISignature>();
 			Mvx.Resolve<NetworkConnectionDaemon>();
+			Mvx.Resolve<AutoCheckinDaemon>();
 
 			RegisterAppStart(Mvx.IocConstruct<CustomAppStart>());
 		}

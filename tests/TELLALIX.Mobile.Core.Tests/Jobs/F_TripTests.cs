@@ -24,7 +24,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         }
 
         /// <summary>A trip from Columbus (North Yard) to Cleveland put on the server for the signed-in driver.</summary>
-        private static int Dispatch(TripOrderStatus status)
+        internal static int Dispatch(TripOrderStatus status)
         {
             var trip = Mvx.Resolve<ITripOrderContractV2>().Create(new TripOrder
             {
@@ -37,7 +37,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
 
         private static TripOrderStatus OnServer(int tripId) => Mvx.Resolve<ITripOrderContractV2>().Get(tripId).TripStatus;
 
-        private static TripViewModel Open(AppHarness app, MainViewModel main, int tripId)
+        internal static TripViewModel Open(AppHarness app, MainViewModel main, int tripId)
         {
             main.ShowTrip(tripId.ToString());
             var trip = app.Screen<TripViewModel>();
@@ -48,7 +48,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             return trip;
         }
 
-        private static void Toasted(AppHarness app, string text) => AppHarness.Until(() => app.Output.ToString().Contains(text));
+        internal static void Toasted(AppHarness app, string text) => AppHarness.Until(() => app.Output.ToString().Contains(text));
 
         [Fact]
         public void F1_TripListShowsTheDispatchedTrips()

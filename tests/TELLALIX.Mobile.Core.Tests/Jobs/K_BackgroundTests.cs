@@ -110,38 +110,38 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         }
 
         [Fact]
-        public void K4_GeofenceWatcherTellsWhenTheTruckEntersAndLeavesAStop()
+        public void K4_ArrivingAtAndLeavingAStopOfTheTripInProgressChecksIn()
         {
-            new AppHarness().SignUp();
-            var id = Driver.Id;
-            var yard = new Poi { PoiName = "Tampa yard", Lat = 27.953, Lng = -82.457 };
-            Get<IPoiDataAccess>().Insert(yard);
-            var trip = new Trip { DriverId = id, TripStatus = TripOrderStatus.InProgress, LoadNumber = "LD-K4" };
-            Get<ITripDataAccess>().Insert(trip);
-            Get<ITripStopDataAccess>().Insert(new TripStop { TripId = trip.Id, PoIid = yard.Id });
-            var watcher = Get<IGeofenceWatcher>();
-            var entered = new List<int>();
-            var exited = new List<int>();
-            watcher.PoiEntered += (sender, e) => entered.Add(e.PoiId);
-            watcher.PoiExited += (sender, e) => exited.Add(e.PoiId);
+            var app = new AppHarness();
+            var main = app.SignUp();
+            var tripId = F_TripTests.Dispatch(TripOrderStatus.Pending); // first stop: North Yard
+            AppHarness.Until(() => Get<IPoiDataAccess>().Select(1) != null);
             var tick = Config.AutoCheckinInterval;
             Config.AutoCheckinInterval = TimeSpan.FromMilliseconds(100);
             try
             {
-                watcher.Register(trip.Id, Get<ITripService>().LoadTripById(id, trip.Id).TripStops);
-                Get<ICurrentLocation>().Location = new Location { Lat = 27.951, Lng = -82.457 }; // 220 m south of the yard
-                watcher.Start();
-                AppHarness.Until(() => entered.Contains(yard.Id));
-                Get<ICurrentLocation>().Location = new Location { Lat = 27.96, Lng = -82.457 }; // 1 km north
-                AppHarness.Until(() => exited.Contains(yard.Id));
-                Assert.Single(entered);
+                var trip = F_TripTests.Open(app, main, tripId);
+                trip.AcceptTripCommand.Execute(null);
+                F_TripTests.Toasted(app, "Accepted successfully");
+                trip.StartTripCommand.Execute(null);
+                app.Screen<StartTripViewModel>().StartTripCommand.Execute(null);
+                F_TripTests.Toasted(app, "Started successfully");
+
+                Get<ICurrentLocation>().Location = new Location { Lat = 39.9594, Lng = -82.9988 }; // 200 m south of the yard
+                AppHarness.Until(() => Checkins(tripId).Contains("Arrive"));
+                Get<ICurrentLocation>().Location = new Location { Lat = 39.9702, Lng = -82.9988 }; // 1 km north
+                AppHarness.Until(() => Checkins(tripId).Contains("Depart"));
+                Assert.Equal(new[] { "Arrive", "Depart" }, Checkins(tripId));
             }
             finally
             {
-                watcher.Stop(true);
+                Get<IGeofenceWatcher>().Stop(true);
                 Config.AutoCheckinInterval = tick;
             }
         }
+
+        private static string[] Checkins(int tripId) =>
+            Get<ITripCheckinContract>().Index().Where(c => c.TripId == tripId && c.POI_Id == 1).Select(c => c.Type).ToArray();
 
         [Fact]
         public void K5_DrivingStatusSchedulesTheHoursOfServiceReminders()
