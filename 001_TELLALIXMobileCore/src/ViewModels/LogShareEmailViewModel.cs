@@ -1,7 +1,20 @@
+using System.Windows.Input;
+using TELLALIX.Mobile.Core.ServiceLayer.PlatformSpecific;
+using Cirrious.MvvmCross.ViewModels;
+
 namespace TELLALIX.Mobile.Core.ViewModels
 {
     public class LogShareEmailViewModel: BaseViewModel
     {
+        private readonly IToolService _toolService;
+        private readonly ICommand _sendCommand;
+
+        public LogShareEmailViewModel(IToolService toolService)
+        {
+            _toolService = toolService;
+            _sendCommand = new MvxCommand(DoSendCommand);
+        }
+
         public void Init(string subject = "", string link = "")
         {
             _subject = subject;
@@ -13,5 +26,13 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
         private string _link;
         public string Link { get { return _link; } }
+
+        public ICommand SendCommand { get { return _sendCommand; } }
+
+        private void DoSendCommand()
+        {
+            _toolService.SendEmail(new string[0], _subject, _link);
+            DoCloseCommand();
+        }
     }
 }

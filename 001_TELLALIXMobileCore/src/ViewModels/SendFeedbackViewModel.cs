@@ -2,6 +2,9 @@ namespace TELLALIX.Mobile.Core.ViewModels
 {
     #region Namespaces
 
+    using System.Windows.Input;
+    using Cirrious.MvvmCross.ViewModels;
+    using ServiceLayer.PlatformSpecific;
     using Utility.Configuration;
 
     #endregion
@@ -11,9 +14,23 @@ namespace TELLALIX.Mobile.Core.ViewModels
     /// </summary>
     public class SendFeedbackViewModel : BaseViewModel
     {
+        private readonly IToolService _toolService;
+
+        private readonly ICommand _sendCommand;
+
         private string _body = string.Empty;
 
         private string _subject = "need help";
+
+        /// <summary>
+        /// Initializes the send command
+        /// </summary>
+        /// <param name="toolService">Tool service, to send the mail</param>
+        public SendFeedbackViewModel(IToolService toolService)
+        {
+            _toolService = toolService;
+            _sendCommand = new MvxCommand(DoSendCommand);
+        }
 
         /// <summary>
         /// Gets or sets the subject
@@ -59,6 +76,17 @@ namespace TELLALIX.Mobile.Core.ViewModels
         }
 
         /// <summary>
+        /// Gets the command that sends the mail and closes the screen
+        /// </summary>
+        public ICommand SendCommand
+        {
+            get
+            {
+                return _sendCommand;
+            }
+        }
+
+        /// <summary>
         /// Inits body and subject
         /// </summary>
         /// <param name="body">body parameter</param>
@@ -67,6 +95,12 @@ namespace TELLALIX.Mobile.Core.ViewModels
         {
             _body = body;
             _subject = string.IsNullOrWhiteSpace(subject) ? "need help" : subject;
+        }
+
+        private void DoSendCommand()
+        {
+            _toolService.SendEmail(To, Subject, Body);
+            DoCloseCommand();
         }
     }
 }

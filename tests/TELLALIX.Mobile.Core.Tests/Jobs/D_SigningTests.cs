@@ -135,7 +135,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         }
 
         [Fact]
-        public void LogEmail_GivesALinkWithTheEncryptedDatesAndDriver()
+        public void LogEmail_MailsALinkWithTheEncryptedDatesAndDriver()
         {
             var app = new AppHarness();
             app.SignUp().ShowLogs();
@@ -147,6 +147,10 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             Assert.Equal(Today.ToString("MM/dd/yyyy"), encryption.DesDecrypt(query["Date"]));
             Assert.Equal(Mvx.Resolve<ILoggedUser>().User.Id.ToString(), encryption.DesDecrypt(query["DriverId"]));
             Assert.Equal("HOS Log", email.Subject);
+
+            email.SendCommand.Execute(null);
+            app.Screen<LogShareViewModel>();
+            Assert.Contains("Subject: HOS Log" + Environment.NewLine + email.Link, app.Output.ToString());
         }
     }
 }

@@ -69,7 +69,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         }
 
         [Fact]
-        public void FeedbackOnAPlaceIsAddressedToSupportWithThePlaceNameAndCoordinates()
+        public void FeedbackOnAPlaceIsMailedToSupportWithThePlaceNameAndCoordinates()
         {
             var app = new AppHarness();
             using (var atlas = new SQLite.SQLiteConnection(Path.Combine(app.DataFolder, "atlas.db3")))
@@ -86,6 +86,10 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             Assert.Equal(Config.FeedbackEmails, feedback.To);
             Assert.Equal("Location Info", feedback.Subject);
             Assert.Equal("Location name: Big Rig Stop\nCoordinates: 27.5, -82.25", feedback.Body);
+
+            feedback.SendCommand.Execute(null);
+            app.Screen<AtlasLocationInfoViewModel>();
+            Assert.Contains($"[mail] To: {string.Join(", ", Config.FeedbackEmails)}; Subject: Location Info", app.Output.ToString());
         }
     }
 }
