@@ -118,12 +118,11 @@ namespace TELLALIX.Mobile.Core.ViewModels
                     e.LogWithContext("Error while syncing trips on creation");
                 }
 
+                DoCloseCommand();
                 if (_from == FromTrips)
                 {
                     DoShowViewModel<TripListViewModel>();
-                    return;
                 }
-                DoCloseCommand();
             }
             catch (Exception ex)
             {

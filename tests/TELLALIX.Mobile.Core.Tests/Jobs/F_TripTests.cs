@@ -159,7 +159,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         }
 
         [Fact]
-        public void F9_AddATripFromALoadNeedsOriginAndDestinationAndReachesTheServer()
+        public void F9_AddATripFromALoadNeedsOriginAndDestination_TheListShowsItAndBackLeavesTheForm()
         {
             var app = new AppHarness();
             app.SignUp().CreateTripFromLoad("LD-77");
@@ -169,9 +169,17 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             Toasted(app, "Please enter the origin and the destination of the trip.");
 
             add.Destination = "Dayton, OH";
+            add.PickUpDate = new DateTime(2030, 5, 1);
             add.SaveCommand.Execute(null);
-            app.Screen<TripListViewModel>();
+            var list = app.Screen<TripListViewModel>();
             Assert.Contains(Mvx.Resolve<ITripOrderContractV2>().Index(), t => t.LoadNumber == "LD-77" && t.Destination == "Dayton, OH");
+            list.ShowTripListCommand.Execute(null);
+            AppHarness.Until(() => list.ActiveTrips.Any(t => t.LoadReference == "LD-77"));
+            var trip = list.ActiveTrips.Single(t => t.LoadReference == "LD-77");
+            Assert.Equal(("Columbus, OH", "Dayton, OH", new DateTime(2030, 5, 1)), (trip.Origin, trip.Destination, trip.PickUpDate));
+
+            app.Presenter.Close(list);
+            Assert.IsType<MainViewModel>(app.Presenter.Current);
         }
     }
 }

@@ -19,9 +19,14 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
             return item.ToDto();
         }
 
+        /// <summary>
+        /// PickUpDate is computed from the order's stops; an order without them (a trip added here) keeps the local value.
+        /// </summary>
         protected override DB.Trip ToEntity(DTO.TripOrder item)
         {
-            return item.ToEntity();
+            var trip = item.ToEntity();
+            trip.PickUpDate = trip.PickUpDate ?? DataAccess.HardSelect(item.Id)?.PickUpDate;
+            return trip;
         }
     }
 }
