@@ -68,7 +68,11 @@ namespace TELLALIX.Mobile.Core.DataLayer
                 return false;
             }
 
-            _logHeaderWebService.ConfirmLog(true, header.Date, loggedUser.Id, loggedUser.Token);
+            if (!_logHeaderWebService.ConfirmLog(true, header.Date, loggedUser.Id, loggedUser.Token))
+            {
+                return false;
+            }
+
             header.NeedSync = true;
             header.IsSigned = true;
             var update = _logHeaderDataBaseAccess.Update(header, true);

@@ -69,7 +69,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         }
 
         [Fact]
-        public void SignLog_AsksForASignature_SignsYesterday_AndTheServerRefusesToday()
+        public void SignLog_AsksForASignature_SignsYesterdayOnceTheServerAgrees_AndTheServerRefusesToday()
         {
             var app = new AppHarness();
             var log = Logs(app, 1);
@@ -79,9 +79,15 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
 
             unsigned.ShowSignatureCommand.Execute(null);
             DrawSignature(app, new byte[] { 1, 2, 3 });
-            var signed = Sign(app, app.Screen<SignLogViewModel>());
+            var headers = Mvx.Resolve<ILogHeaderDataAccess>();
+            Settings.Url = AppHarness.Backend + "/moved/api/v1"; // the server answers 404: a refusal that throws nothing
+            var declined = Sign(app, app.Screen<SignLogViewModel>());
+            Settings.Url = AppHarness.Backend + "/api/v1";
+            Assert.False(declined.SignedLogData.Confirmed);
+            Assert.False(headers.SelectAll().Single(h => h.Date == Today.AddDays(-1)).IsSigned);
+            var signed = Sign(app, declined);
             Assert.True(signed.SignedLogData.Confirmed);
-            Assert.True(Mvx.Resolve<ILogHeaderDataAccess>().SelectAll().Single(h => h.Date == Today.AddDays(-1)).IsSigned);
+            Assert.True(headers.SelectAll().Single(h => h.Date == Today.AddDays(-1)).IsSigned);
             AppHarness.Until(() => ServerHeader(Today.AddDays(-1)).SignLog);
 
             while (!(app.Presenter.Current is LogViewModel))
