@@ -46,7 +46,11 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
 
         private static InspectionStartViewModel Inspection(AppHarness app, InspectionMode mode)
         {
-            app.SignUp().ShowLogs();
+            app.SignUp().ShowDvir();
+            var dvir = app.Screen<DvirViewModel>();
+            dvir.VehicleNumber = "TRUCK-7";
+            dvir.VehicleDefects = "Left mirror";
+            dvir.SaveCommand.Execute(null);
             D_SigningTests.FillHeader(app, app.Screen<LogViewModel>()).GoToInspectionCommand.Execute(null);
             var start = app.Screen<InspectionStartViewModel>();
             start.InspectMode = mode;
@@ -75,7 +79,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         }
 
         [Fact]
-        public void InspectionPdf_HasAPagePerDay()
+        public void InspectionPdf_HasAPagePerDayAndTheDaysDvir()
         {
             var app = new AppHarness();
             Inspection(app, InspectionMode.Pdf);
@@ -85,6 +89,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             Assert.Equal("InspectionLog.pdf", Path.GetFileName(file));
             foreach (var day in new[] { 0, 1, 2 })
                 Assert.Contains("Driver's daily log " + Today.AddDays(-day).ToString("MM/dd/yyyy"), pdf);
+            Assert.Contains("Inspection: vehicle TRUCK-7 defects Left mirror", pdf);
         }
     }
 }

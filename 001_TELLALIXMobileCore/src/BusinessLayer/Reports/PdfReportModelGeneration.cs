@@ -63,8 +63,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer.Reports
     protected Dvir GetDvir(DateTime date)
     {
       var userId = LoggedUser.User.Id;
-      var utcDate = date.FromHomeToUtc();
-      var dvir = _dvirDataBaseService.Get(utcDate, userId);
+      var dvir = _dvirDataBaseService.Get(date, userId);
 
       return dvir;
     }
