@@ -48,7 +48,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         [Fact]
         public void K1_ConnectionBackSyncsWhatWasLeftAtMostHourly()
         {
-            new AppHarness().SignUp();
+            new AppHarness().SignUp(); // the connection was found at start, before the login: nothing to sync then
             var users = Get<IUserDataAccess>();
             var user = users.Select(Driver.Id);
             user.FirstName = "Dana";
@@ -57,17 +57,15 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             Get<ILoggedUser>().User = user;
             var events = Get<ILogEventDataAccess>();
             events.Insert(new LogEvent { Status = (int)DriverStatus.OnDuty, Started = DateTime.UtcNow, City = "Tampa" });
-            var config = Get<IAppConfigurationService>();
 
-            config.SetString("lastBackgroundSyncTime", DateTime.UtcNow.AddMinutes(-10).ToString());
-            ConnectionComesBack();
-            Thread.Sleep(1500);
-            Assert.Single(events.SelectAllCreated());
-
-            config.SetString("lastBackgroundSyncTime", DateTime.UtcNow.AddHours(-2).ToString());
             ConnectionComesBack();
             AppHarness.Until(() => !users.Select(user.Id).NeedSync && !events.SelectAllCreated().Any());
             Assert.Equal("Dana", Get<IAccountContract>().Login(new LogIn { Login = user.Login, Password = "secret1" }).FirstName);
+
+            events.Insert(new LogEvent { Status = (int)DriverStatus.OffDuty, Started = DateTime.UtcNow, City = "Tampa" });
+            ConnectionComesBack();
+            Thread.Sleep(1500);
+            Assert.Single(events.SelectAllCreated()); // synced less than an hour ago
         }
 
         [Fact]

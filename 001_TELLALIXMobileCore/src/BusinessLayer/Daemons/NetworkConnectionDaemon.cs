@@ -12,12 +12,14 @@ namespace TELLALIX.Mobile.Core.BusinessLayer.Daemons
         private readonly IToolService _toolService;
         private readonly ISynchronize _synchronize;
         private readonly IAppConfigurationService _configurationService;
+        private readonly ILoggedUser _loggedUser;
 
-        public NetworkConnectionDaemon(IToolService toolService, ISynchronize synchronize, IAppConfigurationService configurationService)
+        public NetworkConnectionDaemon(IToolService toolService, ISynchronize synchronize, IAppConfigurationService configurationService, ILoggedUser loggedUser)
         {
             _toolService = toolService;
             _synchronize = synchronize;
             _configurationService = configurationService;
+            _loggedUser = loggedUser;
             _toolService.InternetConnectionChanged += OnInternetConnectionChanged;
         }
 
@@ -55,6 +57,11 @@ namespace TELLALIX.Mobile.Core.BusinessLayer.Daemons
                     lastBackgroundSyncTime = default(DateTime);
                 }
                 if (lastBackgroundSyncTime > DateTime.UtcNow.AddHours(-1))
+                {
+                    return;
+                }
+
+                if (_loggedUser.User == null)
                 {
                     return;
                 }
