@@ -21,7 +21,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
                 ? atlasLocation.State
                 : $"{atlasLocation.City}, {atlasLocation.State}";
             LocationType = AtlasLocationTypeFactory.Produce(atlasLocation.Type, atlasLocation.Image);
-            if (location == null || !location.IsDefined())
+            if (location == null || !location.IsDefined() || atlasLocation.Name == "No Search Results") // that row is no place
             {
                 return;
             }

@@ -41,7 +41,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         private static string[] Names(MapScreenViewModel map) => map.AtlasLocationItems.Select(i => i.Name).ToArray();
 
         [Fact]
-        public void I1_TheMapShowsThePlacesAroundTheDriverAndAddsThoseOfAPlaceMovedTo()
+        public void I1_TheMapShowsThePlacesAroundTheDriverAndAddsThoseOfAPlaceMovedTo_NoResultsHasNoDistance()
         {
             var map = Map(new AppHarness());
             Assert.Equal(new[] { Big, Goodyear }, Names(map));
@@ -51,6 +51,11 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
 
             AppHarness.Until(() => map.MapPins.Count() == 3);
             Assert.Equal(new[] { Big, Goodyear, Coast }, Names(map));
+
+            map.SearchTagText = "nothing like it";
+            map.SearchCommand.Execute(null);
+            AppHarness.Until(() => Names(map).SequenceEqual(new[] { "No Search Results" }));
+            Assert.Null(map.AtlasLocationItems.Single().Distance);
         }
 
         [Fact]
