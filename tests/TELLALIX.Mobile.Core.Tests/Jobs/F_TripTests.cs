@@ -24,7 +24,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         }
 
         /// <summary>A trip from Columbus (North Yard) to Cleveland put on the server for the signed-in driver.</summary>
-        private static int Dispatch(TripOrderStatus status)
+        internal static int Dispatch(TripOrderStatus status)
         {
             var trip = Mvx.Resolve<ITripOrderContractV2>().Create(new TripOrder
             {
@@ -37,7 +37,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
 
         private static TripOrderStatus OnServer(int tripId) => Mvx.Resolve<ITripOrderContractV2>().Get(tripId).TripStatus;
 
-        private static TripViewModel Open(AppHarness app, MainViewModel main, int tripId)
+        internal static TripViewModel Open(AppHarness app, MainViewModel main, int tripId)
         {
             main.ShowTrip(tripId.ToString());
             var trip = app.Screen<TripViewModel>();
@@ -48,7 +48,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             return trip;
         }
 
-        private static void Toasted(AppHarness app, string text) => AppHarness.Until(() => app.Output.ToString().Contains(text));
+        internal static void Toasted(AppHarness app, string text) => AppHarness.Until(() => app.Output.ToString().Contains(text));
 
         [Fact]
         public void F1_TripListShowsTheDispatchedTrips()
@@ -162,7 +162,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         }
 
         [Fact]
-        public void F9_AddATripFromALoadNeedsOriginAndDestinationAndReachesTheServer()
+        public void F9_AddATripFromALoadNeedsOriginAndDestination_TheListShowsItAndBackLeavesTheForm()
         {
             var app = new AppHarness();
             app.SignUp().CreateTripFromLoad("LD-77");
@@ -172,9 +172,17 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             Toasted(app, "Please enter the origin and the destination of the trip.");
 
             add.Destination = "Dayton, OH";
+            add.PickUpDate = new DateTime(2030, 5, 1);
             add.SaveCommand.Execute(null);
-            app.Screen<TripListViewModel>();
+            var list = app.Screen<TripListViewModel>();
             Assert.Contains(Mvx.Resolve<ITripOrderContractV2>().Index(), t => t.LoadNumber == "LD-77" && t.Destination == "Dayton, OH");
+            list.ShowTripListCommand.Execute(null);
+            AppHarness.Until(() => list.ActiveTrips.Any(t => t.LoadReference == "LD-77"));
+            var trip = list.ActiveTrips.Single(t => t.LoadReference == "LD-77");
+            Assert.Equal(("Columbus, OH", "Dayton, OH", new DateTime(2030, 5, 1)), (trip.Origin, trip.Destination, trip.PickUpDate));
+
+            app.Presenter.Close(list);
+            Assert.IsType<MainViewModel>(app.Presenter.Current);
         }
     }
 }
