@@ -16,7 +16,6 @@ using TELLALIX.Mobile.Core.Utility.Configuration;
 using TELLALIX.Mobile.Core.ViewModels;
 using Xunit;
 using LogIn = TELLALIX.Mobile.Core.AccessLayer.WebService.DataContracts.Requests.LogIn;
-using Location = TELLALIX.Mobile.Core.Entities.DTO.Location;
 using TripOrder = TELLALIX.Mobile.Core.Entities.DTO.TripOrder;
 using UserDeviceToken = TELLALIX.Mobile.Core.AccessLayer.WebService.DataContracts.Requests.UserDeviceToken;
 
@@ -125,9 +124,9 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
                 app.Screen<StartTripViewModel>().StartTripCommand.Execute(null);
                 F_TripTests.Toasted(app, "Started successfully");
 
-                Get<ICurrentLocation>().Location = new Location { Lat = 39.9594, Lng = -82.9988 }; // 200 m south of the yard
+                app.Presenter.Execute("move 39.9594 -82.9988"); // the device moves 200 m south of the yard
                 AppHarness.Until(() => Checkins(tripId).Contains("Arrive"));
-                Get<ICurrentLocation>().Location = new Location { Lat = 39.9702, Lng = -82.9988 }; // 1 km north
+                app.Presenter.Execute("move 39.9702 -82.9988"); // 1 km north
                 AppHarness.Until(() => Checkins(tripId).Contains("Depart"));
                 Assert.Equal(new[] { "Arrive", "Depart" }, Checkins(tripId));
             }
