@@ -37,7 +37,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             var log = app.Screen<LogViewModel>();
             log.MoveToTodayCommand.Execute(null);
             var recap = log.RecapViewModel;
-            AppHarness.Until(() => recap.CycleTimeRemainingString != "Loading...");
+            AppHarness.Until(() => recap.AvailableHours > 0); // set last, after the cycle string
             Assert.InRange(recap.DrivingValue, 11 * 60 - driven - 2, 11 * 60 - driven);
             Assert.InRange(recap.BreakValue, 8 * 60 - driven - 2, 8 * 60 - driven);
             Assert.InRange(recap.CycleValue, 70 * 60 - driven - 2, 70 * 60 - driven);
