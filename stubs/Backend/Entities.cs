@@ -107,7 +107,7 @@ sealed partial class Api
         return Json.Ok(new JsonObject { [key] = Json.Copy(CreateOne(u, type, item).Item) });
     }
 
-    /// <summary>Stores a new item under a new id; an item sent again (same Guid) is answered with the stored one.</summary>
+    /// <summary>Stores a new item under a new id; an item sent again (same Guid), or a DVIR for a day that has one, is answered with the stored one.</summary>
     Rec CreateOne(User u, string type, JsonObject item)
     {
         var guid = item.Str("Guid");
@@ -116,6 +116,11 @@ sealed partial class Api
         if (same != null) return same;
         var copy = (JsonObject)Json.Copy(item);
         copy.Remove("Id");
+        if (type == Store.Dvir && item.Date("Date") is DateTime day && Dvir(u, day) is Rec kept)
+        {
+            Store.Merge(kept, copy); // one inspection a day, as AddDvir keeps them
+            return kept;
+        }
         return store.Add(type, copy, u.Id);
     }
 

@@ -99,6 +99,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
                     Origin = Origin,
                     Destination = Destination,
                     PickUpDate = PickUpDate,
+                    AppointmentStart = PickUpDate,
                     Commodity = Commodity,
                     TotalPay = TotalPay,
                     LoadedPaidMiles = LoadedPaidMiles,

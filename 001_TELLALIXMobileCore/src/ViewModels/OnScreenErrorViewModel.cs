@@ -134,8 +134,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
         {
             if (endedUtc != null)
             {
-                var forDayUtc = forDay.FromHomeToUtc();
-                return forDayUtc.Date == endedUtc.Value.Date;
+                return forDay.Date == endedUtc.Value.FromUtcToHome().Date;
             }
 
             return false;

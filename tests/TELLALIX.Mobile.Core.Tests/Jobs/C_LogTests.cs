@@ -152,7 +152,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         }
 
         /// <summary>
-        ///     The sample driver, registered long ago, signs in; he drove 12 hours without a break yesterday and signed the day before
+        ///     The sample driver, registered long ago, signs in; he drove 12 hours without a break yesterday until 10 PM and signed the day before
         ///     (kept on this device: his data on the server stays as it is).
         /// </summary>
         private static DateTime OverDroveYesterday(AppHarness app)
@@ -162,8 +162,8 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             login.Password = "secret1";
             login.WebAuthenticationCommand.Execute(null);
             app.Screen<MainViewModel>();
-            AddEvent(DriverStatus.Driving, Today(-24), send: false);
-            AddEvent(DriverStatus.OffDuty, Today(-12), send: false);
+            AddEvent(DriverStatus.Driving, Today(-14), send: false);
+            AddEvent(DriverStatus.OffDuty, Today(-2), send: false);
             var yesterday = Mvx.Resolve<ITimeZoneService>().GetLoggedUserNow().Date.AddDays(-1);
             var header = new DailyLogHeader { Date = yesterday.AddDays(-1), DriverId = Mvx.Resolve<ILoggedUser>().User.Id, IsSigned = true };
             Mvx.Resolve<ILogHeaderDataAccess>().Insert(header, false);
@@ -179,13 +179,16 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             var errors = Hosted<OnScreenErrorViewModel>();
             await errors.CheckForErrors(yesterday);
 
-            Assert.StartsWith("Over Driving Hours at", errors.DrivingErrorString);
+            Assert.Equal("Over Driving Hours at " + yesterday.AddHours(21).ToString("M/dd hh:mmtt"), errors.DrivingErrorString); // after 7 PM home time, a later UTC date
             Assert.StartsWith("Break needed at", errors.BreakErrorString);
             Assert.Equal("", errors.OnDutyErrorString);
             Assert.True(errors.HasSigningError);
             errors.Date = yesterday.AddDays(1);
             errors.ErrorTappedCommand.Execute(null);
             Assert.Equal(yesterday, app.Screen<LogViewModel>().LogDate.Date);
+            var today = Hosted<OnScreenErrorViewModel>();
+            await today.CheckForErrors(yesterday.AddDays(1));
+            Assert.False(today.HasDrivingError);
         }
 
         [Fact]

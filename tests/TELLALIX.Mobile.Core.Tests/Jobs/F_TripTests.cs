@@ -183,6 +183,18 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
 
             app.Presenter.Close(list);
             Assert.IsType<MainViewModel>(app.Presenter.Current);
+
+            ((MainViewModel)app.Presenter.Current).ShowAccount(); // signing in again loads the trip from the server alone
+            app.Screen<UserProfileViewModel>().SignOutCommand.Execute(null);
+            var login = app.Screen<AuthenticationViewModel>();
+            login.Login = app.Email;
+            login.Password = "secret1";
+            login.WebAuthenticationCommand.Execute(null);
+            app.Screen<MainViewModel>().TripsList();
+            list = app.Screen<TripListViewModel>();
+            list.ShowTripListCommand.Execute(null);
+            AppHarness.Until(() => list.ActiveTrips.Any(t => t.LoadReference == "LD-77"));
+            Assert.Equal(new DateTime(2030, 5, 1), list.ActiveTrips.Single(t => t.LoadReference == "LD-77").PickUpDate);
         }
     }
 }

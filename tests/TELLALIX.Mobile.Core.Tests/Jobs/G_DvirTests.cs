@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using Cirrious.CrossCore;
 using TELLALIX.Mobile.Core.AccessLayer.DataBase;
+using TELLALIX.Mobile.Core.AccessLayer.WebService.ServiceContracts;
 using TELLALIX.Mobile.Core.BusinessLayer;
 using TELLALIX.Mobile.Core.Entities.Enums;
 using TELLALIX.Mobile.Core.ServiceLayer.PlatformSpecific;
@@ -34,6 +35,8 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             var user = Mvx.Resolve<ILoggedUser>().User;
             var saved = Mvx.Resolve<IDvirService>().GetDvir(user.Id, Today, user.Token);
             Assert.Equal(new[] { "TRUCK-7", "TR-9", "Left mirror" }, new[] { saved.VehicleNumber, saved.TrailerNumber, saved.VehicleDefects });
+            Assert.True(Mvx.Resolve<IDvirSyncService>().PerformLightSync()); // the next login's sync sends the row that AddDVIR stored
+            Assert.Equal("FL", Mvx.Resolve<IDvirContract>().Index().Single().State);
             var row = Mvx.Resolve<IDvirDataAccess>().SelectAll().Single();
             Assert.Equal("FL", row.State);
             Assert.False(row.NeedSync);

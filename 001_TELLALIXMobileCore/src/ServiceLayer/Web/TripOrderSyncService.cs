@@ -20,12 +20,12 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
         }
 
         /// <summary>
-        /// PickUpDate is computed from the order's stops; an order without them (a trip added here) keeps the local value.
+        /// PickUpDate is computed from the order's stops; an order without them (a trip added here) keeps the local value, else its AppointmentStart.
         /// </summary>
         protected override DB.Trip ToEntity(DTO.TripOrder item)
         {
             var trip = item.ToEntity();
-            trip.PickUpDate = trip.PickUpDate ?? DataAccess.HardSelect(item.Id)?.PickUpDate;
+            trip.PickUpDate = trip.PickUpDate ?? DataAccess.HardSelect(item.Id)?.PickUpDate ?? trip.AppointmentStart;
             return trip;
         }
     }
