@@ -14,10 +14,10 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
     /// <summary>Trips and check-ins; the seeded driver's trips are only read, a new driver gets the trips whose status changes.</summary>
     public class F_TripTests
     {
-        private static MainViewModel LogIn(AppHarness app)
+        private static MainViewModel LogIn(AppHarness app, string email = "driver@example.com")
         {
             var login = app.Screen<AuthenticationViewModel>();
-            login.Login = "driver@example.com";
+            login.Login = email;
             login.Password = "secret1";
             login.WebAuthenticationCommand.Execute(null);
             return app.Screen<MainViewModel>();
@@ -186,11 +186,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
 
             ((MainViewModel)app.Presenter.Current).ShowAccount(); // signing in again loads the trip from the server alone
             app.Screen<UserProfileViewModel>().SignOutCommand.Execute(null);
-            var login = app.Screen<AuthenticationViewModel>();
-            login.Login = app.Email;
-            login.Password = "secret1";
-            login.WebAuthenticationCommand.Execute(null);
-            app.Screen<MainViewModel>().TripsList();
+            LogIn(app, app.Email).TripsList();
             list = app.Screen<TripListViewModel>();
             list.ShowTripListCommand.Execute(null);
             AppHarness.Until(() => list.ActiveTrips.Any(t => t.LoadReference == "LD-77"));
