@@ -68,6 +68,8 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
         {
             //// order
             events = events.OrderBy(e => e.Date).ThenBy(e => e.Id).ToArray();
+            if (!events.Any())
+                return events;
             var latestEvent = events.MinBy(e => e.Date);
 
             //// populate from x to (x + 1)

@@ -367,6 +367,8 @@ namespace TELLALIX.Mobile.Core.ViewModels
             {
                 DialogServiceExtensions.ShowAlertWithOkBtn("Can't get data for this day. Try later.", "Error");
                 Statuses = new List<DriverStatuses>();
+                DutyStatuses = new List<DriverStatuses>();
+                StatusesList = new ObservableCollection<DriverStatuses>();
                 return;
             }
             Statuses = new List<DriverStatuses>(driverStatuses);

@@ -206,5 +206,22 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             AppHarness.Until(() => log.ShowEarlierDateError);
             Assert.False(log.ShowLaterDateError);
         }
+
+        [Fact]
+        public void EditDayEvents_ADayWithoutEventsKeepsNoneOfThePreviousDay()
+        {
+            var app = new AppHarness();
+            var main = app.SignUp();
+            AddEvent(DriverStatus.OnDuty, Today(0), "Ocala");
+            main.ShowLogs();
+            app.Screen<LogViewModel>().GoToLogEditCommand.Execute(null);
+            var edit = app.Screen<LogEditBViewModel>();
+            AppHarness.Until(() => edit.StatusesList != null && edit.StatusesList.Any(s => s.City == "Ocala"));
+
+            edit.MoveToDayCommand.Execute(Mvx.Resolve<ITimeZoneService>().GetLoggedUserNow().Date.AddDays(-20));
+            AppHarness.Until(() => app.Output.ToString().Contains("Can't get data for this day"));
+            Assert.Empty(edit.StatusesList);
+            Assert.Empty(edit.DutyStatuses);
+        }
     }
 }
