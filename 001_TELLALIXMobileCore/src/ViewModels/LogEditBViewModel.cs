@@ -385,6 +385,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
             {
                 try
                 {
+                    _locationService.LocationUpdated -= RetrieveGeocode;
                     _locationService.LocationUpdated += RetrieveGeocode;
                     _locationService.GetBestLocationImmediate();
                 }
@@ -422,7 +423,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
             try
             {
                 var cacheLimitDate = TimeZoneService.GetCacheLimitDate();
-                if (await IsInternetConnectionAvailableAsync() || LogDateField > cacheLimitDate)
+                if (await base.IsInternetConnectionAvailableAsync() || LogDateField > cacheLimitDate)
                 {
                     if (position < DutyStatuses.Count)
                     {
@@ -472,6 +473,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
             }
             catch (DriverLogsNotSaved)
             {
+                DutyStatuses.ForEach(driverStatus => driverStatus.Date = driverStatus.Date.FromUtcToHome());
                 DialogServiceExtensions.ShowAlertWithOkBtn("Can't save changes in log events right now. Try later.",
                     "Error");
                 return;
@@ -479,6 +481,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
             catch (Exception ex)
             {
                 ex.Log();
+                DutyStatuses.ForEach(driverStatus => driverStatus.Date = driverStatus.Date.FromUtcToHome());
                 DialogServiceExtensions.ShowAlertWithOkBtn("Can't save changes in log events right now. Try later.",
                    "Error");
                 return;
