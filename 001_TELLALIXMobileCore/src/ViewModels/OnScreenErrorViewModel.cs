@@ -43,6 +43,9 @@ namespace TELLALIX.Mobile.Core.ViewModels
             {
                 return Task.Factory.StartNew(() =>
                 {
+                    DrivingErrorString = OnDutyErrorString = CycleErrorString = BreakErrorString = "";
+                    HasSigningError = false;
+
                     // dont check for errors before registration date
                     if (forDay < _loggedUser.User.RegistrationDate.Date || !UserConfig.EnableLogErrors)
                     {
@@ -114,8 +117,9 @@ namespace TELLALIX.Mobile.Core.ViewModels
                         var isLogged = _driverLogHeader.HasEverSignedLog();
                         HasSigningError = forDay.Date >= _loggedUser.User.RegistrationDate.Date && isLogged && forDay != today && !foundLog.IsSigned;
                     }
-                    catch (Exception)
+                    catch (Exception exception)
                     {
+                        exception.Log();
                     }
                 });
             }

@@ -189,6 +189,9 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             var today = Hosted<OnScreenErrorViewModel>();
             await today.CheckForErrors(yesterday.AddDays(1));
             Assert.False(today.HasDrivingError);
+            await errors.CheckForErrors(yesterday.AddDays(-3)); // no driving that day: yesterday's errors go
+            Assert.False(errors.HasErrors);
+            errors.ErrorTappedCommand.Execute(null);
         }
 
         [Fact]
