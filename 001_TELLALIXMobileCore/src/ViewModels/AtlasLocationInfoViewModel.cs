@@ -362,6 +362,8 @@ namespace TELLALIX.Mobile.Core.ViewModels
 		protected override void InitData(AtlasLocation location)
 		{
 			base.InitData(location);
+			if (location == null)
+			{ return; }
 
 			//Details
 			_webSite = GetEmptyOrValue(location.Website);
@@ -445,7 +447,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 			bool result = !string.IsNullOrEmpty(str);
 			if (result && pattern != null)
 			{
-				bool patternExists = str.Contains(pattern);
+				bool patternExists = str == pattern;
 				if (patternExists)
 				{ result = visibleOnPattern; }
 			}
@@ -471,6 +473,8 @@ namespace TELLALIX.Mobile.Core.ViewModels
 		private void DoShowOnMapCommand()
 		{
 			AtlasLocation location = AtlasLocation;
+			if (location == null)
+			{ return; }
 			Entities.DTO.Location latLng = new Entities.DTO.Location
 			{
 				Lat = location.Latitude,
@@ -510,7 +514,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 		private void DoSendFeedbackCommand()
 		{
 			Entities.DTO.Location location = LatLng;
-			bool defined = location.IsDefined();
+			bool defined = location != null && location.IsDefined();
 			string text = defined ? location.Lat.ToString(CultureInfo.InvariantCulture) : string.Empty;
 			string text2 = defined ? location.Lng.ToString(CultureInfo.InvariantCulture) : string.Empty;
 			string messageText = $"Location name: {Name}\nCoordinates: {text}, {text2}";

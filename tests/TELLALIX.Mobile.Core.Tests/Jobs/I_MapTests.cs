@@ -125,5 +125,20 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             Assert.Contains("[map] 27.96,-82.46 (Satellite)", printed);
             AppHarness.Until(() => app.Output.ToString().Contains("Current agent does not set web site."));
         }
+
+        [Fact]
+        public void I7_APlaceNoteBeginningWithNoIsShown()
+        {
+            var app = new AppHarness();
+            var map = Map(app);
+            using (var db = new SQLite.SQLiteConnection(Settings.AtlasDatabasePath))
+                db.Execute("UPDATE Location SET Notes = ? WHERE Id = 1", "North gate for trucks");
+            map.OnAtlasPinClickedCommand.Execute(map.MapPins.Single(p => p.LocationId == 1));
+            app.Screen<AtlasLocationInfoShortViewModel>().ShowFullInfoCommand.Execute(null);
+
+            var info = app.Screen<AtlasLocationInfoViewModel>();
+            Assert.Equal("North gate for trucks", info.Notes);
+            Assert.True(info.NotesVisible && info.HasAnyNotes);
+        }
     }
 }
