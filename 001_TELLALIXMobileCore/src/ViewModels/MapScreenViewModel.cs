@@ -373,7 +373,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
 		private void DoSearch(bool isAddResult)
 		{
-			if (_isInSearch)
+			if (_isInSearch && isAddResult)
 			{
 				return;
 			}

@@ -127,6 +127,25 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         }
 
         [Fact]
+        public void I6_ASearchWhileTheMapSearchesAroundItsNewCenterStillShowsItsResults()
+        {
+            var map = Map(new AppHarness());
+            var searched = false;
+            map.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName != nameof(map.Cities) || searched)
+                    return;
+                searched = true; // the search around the new center is running (it empties the city list): a tag is searched for meanwhile
+                map.SearchTagText = "nothing like it";
+                map.SearchCommand.Execute(null);
+                System.Threading.Thread.Sleep(500);
+            };
+            map.MapLocation = new Location { Lat = 28.08, Lng = -80.61 };
+
+            AppHarness.Until(() => Names(map).SequenceEqual(new[] { "No Search Results" }));
+        }
+
+        [Fact]
         public void I7_APlaceNoteBeginningWithNoIsShown()
         {
             var app = new AppHarness();
