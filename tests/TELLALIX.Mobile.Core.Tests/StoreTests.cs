@@ -77,5 +77,22 @@ namespace TELLALIX.Mobile.Core.Tests
             Assert.Empty(places.Search("Big", null, new[] { "Truck Wash" }));
             Assert.Empty(places.Search("Big", latStart: 30, lngStart: -83, latEnd: 31, lngEnd: -82));
         }
+
+        [Fact]
+        public void AtlasSearchesTakeApostrophesAndUnderscoresAsTyped()
+        {
+            var factory = new SQLiteAtlasConnectionFactory(_atlasFile);
+            factory.CreateConnection().Dispose();
+            using (var db = new SQLite.SQLiteConnection(_atlasFile))
+            {
+                db.Execute("INSERT INTO City (City, State, Zip) VALUES (?, ?, ?)", "Coeur d'Alene", "ID", "83814");
+                db.Execute("INSERT INTO Location (Id, Name, Tags) VALUES (?, ?, ?)", 8, "Lake Stop", "truck_wash");
+                db.Execute("INSERT INTO Tag (Name) VALUES (?)", "Love's");
+            }
+
+            Assert.Equal("Coeur d'Alene", new AtlasCityDataAccess(factory).GetCitiesLike("Coeur d'").Single().City);
+            Assert.Equal(8, new AtlasLocationDataAccess(factory).Search("truck_wash").Single().Id);
+            Assert.Equal("Love's", new AtlasTagDataAccess(factory).GetTagsLike("Love'").Single().Name);
+        }
     }
 }

@@ -18,7 +18,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.DataBase
 			{
 				name = EscapeLikeString(name) + "%";
 
-				string cmdStr = "SELECT City, Latitude, Longitude, State FROM City WHERE City LIKE ? ORDER BY Zip DESC";
+				string cmdStr = "SELECT City, Latitude, Longitude, State FROM City WHERE City LIKE ? ESCAPE '\\' ORDER BY Zip DESC";
 
 				if (limit > 0)
 				{

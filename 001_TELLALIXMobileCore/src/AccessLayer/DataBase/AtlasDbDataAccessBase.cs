@@ -16,8 +16,9 @@ namespace TELLALIX.Mobile.Core.AccessLayer.DataBase
 
 		protected static string EscapeLikeString(string input)
 		{
-			input = EscapeString(input);
-			input = input.Replace("_", "/_");
+			input = input.Trim();
+			input = input.Replace("\\", "\\\\");
+			input = input.Replace("_", "\\_");
 			input = input.Replace("%", "\\%");
 			return input;
 		}

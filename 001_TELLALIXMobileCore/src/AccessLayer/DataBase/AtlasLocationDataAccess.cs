@@ -94,10 +94,10 @@ namespace TELLALIX.Mobile.Core.AccessLayer.DataBase
                         lngEnd.Value.ToString(CultureInfo.InvariantCulture)
                         ));
 
-                name = EscapeLikeString(name);
+                name = EscapeString(EscapeLikeString(name));
                 var hasName = !string.IsNullOrEmpty(name);
                 if (hasName)
-                    sb.Append($" AND (Name LIKE '{name}%' OR Tags LIKE '%{name}%')");
+                    sb.Append($" AND (Name LIKE '{name}%' ESCAPE '\\' OR Tags LIKE '%{name}%' ESCAPE '\\')");
 
                 if (features != null && features.Any())
                     foreach (var feature in features)

@@ -16,7 +16,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.DataBase
         {
 			name = EscapeLikeString(name) + "%";
 
-            string cmdStr = "SELECT DISTINCT Name FROM Tag WHERE Name LIKE ? ORDER BY Name ASC";
+            string cmdStr = "SELECT DISTINCT Name FROM Tag WHERE Name LIKE ? ESCAPE '\\' ORDER BY Name ASC";
 
             if (limit > 0)
             {
