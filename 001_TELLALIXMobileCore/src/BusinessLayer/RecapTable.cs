@@ -33,7 +33,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
         {
             var dutyCycle = DutyCycle();
             var currentTime = _timeZoneService.GetCurrentTimeUtc();
-            var shifts = GetShifts(currentTime, 1);
+            var shifts = GetShifts(currentTime.FromUtcToHome(), 1);
             var mostRecentShift = shifts.First();
             var shiftStats = CalculateShiftStats(mostRecentShift.LogEvents, dutyCycle);
             if (mostRecentShift.LogEvents.Count == 0)
@@ -478,7 +478,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
             var toReturn = new List<DriverStatuses>();
             var events = _logEventDataAccess.SelectAll().OrderByDescending(x => x.Started);
             var dutyCycle = _loggedUser.DutyCycle;
-            forDay = forDay.EndOfDay().FromHomeToUtc();
+            forDay = forDay.FromUtcToHome().EndOfDay().FromHomeToUtc();
             upperBound = forDay > upperBound ? upperBound : forDay;
             var lowerBound = upperBound.AddHours(-dutyCycle.Days.TotalHours * 5);
             LogEvent lastEvent = null;

@@ -167,6 +167,19 @@ namespace TELLALIX.Mobile.Core.Tests.BusinessLayer
         }
 
         [Fact]
+        public void AHomeTerminalAheadOfUtcCountsTheEventsOfItsOwnDay()
+        {
+            _home = TimeZoneInfo.FindSystemTimeZoneById("Asia/Tokyo");
+            Event(DriverStatus.OffDuty, 11, 30, 18);
+            Event(DriverStatus.Driving, 12, 1, 20);
+
+            var recapTable = Recap(new DateTime(2026, 12, 2, 1, 0, 0)); // at home after midnight, in UTC still Dec 1
+
+            Assert.Equal(TimeSpan.FromHours(1), recapTable.GetRecapTableData(new DateTime(2026, 12, 2)).HoursWorkedToday);
+            Assert.Equal(TimeSpan.FromHours(6), recapTable.GetCurrentTimeStatistic().DrivingLeft);
+        }
+
+        [Fact]
         public void TheDayClocksSpringForwardHasTwentyThreeHours()
         {
             Event(DriverStatus.OnDuty, 3, 7, 22);
