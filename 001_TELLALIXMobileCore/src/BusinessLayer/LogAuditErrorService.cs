@@ -76,7 +76,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
 				{
 					ex.Log();
 				}
-			});
+			}).Unwrap();
 		}
 
 		public bool HasErrorsInLast14Days { get; set; }
@@ -105,7 +105,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
 
 		public bool LaterDateHasErrors(DateTime date)
 		{
-			var currentDate = DateTime.UtcNow.Date;
+			var currentDate = _timeZoneService.GetLoggedUserNow().Date;
 			var laterDate = date.Date.AddDays(1);
 
 			while (laterDate <= currentDate)

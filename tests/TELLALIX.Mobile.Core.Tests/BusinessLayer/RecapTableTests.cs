@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Cirrious.CrossCore;
+using Stubs.Platform;
 using TELLALIX.Mobile.Core.AccessLayer.DataBase;
 using TELLALIX.Mobile.Core.AccessLayer.DataBase.Core;
 using TELLALIX.Mobile.Core.BusinessLayer;
@@ -14,7 +16,7 @@ using Xunit;
 namespace TELLALIX.Mobile.Core.Tests.BusinessLayer
 {
     /// <summary>
-    /// Hours of service: the duty cycle rules of the recap and the dashboard, on logs kept in the local store.
+    /// Hours of service: the duty cycle rules of the recap, the dashboard and the log audit, on logs kept in the local store.
     /// </summary>
     [Collection("Mvx container")]
     public class RecapTableTests : IDisposable
@@ -26,6 +28,7 @@ namespace TELLALIX.Mobile.Core.Tests.BusinessLayer
         public void Dispose()
         {
             File.Delete(_file);
+            if (Directory.Exists(_file + ".config")) Directory.Delete(_file + ".config", true);
         }
 
         private void Event(DriverStatus status, int month, int day, int hour, int minute = 0)
@@ -177,6 +180,26 @@ namespace TELLALIX.Mobile.Core.Tests.BusinessLayer
 
             Assert.Equal(TimeSpan.FromHours(1), recapTable.GetRecapTableData(new DateTime(2026, 12, 2)).HoursWorkedToday);
             Assert.Equal(TimeSpan.FromHours(6), recapTable.GetCurrentTimeStatistic().DrivingLeft);
+        }
+
+        [Fact]
+        public async Task TheLogAuditIsDoneWhenAwaited_AndReachesTheHomeDayAheadOfUtc()
+        {
+            _home = TimeZoneInfo.FindSystemTimeZoneById("Asia/Tokyo");
+            var utcNow = DateTime.UtcNow.Date.AddDays(1).AddHours(23); // at home 8 AM, a day later than in UTC
+            _log.Add(new LogEvent { Id = 1, Status = (int)DriverStatus.OffDuty, Started = utcNow.AddHours(-24) });
+            _log.Add(new LogEvent { Id = 2, Status = (int)DriverStatus.Driving, Started = utcNow.AddHours(-12) });
+            var homeNow = TimeZoneInfo.ConvertTimeFromUtc(utcNow, _home);
+            var recapTable = Recap(homeNow);
+            var loggedUser = new LoggedUser(null, null) { User = new User { Id = 1, DutyCycleRuleId = (int)DutyCycleType.Us70H8D } };
+            Mvx.RegisterSingleton<ILoggedUser>(loggedUser);
+            Mvx.RegisterSingleton<IAppConfigurationService>(new AppConfigurationService(_file + ".config", 1));
+            var audit = new LogAuditErrorService(recapTable, Mvx.Resolve<ITimeZoneService>(), null, loggedUser);
+
+            await audit.CheckForErrorsAsync();
+
+            Assert.True(audit.HasErrorsInLast14Days); // over eleven hours of driving at 7 AM at home
+            Assert.True(audit.LaterDateHasErrors(homeNow.Date.AddDays(-1)));
         }
 
         [Fact]
