@@ -3,6 +3,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Threading.Tasks;
 
     using TELLALIX.Mobile.Core.AccessLayer.DataBase;
     using TELLALIX.Mobile.Core.BusinessLayer.Exceptions;
@@ -125,7 +126,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
             return durations;
         }
 
-        public async void SaveEvents(DateTime date, IEnumerable<DriverStatuses> events)
+        public async Task SaveEvents(DateTime date, IEnumerable<DriverStatuses> events)
         {
             date = date.Date;
             var utcDate = date.FromHomeToUtc();

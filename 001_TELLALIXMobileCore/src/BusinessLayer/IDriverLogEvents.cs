@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using TELLALIX.Mobile.Core.Entities.DB;
 using TELLALIX.Mobile.Core.Entities.DTO;
 
@@ -9,7 +10,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
     {
         IEnumerable<DriverStatuses> GetEvents(DateTime date);
 
-        void SaveEvents(DateTime date, IEnumerable<DriverStatuses> events);
+        Task SaveEvents(DateTime date, IEnumerable<DriverStatuses> events);
 
         Entities.DB.LogEvent GetLastDriverLogEvent();
 

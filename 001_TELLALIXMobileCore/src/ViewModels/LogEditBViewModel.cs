@@ -436,7 +436,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
                             ? _selectedDriverStatusNote.Trim()
                             : _selectedDriverStatusNote;
 
-                        SaveStatus();
+                        await SaveStatus();
                     }
 
                     MixPanelExtensions.TrackEvent("Status edited", null);
@@ -456,7 +456,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
             }
         }
 
-        private void SaveStatus()
+        private async Task SaveStatus()
         {
             try
             {
@@ -464,7 +464,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
                 {
                     driverStatus.Date = driverStatus.Date.FromHomeToUtc();
                 }
-                _driverLogEvents.SaveEvents(LogDateField, DutyStatuses);
+                await _driverLogEvents.SaveEvents(LogDateField, DutyStatuses);
                 _logHeaderService.UnsignLogHeader(LogDateField, LoggedUser.User);
                 DoGetStatuses();
             }
