@@ -80,6 +80,8 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             var main = app.SignUp();
             AddEvent(DriverStatus.OnDuty, Today(0), "Ocala");
             AddEvent(DriverStatus.Driving, Today(0.5), "Orlando");
+            var otherDriver = new LogEvent { Status = (int)DriverStatus.OnDuty, Started = Today(1), City = "Lakeland", CreatedBy = Mvx.Resolve<ILoggedUser>().User.Id + 1 };
+            Mvx.Resolve<ILogEventDataAccess>().Insert(otherDriver, false); // another driver's day on this device
             var today = Mvx.Resolve<ITimeZoneService>().GetLoggedUserNow().Date;
             var headers = Mvx.Resolve<ILogHeaderDataAccess>();
             headers.Insert(new DailyLogHeader { Date = today, DriverId = Mvx.Resolve<ILoggedUser>().User.Id, IsSigned = true });
@@ -97,6 +99,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             var events = Mvx.Resolve<ILogEventDataAccess>();
             AppHarness.Until(() => events.SelectAll().Any(e => e.City == "Tampa" && e.State == "FL" && e.Status == (int)DriverStatus.OnDuty));
             Assert.Contains(events.SelectAll(), e => e.City == "Orlando" && e.Started == Today(0.5));
+            Assert.Contains(events.SelectAll(), e => e.City == "Lakeland");
             AppHarness.Until(() => !headers.SelectAll().Single(h => h.Date == today).IsSigned);
         }
 

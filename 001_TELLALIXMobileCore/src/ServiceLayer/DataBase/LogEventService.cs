@@ -31,8 +31,9 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.DataBase
             try
             {
                 DateTime logDateNextDay = logDate.AddDays(1);
+                int loggedUserId = _loggedUser.User.Id;
                 LogEvent[] objLogEvents = _logEventDataAccess.SelectWhere(x =>
-                        (x.Started >= logDate) && (x.Started < logDateNextDay))
+                        x.CreatedBy == loggedUserId && (x.Started >= logDate) && (x.Started < logDateNextDay))
                         .ToArray();
 
                 foreach (LogEvent logEvent in objLogEvents)
