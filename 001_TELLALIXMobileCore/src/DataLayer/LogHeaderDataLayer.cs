@@ -101,7 +101,7 @@ namespace TELLALIX.Mobile.Core.DataLayer
 
         public bool HasEverSignedLog(User user)
         {
-            return _logHeaderDataBaseAccess.SelectWhere(x => x.IsSigned).Any();
+            return _logHeaderDataBaseAccess.SelectWhere(x => x.IsSigned && x.DriverId == user.Id).Any();
         }
     }
 }

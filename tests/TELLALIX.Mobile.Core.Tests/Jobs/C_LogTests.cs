@@ -186,6 +186,13 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             Assert.StartsWith("Break needed at", errors.BreakErrorString);
             Assert.Equal("", errors.OnDutyErrorString);
             Assert.True(errors.HasSigningError);
+            var headers = Mvx.Resolve<ILogHeaderDataAccess>();
+            var signed = headers.SelectAll().Single(h => h.IsSigned);
+            signed.DriverId++; // signed by another driver of this device: this one never signed
+            headers.Update(signed, false);
+            var unsigned = Hosted<OnScreenErrorViewModel>();
+            await unsigned.CheckForErrors(yesterday);
+            Assert.False(unsigned.HasSigningError);
             errors.Date = yesterday.AddDays(1);
             errors.ErrorTappedCommand.Execute(null);
             Assert.Equal(yesterday, app.Screen<LogViewModel>().LogDate.Date);
