@@ -241,7 +241,7 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
 
 		public string GetPdfLink(int userId, List<DateTime> dates, IEncryption encryption)
 		{
-			var dateList = dates.Select(x => x.ToString("MM/dd/yyyy")).ToList();
+			var dateList = dates.Select(x => x.ToString(format: "MM/dd/yyyy", provider: Config.CultureInfo)).ToList();
 			var datesString = string.Join(",", dateList);
 			var catalog = Settings.SiteUrl;
 			var result = $"{catalog}Log/ExportToPDF?Date={encryption.DesEncrypt(datesString)}&DriverId={encryption.DesEncrypt(Convert.ToString(userId))}&Encrypted=true";
