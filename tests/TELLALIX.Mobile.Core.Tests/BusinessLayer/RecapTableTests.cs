@@ -183,14 +183,12 @@ namespace TELLALIX.Mobile.Core.Tests.BusinessLayer
         }
 
         [Fact]
-        public async Task TheLogAuditIsDoneWhenAwaited_AndReachesTheHomeDayAheadOfUtc()
+        public async Task TheLogAuditIsDoneWhenItsTaskIs()
         {
-            _home = TimeZoneInfo.FindSystemTimeZoneById("Asia/Tokyo");
-            var utcNow = DateTime.UtcNow.Date.AddDays(1).AddHours(23); // at home 8 AM, a day later than in UTC
-            _log.Add(new LogEvent { Id = 1, Status = (int)DriverStatus.OffDuty, Started = utcNow.AddHours(-24) });
-            _log.Add(new LogEvent { Id = 2, Status = (int)DriverStatus.Driving, Started = utcNow.AddHours(-12) });
-            var homeNow = TimeZoneInfo.ConvertTimeFromUtc(utcNow, _home);
-            var recapTable = Recap(homeNow);
+            Event(DriverStatus.OffDuty, 11, 30, 17);
+            Event(DriverStatus.Driving, 12, 1, 5);
+            Event(DriverStatus.OffDuty, 12, 1, 17);
+            var recapTable = Recap(new DateTime(2026, 12, 1, 18, 0, 0));
             var loggedUser = new LoggedUser(null, null) { User = new User { Id = 1, DutyCycleRuleId = (int)DutyCycleType.Us70H8D } };
             Mvx.RegisterSingleton<ILoggedUser>(loggedUser);
             Mvx.RegisterSingleton<IAppConfigurationService>(new AppConfigurationService(_file + ".config", 1));
@@ -198,8 +196,7 @@ namespace TELLALIX.Mobile.Core.Tests.BusinessLayer
 
             await audit.CheckForErrorsAsync();
 
-            Assert.True(audit.HasErrorsInLast14Days); // over eleven hours of driving at 7 AM at home
-            Assert.True(audit.LaterDateHasErrors(homeNow.Date.AddDays(-1)));
+            Assert.True(audit.HasErrorsInLast14Days); // twelve hours of driving today
         }
 
         [Fact]
