@@ -49,7 +49,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer.Reports
       catch (Exception exception)
       {
         exception.Log();
-        result.Clear();
+        throw;
       }
 
       return result;
