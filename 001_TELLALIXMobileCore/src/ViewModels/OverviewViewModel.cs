@@ -452,11 +452,11 @@ namespace TELLALIX.Mobile.Core.ViewModels
             }
         }
 
-        public void Init()
+        public async void Init()
         {
             try
             {
-                Task.Factory.StartNew(() =>
+                await Task.Factory.StartNew(() =>
                                       {
                                           CheckDriverFleetRelationship();
 
