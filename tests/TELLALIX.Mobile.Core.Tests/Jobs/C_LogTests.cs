@@ -108,6 +108,9 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         {
             var app = new AppHarness();
             var main = app.SignUp();
+            var headers = Mvx.Resolve<ILogHeaderDataAccess>();
+            var otherDriver = new DailyLogHeader { Date = Mvx.Resolve<ITimeZoneService>().GetLoggedUserNow().Date, DriverId = Mvx.Resolve<ILoggedUser>().User.Id + 1, VehicleNumber = "T-9" };
+            headers.Insert(otherDriver, false); // another driver's header of today on this device
             main.ShowLogs();
             app.Screen<LogViewModel>().ShowEditHeaderCommand.Execute(null);
             var edit = app.Screen<LogHeaderEditViewModel>();
@@ -125,6 +128,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             AppHarness.Until(() => log.Vehicle == "T-12");
             Assert.Equal("Pat Long Hauler", log.Driver);
             AppHarness.Until(() => Mvx.Resolve<ILogHeaderDataAccess>().SelectAll().Any(h => h.OdometerEnd == 1250));
+            Assert.Equal("T-9", headers.Select(otherDriver.Id).VehicleNumber);
             var token = Mvx.Resolve<ILoggedUser>().User.Token;
             AppHarness.Until(() => Call(token, HttpMethod.Get, "/api/v2/LogHeaders").Contains("T-12"));
             AppHarness.Until(() => Call(null, HttpMethod.Post, "/api/v1/account/login",

@@ -42,7 +42,7 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
 					Token = token
 				};
 
-				var header = _logHeaderDataAccess.SelectWhere(x => x.Date == date.Date).FirstOrDefault();
+				var header = _logHeaderDataAccess.SelectWhere(x => x.Date == date.Date && x.DriverId == userId).FirstOrDefault();
 				if (header == null)
 				{
 					var dbHeader = _driverContract.GetLogHeaderByDate(getHeader);
