@@ -439,7 +439,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
                             ? _selectedDriverStatusNote.Trim()
                             : _selectedDriverStatusNote;
 
-                        SaveStatus();
+                        await SaveStatus();
                     }
 
                     MixPanelExtensions.TrackEvent("Status edited", null);
@@ -459,7 +459,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
             }
         }
 
-        private void SaveStatus()
+        private async Task SaveStatus()
         {
             try
             {
@@ -467,7 +467,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
                 {
                     driverStatus.Date = driverStatus.Date.FromHomeToUtc();
                 }
-                _driverLogEvents.SaveEvents(LogDateField, DutyStatuses);
+                await _driverLogEvents.SaveEvents(LogDateField, DutyStatuses);
                 _logHeaderService.UnsignLogHeader(LogDateField, LoggedUser.User);
                 DoGetStatuses();
             }

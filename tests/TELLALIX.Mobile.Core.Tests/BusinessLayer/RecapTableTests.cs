@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Cirrious.CrossCore;
+using Stubs.Platform;
 using TELLALIX.Mobile.Core.AccessLayer.DataBase;
 using TELLALIX.Mobile.Core.AccessLayer.DataBase.Core;
 using TELLALIX.Mobile.Core.BusinessLayer;
@@ -14,7 +16,7 @@ using Xunit;
 namespace TELLALIX.Mobile.Core.Tests.BusinessLayer
 {
     /// <summary>
-    /// Hours of service: the duty cycle rules of the recap and the dashboard, on logs kept in the local store.
+    /// Hours of service: the duty cycle rules of the recap, the dashboard and the log audit, on logs kept in the local store.
     /// </summary>
     [Collection("Mvx container")]
     public class RecapTableTests : IDisposable
@@ -26,6 +28,7 @@ namespace TELLALIX.Mobile.Core.Tests.BusinessLayer
         public void Dispose()
         {
             File.Delete(_file);
+            if (Directory.Exists(_file + ".config")) Directory.Delete(_file + ".config", true);
         }
 
         private void Event(DriverStatus status, int month, int day, int hour, int minute = 0)
@@ -164,6 +167,36 @@ namespace TELLALIX.Mobile.Core.Tests.BusinessLayer
             var rows = recap.RecapTableRows.Where(r => r.RowText == null).ToDictionary(r => r.Date, r => r.TimeSpanString);
             Assert.Equal(firstDay, rows[new DateTime(2026, 11, 30)]);
             Assert.Equal(secondDay, rows[new DateTime(2026, 12, 1)]);
+        }
+
+        [Fact]
+        public void AHomeTerminalAheadOfUtcCountsTheEventsOfItsOwnDay()
+        {
+            _home = TimeZoneInfo.FindSystemTimeZoneById("Asia/Tokyo");
+            Event(DriverStatus.OffDuty, 11, 30, 18);
+            Event(DriverStatus.Driving, 12, 1, 20);
+
+            var recapTable = Recap(new DateTime(2026, 12, 2, 1, 0, 0)); // at home after midnight, in UTC still Dec 1
+
+            Assert.Equal(TimeSpan.FromHours(1), recapTable.GetRecapTableData(new DateTime(2026, 12, 2)).HoursWorkedToday);
+            Assert.Equal(TimeSpan.FromHours(6), recapTable.GetCurrentTimeStatistic().DrivingLeft);
+        }
+
+        [Fact]
+        public async Task TheLogAuditIsDoneWhenItsTaskIs()
+        {
+            Event(DriverStatus.OffDuty, 11, 30, 17);
+            Event(DriverStatus.Driving, 12, 1, 5);
+            Event(DriverStatus.OffDuty, 12, 1, 17);
+            var recapTable = Recap(new DateTime(2026, 12, 1, 18, 0, 0));
+            var loggedUser = new LoggedUser(null, null) { User = new User { Id = 1, DutyCycleRuleId = (int)DutyCycleType.Us70H8D } };
+            Mvx.RegisterSingleton<ILoggedUser>(loggedUser);
+            Mvx.RegisterSingleton<IAppConfigurationService>(new AppConfigurationService(_file + ".config", 1));
+            var audit = new LogAuditErrorService(recapTable, Mvx.Resolve<ITimeZoneService>(), null, loggedUser);
+
+            await audit.CheckForErrorsAsync();
+
+            Assert.True(audit.HasErrorsInLast14Days); // twelve hours of driving today
         }
 
         [Fact]

@@ -80,6 +80,8 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             var main = app.SignUp();
             AddEvent(DriverStatus.OnDuty, Today(0), "Ocala");
             AddEvent(DriverStatus.Driving, Today(0.5), "Orlando");
+            var otherDriver = new LogEvent { Status = (int)DriverStatus.OnDuty, Started = Today(1), City = "Lakeland", CreatedBy = Mvx.Resolve<ILoggedUser>().User.Id + 1 };
+            Mvx.Resolve<ILogEventDataAccess>().Insert(otherDriver, false); // another driver's day on this device
             var today = Mvx.Resolve<ITimeZoneService>().GetLoggedUserNow().Date;
             var headers = Mvx.Resolve<ILogHeaderDataAccess>();
             headers.Insert(new DailyLogHeader { Date = today, DriverId = Mvx.Resolve<ILoggedUser>().User.Id, IsSigned = true });
@@ -97,6 +99,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             var events = Mvx.Resolve<ILogEventDataAccess>();
             AppHarness.Until(() => events.SelectAll().Any(e => e.City == "Tampa" && e.State == "FL" && e.Status == (int)DriverStatus.OnDuty));
             Assert.Contains(events.SelectAll(), e => e.City == "Orlando" && e.Started == Today(0.5));
+            Assert.Contains(events.SelectAll(), e => e.City == "Lakeland");
             AppHarness.Until(() => !headers.SelectAll().Single(h => h.Date == today).IsSigned);
         }
 
@@ -105,6 +108,9 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         {
             var app = new AppHarness();
             var main = app.SignUp();
+            var headers = Mvx.Resolve<ILogHeaderDataAccess>();
+            var otherDriver = new DailyLogHeader { Date = Mvx.Resolve<ITimeZoneService>().GetLoggedUserNow().Date, DriverId = Mvx.Resolve<ILoggedUser>().User.Id + 1, VehicleNumber = "T-9" };
+            headers.Insert(otherDriver, false); // another driver's header of today on this device
             main.ShowLogs();
             app.Screen<LogViewModel>().ShowEditHeaderCommand.Execute(null);
             var edit = app.Screen<LogHeaderEditViewModel>();
@@ -122,6 +128,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             AppHarness.Until(() => log.Vehicle == "T-12");
             Assert.Equal("Pat Long Hauler", log.Driver);
             AppHarness.Until(() => Mvx.Resolve<ILogHeaderDataAccess>().SelectAll().Any(h => h.OdometerEnd == 1250));
+            Assert.Equal("T-9", headers.Select(otherDriver.Id).VehicleNumber);
             var token = Mvx.Resolve<ILoggedUser>().User.Token;
             AppHarness.Until(() => Call(token, HttpMethod.Get, "/api/v2/LogHeaders").Contains("T-12"));
             AppHarness.Until(() => Call(null, HttpMethod.Post, "/api/v1/account/login",
@@ -183,6 +190,13 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             Assert.StartsWith("Break needed at", errors.BreakErrorString);
             Assert.Equal("", errors.OnDutyErrorString);
             Assert.True(errors.HasSigningError);
+            var headers = Mvx.Resolve<ILogHeaderDataAccess>();
+            var signed = headers.SelectAll().Single(h => h.IsSigned);
+            signed.DriverId++; // signed by another driver of this device: this one never signed
+            headers.Update(signed, false);
+            var unsigned = Hosted<OnScreenErrorViewModel>();
+            await unsigned.CheckForErrors(yesterday);
+            Assert.False(unsigned.HasSigningError);
             errors.Date = yesterday.AddDays(1);
             errors.ErrorTappedCommand.Execute(null);
             Assert.Equal(yesterday, app.Screen<LogViewModel>().LogDate.Date);
