@@ -99,9 +99,10 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
 		{
 			PreAuthenticate();
 			var loggedInEvent = LoggedIn;
-			var authenticateViaLocal = AuthenticateViaLocal(login);
+			var authenticateViaLocal = AuthenticateViaLocal(login, password);
 			if (authenticateViaLocal)
 			{
+				_isLogged = true;
 				loggedInEvent?.Invoke(this, new EventArgs());
 				authenticationType = AuthenticationType.Local;
 				return _loggedUser.User.Id;
@@ -131,9 +132,9 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
 			return authenticateViaWebService;
 		}
 
-		private bool AuthenticateViaLocal(string login)
+		private bool AuthenticateViaLocal(string login, string password)
 		{
-			var users = _userDataAccess.SelectWhere(x => string.Equals(x.Login, login, StringComparison.CurrentCultureIgnoreCase))
+			var users = _userDataAccess.SelectWhere(x => string.Equals(x.Login, login, StringComparison.CurrentCultureIgnoreCase) && x.Pass == password)
 				.ToList();
 			var user = users.FirstOrDefault();
 
@@ -186,6 +187,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
 				_loggedUser.User = user;
 				_loggedUser.IsFacebookUser = true;
 				authenticationType = AuthenticationType.Local;
+				_isLogged = true;
 				LoggedIn?.Invoke(this, new EventArgs());
 				justRegistered = false;
 				return user.Id;
@@ -201,6 +203,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
 				_loggedUser.User = user;
 				_loggedUser.IsFacebookUser = true;
 				authenticationType = AuthenticationType.Local;
+				_isLogged = true;
 				LoggedIn?.Invoke(this, new EventArgs());
 				justRegistered = false;
 				return user.Id;
@@ -237,6 +240,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
 		private void PreAuthenticate()
 		{
 			_loggedUser.User = null;
+			_isLogged = false;
 			_currentTrip.Reset();
 		}
 		#endregion

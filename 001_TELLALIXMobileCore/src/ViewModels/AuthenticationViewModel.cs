@@ -417,7 +417,7 @@ namespace TELLALIX.Mobile.Core.ViewModels {
 	        }
 	        finally
 	        {
-		        if (_hasErrors)
+		        if (_hasErrors && _security.IsLogged)
 		        {
 			        _security.SignOut();
 		        }

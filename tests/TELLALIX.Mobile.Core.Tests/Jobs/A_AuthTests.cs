@@ -42,7 +42,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             AppHarness.Until(() => login.ValidationSummary == "Username or password is incorrect");
             Assert.Empty(Mvx.Resolve<IUserDataAccess>().SelectAll());
             login.Password = "secret1";
-            AppHarness.Until(() => // the refused login may still be signing out: tap again
+            AppHarness.Until(() => // the refused login may still be finishing: tap again
             {
                 login.WebAuthenticationCommand.Execute(null);
                 return app.Presenter.WaitFor<MainViewModel>(1000) != null;
@@ -52,8 +52,31 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             var presenter = new Setup { BackendUrl = AppHarness.Backend, DataFolder = app.DataFolder, Output = app.Output }.Start();
             var again = presenter.WaitFor<AuthenticationViewModel>();
             Assert.Equal(("driver@example.com", "secret1"), (again.Login, again.Password));
+            again.Password = "wrong1";
             again.WebAuthenticationCommand.Execute(null);
-            Assert.NotNull(presenter.WaitFor<MainViewModel>());
+            AppHarness.Until(() => again.ValidationSummary == "Username or password is incorrect");
+            again.Password = "secret1";
+            AppHarness.Until(() =>
+            {
+                again.WebAuthenticationCommand.Execute(null);
+                return presenter.WaitFor<MainViewModel>(1000) != null;
+            });
+            Assert.True(Mvx.Resolve<ISecurity>().IsLogged);
+            Assert.DoesNotContain("/account/logoff", app.Output.ToString()); // the refused login left the stored driver signed in
+
+            // offline the stored user logs in only with his password
+            var offline = new Setup { BackendUrl = "http://127.0.0.1:9", DataFolder = app.DataFolder, Output = app.Output }.Start();
+            var local = offline.WaitFor<AuthenticationViewModel>();
+            local.Password = "wrong1";
+            local.WebAuthenticationCommand.Execute(null);
+            AppHarness.Until(() => app.Output.ToString().Contains("[toast] No internet connection right now!"));
+            Assert.Null(offline.WaitFor<MainViewModel>(1000));
+            local.Password = "secret1";
+            AppHarness.Until(() =>
+            {
+                local.WebAuthenticationCommand.Execute(null);
+                return offline.WaitFor<MainViewModel>(1000) != null;
+            });
         }
 
         [Fact]
