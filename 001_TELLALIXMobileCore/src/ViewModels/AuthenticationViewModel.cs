@@ -228,7 +228,7 @@ namespace TELLALIX.Mobile.Core.ViewModels {
 			    await DialogServiceExtensions.ShowPreloaderAsync(Register);
 			    if (_hasErrors) return;
 			    const string PreloaderAppMessage = "Setting up Fleet Log...";
-			    await DialogServiceExtensions.ShowPreloaderAsync(PreloaderAppMessage, async () => await SyncData());
+			    await DialogServiceExtensions.ShowPreloaderAsync(PreloaderAppMessage, async () => await SyncData()).Unwrap();
 			    if (_hasErrors) return;
 			    this.DoShowViewModel<MainViewModel>(new { justRegisteredUser = true });
 		    }
@@ -377,7 +377,7 @@ namespace TELLALIX.Mobile.Core.ViewModels {
 		        {
 			        var timeZoneId = TimeZoneLookup.GetTimeZoneFromOlson(TimeZoneInfo.Local.DisplayName);
 			        TimeZoneId = (timeZoneId == null) ? "US/Eastern" : timeZoneId;
-			        AfterSelectTimeZone(TimeZoneId);
+			        await AfterSelectTimeZone(TimeZoneId);
 		        }
 		        else if (_useLocal)
 		        {
@@ -540,12 +540,13 @@ namespace TELLALIX.Mobile.Core.ViewModels {
             }
         }
 
-        private void AfterSelectTimeZone(string timeZoneId)
+        private async Task AfterSelectTimeZone(string timeZoneId)
         {
             TimeZoneId = timeZoneId;
-			DialogServiceExtensions.ShowPreloaderAsync("updating Time Zone Info...", DoSetTimeZone)
-				.ContinueWith(t => SyncData())
-				.ContinueWith(t => GoToMain());
+			await DialogServiceExtensions.ShowPreloaderAsync("updating Time Zone Info...", DoSetTimeZone);
+			await SyncData();
+			if (_hasErrors) return;
+			GoToMain();
 
         }
 

@@ -186,6 +186,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
             {
                 var message = string.Format("Sorry, some error occurred during registration, try later\n{0}", ex.Message);
                 UpdateError("ValidationSummary", message);
+                _hasErrors = true;
             }
         }
     }

@@ -106,8 +106,16 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             {
                 Id = id, Email = $"fb{id}@example.com", First_name = "Fay", Last_name = "Book", FacebookToken = "token"
             };
+            Settings.VersionedUrl = AppHarness.Backend + "/moved/api"; // the entity API answers 404: the first sync fails
             login.FacebookAuthenticationCommand.Execute(null);
-            app.Screen<MainViewModel>();
+            AppHarness.Until(() => app.Output.ToString().Contains("/account/logoff")); // signed out again
+            Assert.Null(app.Presenter.WaitFor<MainViewModel>(1000));
+            Settings.VersionedUrl = AppHarness.Backend + "/api";
+            AppHarness.Until(() =>
+            {
+                login.FacebookAuthenticationCommand.Execute(null);
+                return app.Presenter.WaitFor<MainViewModel>(1000) != null;
+            });
 
             var user = StoredUser();
             Assert.Equal($"fb{id}@example.com", user.Email);
@@ -138,6 +146,24 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             Assert.True(welcomed);
             Assert.Equal(email, StoredUser().Login);
             Assert.NotNull(ServerLogin(email, "secret1"));
+        }
+
+        [Fact]
+        public void SignUpAndGuestLoginStayOnTheirScreenWhenTheFirstSyncFails()
+        {
+            var app = new AppHarness();
+            Settings.VersionedUrl = AppHarness.Backend + "/moved/api"; // the entity API answers 404
+            app.Screen<AuthenticationViewModel>().ShowRegistrationCommand.Execute(null);
+            var registration = app.Screen<RegistrationViewModel>();
+            registration.Login = $"new{Guid.NewGuid():N}@example.com";
+            registration.Password = "secret1";
+            registration.SignUpCommand.Execute(null);
+            AppHarness.Until(() => registration.Errors.Any(e => e.Value.Contains("Sync failed")));
+            Assert.Null(app.Presenter.WaitFor<MainViewModel>(1000));
+
+            app.Presenter.Close(registration);
+            app.Screen<AuthenticationViewModel>().GuestLogin.Execute(null);
+            Assert.Null(app.Presenter.WaitFor<MainViewModel>(5000));
         }
 
         [Fact]
