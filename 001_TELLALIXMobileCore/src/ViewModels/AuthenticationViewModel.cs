@@ -403,7 +403,7 @@ namespace TELLALIX.Mobile.Core.ViewModels {
 		        DialogServiceExtensions.ToastAsync("No internet connection right now!");
 		        ValidationSummary = string.Empty;
 	        }
-	        catch (SQLiteException ex)
+	        catch (SQLiteException ex) when (ex.Message.Contains("Constraint"))
 	        {
 		        if (ex.Message.Contains("Constraint"))
 		        {
