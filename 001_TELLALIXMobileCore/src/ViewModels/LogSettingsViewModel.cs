@@ -164,8 +164,10 @@ namespace TELLALIX.Mobile.Core.ViewModels
  
         private async void DoSaveProfile()
         {
+            ValidationSummary = string.Empty;
             await DialogServiceExtensions.ShowPreloaderAsync(SaveProfile);
-            DoCloseCommand();
+            if (string.IsNullOrEmpty(ValidationSummary))
+                DoCloseCommand();
         }
 
         private void SaveProfile()

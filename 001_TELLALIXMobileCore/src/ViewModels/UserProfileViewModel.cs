@@ -23,6 +23,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 		private bool _autoChangeStatus;
 		private readonly ISyncService _syncService;
 		private readonly ISecurity _security;
+		private readonly IAutoLogin _autoLogin;
 
 
 		public string AnalyticEvent
@@ -39,13 +40,14 @@ namespace TELLALIX.Mobile.Core.ViewModels
 		private string _validationSummary = string.Empty;
 
 		public UserProfileViewModel(IUserDataAccess dataAccess, IAuthorize authorize, ILoggedUser loggedUser,
-			ISyncService syncService, ISecurity security, IVersionInfo versionInfo)
+			ISyncService syncService, ISecurity security, IVersionInfo versionInfo, IAutoLogin autoLogin)
 		{
 			_dataAccess = dataAccess;
 			_authorize = authorize;
 			_loggedUser = loggedUser;
 		    _syncService = syncService;
 			_security = security;
+			_autoLogin = autoLogin;
 			_saveCommand = new MvxCommand(DoSaveCommand);
 			_signOutCommand = new MvxCommand(DoSignOutCommand);
 
@@ -161,8 +163,10 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
 		private async void DoSaveProfile()
 		{
+			ValidationSummary = string.Empty;
 			await DialogServiceExtensions.ShowPreloaderAsync(SaveProfile);
-			DoCloseCommand();
+			if (string.IsNullOrEmpty(ValidationSummary))
+				DoCloseCommand();
 		}
 
 		private void SaveProfile()
@@ -186,6 +190,8 @@ namespace TELLALIX.Mobile.Core.ViewModels
 				_dataAccess.Update(dbUser, true);
 
 				_loggedUser.User = dbUser;
+				if (!_loggedUser.IsFacebookUser)
+					_autoLogin.SetCredentials(dbUser.Login, dbUser.Pass);
 
 				var isSynced = _authorize.ChangeProfile(user);
 				if (!isSynced)
@@ -263,6 +269,8 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
 				var logginOut =
 					await DialogServiceExtensions.ShowPreloaderAsync(SignOutUser);
+				if (!logginOut)
+					return;
 
 				//show auth screen
 				DoShowViewModel<AuthenticationViewModel>(new { supressAutoLogin = true });

@@ -1,6 +1,8 @@
 using System.IO;
 using System.Linq;
+using Cirrious.CrossCore;
 using Cirrious.MvvmCross.ViewModels;
+using TELLALIX.Mobile.Core.BusinessLayer;
 using TELLALIX.Mobile.Core.AccessLayer.DataBase.Core;
 using TELLALIX.Mobile.Core.Utility.Configuration;
 using TELLALIX.Mobile.Core.ViewModels;
@@ -19,12 +21,18 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             var profile = app.Screen<UserProfileViewModel>();
             profile.Password = profile.ConfirmPassword = "newpass1";
             profile.AutoChangeStatus = true;
+            Settings.Url = AppHarness.Backend + "/moved/api/v1"; // the server answers 404
+            profile.SaveCommand.Execute(null);
+            AppHarness.Until(() => profile.ValidationSummary.StartsWith("Sorry, some error occurred during changing user profile"));
+            Assert.Null(app.Presenter.WaitFor<MainViewModel>(1000));
+            Settings.Url = AppHarness.Backend + "/api/v1";
             profile.SaveCommand.Execute(null);
             app.Screen<MainViewModel>();
 
             var user = StoredUser();
             Assert.Equal(("newpass1", true, false), (user.Pass, user.AutoChangeStatus, user.NeedSync));
             Assert.True((bool)ServerLogin(app.Email, "newpass1")["AutoChangeStatus"]);
+            Assert.Equal("newpass1", Mvx.Resolve<IAutoLogin>().GetCredentials().Password); // the next start's login
         }
 
         [Fact]
@@ -42,6 +50,11 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             settings.TimeZoneId = "US/Central";
             settings.DutyCycleRuleId = 2;
             settings.WeekBeginIndex = 0;
+            Settings.Url = AppHarness.Backend + "/moved/api/v1"; // the server answers 404
+            settings.SaveCommand.Execute(null);
+            AppHarness.Until(() => settings.ValidationSummary.StartsWith("Sorry, some error occurred during changing user profile"));
+            Assert.Null(app.Presenter.WaitFor<MainViewModel>(1000));
+            Settings.Url = AppHarness.Backend + "/api/v1";
             settings.SaveCommand.Execute(null);
             app.Screen<MainViewModel>();
 
