@@ -15,7 +15,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.DataBase
 		{
 			using (var connection = DbConnection)
 			{
-				return GetAll(connection).Where(x => x.DocumentId == documentId).OrderBy(x => x.PageNumber);
+				return GetAll(connection).Where(x => x.DocumentId == documentId).OrderBy(x => x.PageNumber).ToList();
 			}
 		}
     }
