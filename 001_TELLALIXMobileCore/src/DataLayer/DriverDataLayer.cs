@@ -56,6 +56,7 @@ namespace TELLALIX.Mobile.Core.DataLayer
             }
             catch (Exception ex)
             {
+                ex.Log();
                 return false;
             }
         }

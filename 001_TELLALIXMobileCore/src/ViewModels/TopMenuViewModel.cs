@@ -92,6 +92,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
         public override void Dispose()
         {
             _loggedUser.DriverStatusChanged -= OnDriverStatusChanged;
+            _logAuditErrorService.HasErrorsUpdated -= LogAuditErrorsUpdated;
         }
 
         private static void DoShowSettingsMenuCommand()
