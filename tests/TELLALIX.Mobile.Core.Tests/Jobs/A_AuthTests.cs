@@ -42,7 +42,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             AppHarness.Until(() => login.ValidationSummary == "Username or password is incorrect");
             Assert.Empty(Mvx.Resolve<IUserDataAccess>().SelectAll());
             login.Password = "secret1";
-            AppHarness.Until(() => // the refused login may still be signing out: tap again
+            AppHarness.Until(() => // the refused login may still be finishing: tap again
             {
                 login.WebAuthenticationCommand.Execute(null);
                 return app.Presenter.WaitFor<MainViewModel>(1000) != null;
@@ -52,8 +52,31 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             var presenter = new Setup { BackendUrl = AppHarness.Backend, DataFolder = app.DataFolder, Output = app.Output }.Start();
             var again = presenter.WaitFor<AuthenticationViewModel>();
             Assert.Equal(("driver@example.com", "secret1"), (again.Login, again.Password));
+            again.Password = "wrong1";
             again.WebAuthenticationCommand.Execute(null);
-            Assert.NotNull(presenter.WaitFor<MainViewModel>());
+            AppHarness.Until(() => again.ValidationSummary == "Username or password is incorrect");
+            again.Password = "secret1";
+            AppHarness.Until(() =>
+            {
+                again.WebAuthenticationCommand.Execute(null);
+                return presenter.WaitFor<MainViewModel>(1000) != null;
+            });
+            Assert.True(Mvx.Resolve<ISecurity>().IsLogged);
+            Assert.DoesNotContain("/account/logoff", app.Output.ToString()); // the refused login left the stored driver signed in
+
+            // offline the stored user logs in only with his password
+            var offline = new Setup { BackendUrl = "http://127.0.0.1:9", DataFolder = app.DataFolder, Output = app.Output }.Start();
+            var local = offline.WaitFor<AuthenticationViewModel>();
+            local.Password = "wrong1";
+            local.WebAuthenticationCommand.Execute(null);
+            AppHarness.Until(() => app.Output.ToString().Contains("[toast] No internet connection right now!"));
+            Assert.Null(offline.WaitFor<MainViewModel>(1000));
+            local.Password = "secret1";
+            AppHarness.Until(() =>
+            {
+                local.WebAuthenticationCommand.Execute(null);
+                return offline.WaitFor<MainViewModel>(1000) != null;
+            });
         }
 
         [Fact]
@@ -83,8 +106,16 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             {
                 Id = id, Email = $"fb{id}@example.com", First_name = "Fay", Last_name = "Book", FacebookToken = "token"
             };
+            Settings.VersionedUrl = AppHarness.Backend + "/moved/api"; // the entity API answers 404: the first sync fails
             login.FacebookAuthenticationCommand.Execute(null);
-            app.Screen<MainViewModel>();
+            AppHarness.Until(() => app.Output.ToString().Contains("/account/logoff")); // signed out again
+            Assert.Null(app.Presenter.WaitFor<MainViewModel>(1000));
+            Settings.VersionedUrl = AppHarness.Backend + "/api";
+            AppHarness.Until(() =>
+            {
+                login.FacebookAuthenticationCommand.Execute(null);
+                return app.Presenter.WaitFor<MainViewModel>(1000) != null;
+            });
 
             var user = StoredUser();
             Assert.Equal($"fb{id}@example.com", user.Email);
@@ -115,6 +146,24 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             Assert.True(welcomed);
             Assert.Equal(email, StoredUser().Login);
             Assert.NotNull(ServerLogin(email, "secret1"));
+        }
+
+        [Fact]
+        public void SignUpAndGuestLoginStayOnTheirScreenWhenTheFirstSyncFails()
+        {
+            var app = new AppHarness();
+            Settings.VersionedUrl = AppHarness.Backend + "/moved/api"; // the entity API answers 404
+            app.Screen<AuthenticationViewModel>().ShowRegistrationCommand.Execute(null);
+            var registration = app.Screen<RegistrationViewModel>();
+            registration.Login = $"new{Guid.NewGuid():N}@example.com";
+            registration.Password = "secret1";
+            registration.SignUpCommand.Execute(null);
+            AppHarness.Until(() => registration.Errors.Any(e => e.Value.Contains("Sync failed")));
+            Assert.Null(app.Presenter.WaitFor<MainViewModel>(1000));
+
+            app.Presenter.Close(registration);
+            app.Screen<AuthenticationViewModel>().GuestLogin.Execute(null);
+            Assert.Null(app.Presenter.WaitFor<MainViewModel>(5000));
         }
 
         [Fact]
