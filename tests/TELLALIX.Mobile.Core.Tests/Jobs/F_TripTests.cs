@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Cirrious.CrossCore;
 using TELLALIX.Mobile.Core.AccessLayer.DataBase;
@@ -24,14 +25,14 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         }
 
         /// <summary>A trip from Columbus (North Yard) to Cleveland put on the server for the signed-in driver.</summary>
-        internal static int Dispatch(TripOrderStatus status)
+        internal static int Dispatch(TripOrderStatus status, float? weight = null)
         {
             var trip = Mvx.Resolve<ITripOrderContractV2>().Create(new TripOrder
             {
-                DriverId = Mvx.Resolve<ILoggedUser>().User.Id, TripStatus = status, LoadNumber = "LD-" + status, Created = DateTime.UtcNow
+                DriverId = Mvx.Resolve<ILoggedUser>().User.Id, TripStatus = status, LoadNumber = "LD-" + status, Created = DateTime.UtcNow, TotalWeight = weight
             });
             for (var i = 1; i <= 2; i++)
-                Mvx.Resolve<ITripStopContractV2>().Create(new TripStop { TripId = trip.Id, PoiId = i, StopType = 3 + i, Sequence = i });
+                Mvx.Resolve<ITripStopContractV2>().Create(new TripStop { TripId = trip.Id, PoiId = i, StopType = 3 + i, Sequence = i, StopWeight = weight });
             return trip.Id;
         }
 
@@ -49,6 +50,15 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         }
 
         internal static void Toasted(AppHarness app, string text) => AppHarness.Until(() => app.Output.ToString().Contains(text));
+
+        /// <summary>Runs the steps on a device whose culture writes decimals with a comma.</summary>
+        internal static void InGerman(Action steps)
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try { steps(); }
+            finally { CultureInfo.CurrentCulture = culture; }
+        }
 
         [Fact]
         public void F1_TripListShowsTheDispatchedTrips()
@@ -77,6 +87,20 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             Assert.Equal("Lakeside Foods", trip.ShipperName);
             Assert.Equal(new[] { "North Yard", "Lakeside Foods DC" }, trip.TripStopsPoi.Select(s => s.POI_Name));
             Assert.Equal("555-0100", trip.TripStopsPoi[0].ContactPhone);
+        }
+
+        [Fact]
+        public void F2_TripDetailsReadTheServersWeightsOnACommaDevice()
+        {
+            var app = new AppHarness();
+            var main = app.SignUp();
+            var tripId = Dispatch(TripOrderStatus.Assigned, 1250.5f);
+            InGerman(() =>
+            {
+                var trip = Open(app, main, tripId);
+                Assert.Equal("1250,5", trip.Weight);
+                Assert.Equal(1250.5f, trip.TripStopsPoi[0].StopWeight);
+            });
         }
 
         [Fact]

@@ -97,7 +97,7 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
                         ThirdPartyCompanyName = response.ThirdPartyCompany,
                         ThirdPartyManagerId = response.ThirdPartyManagerId,
                         ThirdPartyManagerName = response.ThirdPartyManager,
-                        TotalWeight = string.IsNullOrEmpty(weightString) ? (float?)null : float.Parse(weightString),
+                        TotalWeight = string.IsNullOrEmpty(weightString) ? (float?)null : float.Parse(weightString, System.Globalization.CultureInfo.InvariantCulture),
                         TrailerId = response.TrailerId,
                         TripStatus = response.TripStatus,
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using TELLALIX.Mobile.Core.AccessLayer.WebService.DataContracts.Responses;
 using TELLALIX.Mobile.Core.Entities.DTO;
@@ -43,7 +44,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.DataContracts
 					ThirdPartyCompanyName = item.ThirdPartyCompany,
 					ThirdPartyManagerId = item.ThirdPartyManagerId,
 					ThirdPartyManagerName = item.ThirdPartyManager,
-					TotalWeight = string.IsNullOrEmpty(item.TotalWeight) ? (float?)null : float.Parse(item.TotalWeight),
+					TotalWeight = string.IsNullOrEmpty(item.TotalWeight) ? (float?)null : float.Parse(item.TotalWeight, CultureInfo.InvariantCulture),
 					TrailerId = item.TrailerId,
 					TripStatus = item.TripStatus,
 					TripStops = stops,
@@ -84,7 +85,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.DataContracts
 				Sequence = item.Sequence,
 				StopAction = (int)item.StopAction,
 				StopType = (int)item.StopType,
-				StopWeight = string.IsNullOrEmpty(item.StopWeight) ? (float?)null : float.Parse(item.StopWeight),
+				StopWeight = string.IsNullOrEmpty(item.StopWeight) ? (float?)null : float.Parse(item.StopWeight, CultureInfo.InvariantCulture),
 				TripId = item.TripId,
 				Modified = item.Modified,
 				ModifiedBy = item.ModifiedBy
