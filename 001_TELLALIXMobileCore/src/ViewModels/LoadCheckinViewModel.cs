@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq.Expressions;
 using TELLALIX.Mobile.Core.BusinessLayer;
 using TELLALIX.Mobile.Core.ServiceLayer.PlatformSpecific;
@@ -54,7 +55,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
         {
             get
             {
-                return String.Format("{0}{1}?lat={2}&long={3}",
+                return String.Format(CultureInfo.InvariantCulture, "{0}{1}?lat={2}&long={3}",
                     Settings.LoadRadarTrackUrl, _loadId,
                     _currentLocation.Location.Lat, _currentLocation.Location.Lng);
             }

@@ -3,6 +3,7 @@ using TELLALIX.Mobile.Core.ServiceLayer.PlatformSpecific;
 using TELLALIX.Mobile.Core.ViewModels.Analytics;
 using TELLALIX.Mobile.Core.Utility.Extensions;
 using System;
+using System.Globalization;
 using System.Net;
 
 namespace TELLALIX.Mobile.Core.ViewModels
@@ -80,18 +81,18 @@ namespace TELLALIX.Mobile.Core.ViewModels
                 switch (_action)
                 {
                     case RateAction.Nearby:
-                        return string.Format("{0}?token={1}&lat={2}&long={3}",
+                        return string.Format(CultureInfo.InvariantCulture, "{0}?token={1}&lat={2}&long={3}",
                      _rateShippersBaseUrl,
                      WebUtility.UrlEncode(_loggedUser.User.Token),
                      _currentLocation.Location.Lat,
                      _currentLocation.Location.Lng);
                     case RateAction.Rate:
-                        return string.Format("{0}/Rate/{1}?token={2}",
+                        return string.Format("{0}Rate/{1}?token={2}",
                             _rateShippersBaseUrl,
                             _shipperId.Value,
                             WebUtility.UrlEncode(_loggedUser.User.Token));
                     case RateAction.View:
-                        return string.Format("{0}/Ratings/{1}?token={2}",
+                        return string.Format("{0}Ratings/{1}?token={2}",
                             _rateShippersBaseUrl,
                             _shipperId.Value,
                             WebUtility.UrlEncode(_loggedUser.User.Token));

@@ -183,6 +183,14 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             Assert.Contains("/Loads/Track/" + load + "?lat=", app.Screen<LoadCheckinViewModel>().Url);
             main.ShowTripActivity();
             Assert.EndsWith("/TripDiary/Index?token=" + token, app.Screen<TripActivityViewModel>().Url);
+
+            InGerman(() =>
+            {
+                main.ShowLoadTrack(load.ToString());
+                Assert.Matches(@"\?lat=-?\d+(\.\d+)?&long=-?\d+(\.\d+)?$", app.Screen<LoadCheckinViewModel>().Url);
+                main.ShowShippers();
+                Assert.Matches(@"&lat=-?\d+(\.\d+)?&long=-?\d+(\.\d+)?$", app.Screen<RateShippersViewModel>().Url);
+            });
         }
 
         [Fact]
