@@ -166,6 +166,10 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             AppHarness.Until(() => Mvx.Resolve<ITripCheckinContract>().Index().Any(c => c.TripId == tripId && c.POI_Id == 1 && c.Notes == "at the gate"));
             trip.ShowManualCheckinCommand.Execute(0);
             Assert.False(app.Screen<ManualCheckinViewModel>().ArriveEnabled);
+
+            app.Screen<ManualCheckinViewModel>().RateCommand.Execute(null); // checks in, then rates the stop's shipper
+            var rate = app.Screen<RateShippersViewModel>();
+            AppHarness.Until(() => rate.Url.Contains("/Rate/1?token="));
         }
 
         [Fact]
