@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Cirrious.CrossCore;
@@ -6,6 +7,8 @@ using TELLALIX.Mobile.Core.AccessLayer.DataBase;
 using TELLALIX.Mobile.Core.AccessLayer.DataBase.Core;
 using TELLALIX.Mobile.Core.BusinessLayer;
 using TELLALIX.Mobile.Core.Entities.DB;
+using TELLALIX.Mobile.Core.ServiceLayer.DataBase;
+using Dto = TELLALIX.Mobile.Core.Entities.DTO;
 using Xunit;
 
 namespace TELLALIX.Mobile.Core.Tests
@@ -56,6 +59,18 @@ namespace TELLALIX.Mobile.Core.Tests
             Assert.NotNull(events.HardSelect(500));
             Assert.Null(events.HardSelect(created.Id));
             Assert.Null(events.HardSelect(501));
+        }
+
+        [Fact]
+        public void ATripOrderFromTheServerIsStoredWithItsStopsGuids()
+        {
+            var factory = new SQLiteConnectionFactory(_mainFile);
+            var stops = new TripStopDataAccess(factory);
+            var stop = new Dto.TripStop { Id = 31, Guid = Guid.NewGuid(), PoiId = 3, PointOfInterest = new Dto.POI { Id = 3, Name = "Valley Market" } };
+            var order = new Dto.TripOrder { Id = 30, TripStops = new List<Dto.TripStop> { stop } };
+
+            Assert.True(new TripService(new TripDataAccess(factory), stops, new PoiDataAccess(factory), null).SaveNewTrips(new[] { order }));
+            Assert.Equal(stop.Guid, stops.Select(31).Guid);
         }
 
         [Fact]

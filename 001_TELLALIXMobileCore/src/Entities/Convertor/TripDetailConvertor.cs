@@ -30,7 +30,7 @@ namespace TELLALIX.Mobile.Core.Entities.Convertor
                 ThirdPartyCompanyId = tripOrder.ThirdPartyCompanyId,
                 ThirdPartyManagerId = tripOrder.ThirdPartyManagerId,
                 Shipper = tripOrder.Shipper,
-                ThirdPartyCompanyName = tripOrder.CompanyName,
+                ThirdPartyCompanyName = tripOrder.ThirdPartyCompanyName,
                 ThirdPartyManagerName = tripOrder.Manager != null ? tripOrder.Manager.FirstName + " " + tripOrder.Manager.LastName : string.Empty,
                 Notes = tripOrder.Notes,
                 ManagerId = tripOrder.ManagerId,
@@ -69,6 +69,7 @@ namespace TELLALIX.Mobile.Core.Entities.Convertor
                     TripId = tripOrder.Id,
                     Modified = tripStop.Modified,
                     ModifiedBy = tripStop.ModifiedBy,
+                    Guid = tripStop.Guid,
                 });
 
                 var poi = tripStop.PointOfInterest;
