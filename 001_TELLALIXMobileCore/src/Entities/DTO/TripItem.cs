@@ -79,7 +79,7 @@ namespace TELLALIX.Mobile.Core.Entities.DTO
 
         public override string ToString()
         {
-            string result = string.Format("{0} - {1} -> {2} - {3}", LoadReference, Origin, Destination, CreatedTitle);
+            string result = string.Format("{0} - {1} -> {2} - {3}{4}", LoadReference, Origin, Destination, CreatedTitle, CreatedValue);
 
             return result;
         }
