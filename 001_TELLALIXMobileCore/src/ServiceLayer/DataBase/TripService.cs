@@ -96,7 +96,7 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.DataBase
 
         public TripOrder LoadCurTrip(int driverId)
         {
-            var curTrip = _tripDataAccess.SelectAll().FirstOrDefault(x => x.TripStatus == TripOrderStatus.InProgress);
+            var curTrip = _tripDataAccess.SelectAll().FirstOrDefault(x => x.TripStatus == TripOrderStatus.InProgress && x.DriverId == driverId);
             var result = curTrip == null ? null : LoadTripById(driverId, curTrip.Id);
             return result;
         }
