@@ -163,8 +163,6 @@ namespace TELLALIX.Mobile.Core.ViewModels
 					var trips = _driverTrips.GetLocalTrips();
 					activeTrips = trips.ActiveTrips;
 					completedTrips = trips.CompletedTrips;
-
-					AsyncLoadTripsFromServer();
 				}
 				catch (Exception ex)
 				{
@@ -182,6 +180,8 @@ namespace TELLALIX.Mobile.Core.ViewModels
 					CompletedTrips = new ObservableCollection<TripItem>(completedTrips);
 					TripsLoading = false;
 				}
+
+				AsyncLoadTripsFromServer();
 			});
 		}
 
