@@ -65,7 +65,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
                 {
                     var shortPoiData = data.Item2;
                     var pointOfInterestLocation = shortPoiData.Location;
-                    var dist = 0d;
+                    var dist = double.MaxValue;
                     if (newLocation.IsDefined()
                         && pointOfInterestLocation.IsDefined())
                     {
