@@ -28,7 +28,7 @@ namespace TELLALIX.Mobile.Core.DataLayer
             var cacheLimitDate = _timeZoneService.GetCacheLimitDate();
             if (logDate > cacheLimitDate)
             {
-                var localDvir = _dvirDataBaseService.GetAll().FirstOrDefault(x => x.Date.Date == logDate.Date);
+                var localDvir = _dvirDataBaseService.GetAll().FirstOrDefault(x => x.Date.Date == logDate.Date && x.DriverId == loggedUser.Id);
                 inspection = localDvir == null ? new VehicleInspection
                 {
                     Id = -1
@@ -42,6 +42,8 @@ namespace TELLALIX.Mobile.Core.DataLayer
                     TrailerNumber = localDvir.TrailerNumber,
                     VehicleDefects = localDvir.VehicleDefects,
                     VehicleNumber = localDvir.VehicleNumber,
+                    City = localDvir.City,
+                    State = localDvir.State,
                 };
             }
             else
@@ -74,7 +76,7 @@ namespace TELLALIX.Mobile.Core.DataLayer
           
             //Check if there is an existing dvir in local database
             var dvirs = _dvirDataBaseService.GetAll();
-            var existingDvir = dvirs.FirstOrDefault(x => x.Date.Date == logDate);
+            var existingDvir = dvirs.FirstOrDefault(x => x.Date.Date == logDate && x.DriverId == loggedUser.Id);
             if (existingDvir == null)
             {
                 _dvirDataBaseService.Add(localDvir);

@@ -217,7 +217,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
         public void Init(string logDate = "")
         {
-            LogDate = String.IsNullOrEmpty(logDate) ? _timeZoneService.GetLoggedUserNow() : Convert.ToDateTime(logDate);
+            LogDate = String.IsNullOrEmpty(logDate) ? _timeZoneService.GetLoggedUserNow() : Convert.ToDateTime(logDate, Config.CultureInfo);
             DoGetDvir();
         }
 
@@ -273,9 +273,11 @@ namespace TELLALIX.Mobile.Core.ViewModels
                 VehicleDefects = dvir.VehicleDefects;
                 TrailerDefects = dvir.TrailerDefects;
                 Remarks = dvir.Remarks;
+                City = dvir.City;
+                State = dvir.State;
 
                 var location = _currentLocation.Location;
-                if (!location.IsDefined())
+                if (!string.IsNullOrEmpty(City) || !location.IsDefined())
                 {
                     return;
                 }

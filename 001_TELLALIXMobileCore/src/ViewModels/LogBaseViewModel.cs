@@ -70,7 +70,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
             DateTime result;
             try
             {
-                var time = string.IsNullOrEmpty(logDate) ? TimeZoneService.GetLoggedUserNow().Date : Convert.ToDateTime(logDate);
+                var time = string.IsNullOrEmpty(logDate) ? TimeZoneService.GetLoggedUserNow().Date : Convert.ToDateTime(logDate, Config.CultureInfo);
                 result = time;
             }
             catch (Exception ex)

@@ -6,6 +6,8 @@ using Cirrious.CrossCore;
 using TELLALIX.Mobile.Core.AccessLayer.DataBase;
 using TELLALIX.Mobile.Core.AccessLayer.WebService.ServiceContracts;
 using TELLALIX.Mobile.Core.BusinessLayer;
+using TELLALIX.Mobile.Core.DataLayer;
+using TELLALIX.Mobile.Core.Entities.DTO;
 using TELLALIX.Mobile.Core.Entities.Enums;
 using TELLALIX.Mobile.Core.ServiceLayer.PlatformSpecific;
 using TELLALIX.Mobile.Core.ServiceLayer.Web;
@@ -41,10 +43,26 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             Assert.Equal("FL", row.State);
             Assert.False(row.NeedSync);
 
+            app.Presenter.Execute("move 33.749 -84.388"); // Atlanta: the report keeps where it was made
             main.ShowDvir();
             var again = app.Screen<DvirViewModel>();
             Assert.Equal("Left mirror", again.VehicleDefects);
             Assert.False(again.NoDefects);
+            Assert.Equal(("Tampa", "FL"), (again.City, again.State));
+
+            var older = new VehicleInspection { Id = -1, Date = Today.AddDays(-20), DriverId = user.Id, VehicleNumber = "TRUCK-7", City = "Dayton", State = "OH" };
+            Mvx.Resolve<IDvirDataLayer>().Save(older, user); // past the local cache: read from the server
+            Assert.Equal("Dayton", Mvx.Resolve<IDvirDataLayer>().Read(older.Date, user).City);
+
+            F_TripTests.InGerman(() =>
+            {
+                main.ShowLogs();
+                app.Screen<LogViewModel>().ShowDvirCommand.Execute(null); // the log hands the day over as MM/dd/yyyy
+                var dvir = app.Screen<DvirViewModel>();
+                Assert.Equal(Today, dvir.LogDate.Date);
+                dvir.SaveCommand.Execute(null); // and the DVIR hands it back to the log
+                Assert.Equal(Today, app.Screen<LogViewModel>().LogDate);
+            });
         }
 
         private static InspectionStartViewModel Inspection(AppHarness app, InspectionMode mode)

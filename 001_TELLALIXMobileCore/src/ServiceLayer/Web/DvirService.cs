@@ -33,7 +33,9 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
                     TrailerDefects = serverDvir.TrailerDefects,
                     TrailerNumber = serverDvir.TrailerNumber,
                     VehicleDefects = serverDvir.VehicleDefects,
-                    VehicleNumber = serverDvir.VehicleNumber
+                    VehicleNumber = serverDvir.VehicleNumber,
+                    City = serverDvir.City,
+                    State = serverDvir.State
                 };
                 return dvir;
             }
