@@ -70,6 +70,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
 					if (!conAnyErrors)
 					{
 						HasErrorsInLast14Days = false;
+						HasErrorsUpdated?.Invoke(this, EventArgs.Empty);
 					}
 				}
 				catch (Exception ex)
