@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -147,11 +146,12 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             var app = new AppHarness();
             app.SignUp().ShowLogs();
             app.Screen<LogViewModel>().ShowLogShareCommand.Execute(null);
-            var culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a device that writes dates as 18.12.2026
-            app.Screen<LogShareViewModel>().GetPdfEmailDataCommand.Execute(null);
-            var email = app.Screen<LogShareEmailViewModel>();
-            CultureInfo.CurrentCulture = culture;
+            LogShareEmailViewModel email = null;
+            F_TripTests.InGerman(() => // a device that writes dates as 18.12.2026
+            {
+                app.Screen<LogShareViewModel>().GetPdfEmailDataCommand.Execute(null);
+                email = app.Screen<LogShareEmailViewModel>();
+            });
             var query = HttpUtility.ParseQueryString(new Uri(email.Link).Query);
             var encryption = Mvx.Resolve<IEncryption>();
             Assert.Equal(Today.ToString("MM/dd/yyyy"), encryption.DesDecrypt(query["Date"]));

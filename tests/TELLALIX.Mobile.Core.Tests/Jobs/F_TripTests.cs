@@ -51,7 +51,7 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
 
         internal static void Toasted(AppHarness app, string text) => AppHarness.Until(() => app.Output.ToString().Contains(text));
 
-        /// <summary>Runs the steps on a device whose culture writes decimals with a comma.</summary>
+        /// <summary>Runs the steps on a device whose culture writes decimals with a comma and dates with dots.</summary>
         internal static void InGerman(Action steps)
         {
             var culture = CultureInfo.CurrentCulture;
