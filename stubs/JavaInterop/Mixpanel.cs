@@ -1,5 +1,5 @@
 // Stand-in for the Mixpanel Android binding library's types, which are not rebuilt: placeholders with
-// the names its type registration (002_JavaInterop/src/__TypeRegistrations.cs) maps Java classes to.
+// the names its type registration (JavaInterop/src/__TypeRegistrations.cs) maps Java classes to.
 namespace Mixpanel.Android {
 
 	public class BuildConfig { }
