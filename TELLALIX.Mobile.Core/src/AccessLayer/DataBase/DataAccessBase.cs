@@ -156,8 +156,8 @@ namespace TELLALIX.Mobile.Core.AccessLayer.DataBase
 				{
 					item.SyncType = SyncType.Updated;
 
-					var createable = item as IModified;
-					createable.SetModified();
+					var modifiable = item as IModified;
+					modifiable.SetModified();
 				}
 
 				using (var connection = DbConnection)
@@ -307,12 +307,12 @@ namespace TELLALIX.Mobile.Core.AccessLayer.DataBase
 					{
 						if (markDirty)
 						{
-							var obj = Select(id);
+							var entity = Select(id);
 
-							if (obj != null)
+							if (entity != null)
 							{
-								obj.SyncType = SyncType.Deleted;
-								Update(obj, false);
+								entity.SyncType = SyncType.Deleted;
+								Update(entity, false);
 							}
 						}
 						else
