@@ -165,8 +165,8 @@ namespace TELLALIX.Mobile.Core.AccessLayer.DataBase
 
                 query = sb.ToString();
 
-                var ld = ExecuteQuery<AtlasLocation>(query);
-                return ld;
+                var locations = ExecuteQuery<AtlasLocation>(query);
+                return locations;
             }
             catch (SQLiteException sqle)
             {

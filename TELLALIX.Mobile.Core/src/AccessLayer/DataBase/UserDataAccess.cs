@@ -7,8 +7,8 @@ namespace TELLALIX.Mobile.Core.AccessLayer.DataBase {
         public UserDataAccess(ISQLiteConnectionFactory factory) : base(factory) {}
 
         public override IEnumerable<User> SelectAll() {
-            var dvirs = SelectAllOrdered(x => x.FirstName);
-            return dvirs;
+            var users = SelectAllOrdered(x => x.FirstName);
+            return users;
         }
     }
 }
