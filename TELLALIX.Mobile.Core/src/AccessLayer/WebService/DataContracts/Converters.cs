@@ -109,7 +109,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.DataContracts
 		private static POI ConvertResponcePoiInfoToPoi(this PoiInfo item)
 		{
 			if (item == null) return null;
-			var pOI = new POI
+			var poi = new POI
 			{
 				Address1 = item.Address1,
 				AddressLat = item.AddressLat,
@@ -123,7 +123,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.DataContracts
 				PostalCode = item.PostalCode,
 				State = item.State
 			};
-			return pOI;
+			return poi;
 		}
 
 		public static LogsData ConvertResponceLogsToLogsData(this DataContracts.Responses.Log item)
