@@ -12,7 +12,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 	{
 		public DocumentContract(IRestApi restApi, ILoggedUser loggedUser) : base(restApi, loggedUser) {}
 
-		protected override EntityTypes EntityTypeType => EntityTypes.Documents;
+		protected override EntityTypes EntityType => EntityTypes.Documents;
 
 		protected override IList<Document> GetList(DocumentIndexResponse indexResponse)
 		{
@@ -31,7 +31,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 
 		public bool ShareDocuments(string email, IEnumerable<int> ids)
 		{
-			var url = BuildActionForEntity(EntityTypeType, Actions.Share, null);
+			var url = BuildActionForEntity(EntityType, Actions.Share, null);
 			return PostReturnIsSuccess(url, LoggedUser.User.Token, new { email, ids });
 		}
 

@@ -11,7 +11,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 	{
 		public DvirContract(IRestApi restApi, ILoggedUser loggedUser) : base(restApi, loggedUser) {}
 
-		protected override EntityTypes EntityTypeType => EntityTypes.DVIR;
+		protected override EntityTypes EntityType => EntityTypes.DVIR;
 
 		protected override IList<VehicleInspection> GetList(DvirIndexWrapper indexResponse)
 		{

@@ -12,7 +12,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 	{
 		protected readonly ILoggedUser LoggedUser;
 
-		protected abstract EntityTypes EntityTypeType { get; }
+		protected abstract EntityTypes EntityType { get; }
 
 		protected EntityServiceBase(IRestApi restApi, ILoggedUser loggedUser) : base(restApi)
 		{
@@ -28,7 +28,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 			{
 				parameters.Add("since", since.Value.ToString("O"));
 			}
-			var response = Get<TIndexResponse>(EntityTypeType, Actions.Index, LoggedUser.User.Token, parameters);
+			var response = Get<TIndexResponse>(EntityType, Actions.Index, LoggedUser.User.Token, parameters);
 			return response != null ? GetList(response) : new List<T>();
 		}
 
@@ -47,7 +47,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 			{
 				parameters.Add("since", since.Value.ToString("O"));
 			}
-			var response = Get<TIndexResponse>(EntityTypeType, Actions.Index, LoggedUser.User.Token, parameters);
+			var response = Get<TIndexResponse>(EntityType, Actions.Index, LoggedUser.User.Token, parameters);
 			return response != null ? GetList(response) : new List<T>();
 		}
 
@@ -57,24 +57,24 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 
 		public virtual T Create(T item)
 		{
-			var response = Post<TWrapperResponse>(EntityTypeType, Actions.Create, WrapObject(item), LoggedUser.User.Token);
+			var response = Post<TWrapperResponse>(EntityType, Actions.Create, WrapObject(item), LoggedUser.User.Token);
 			return response != null ? GetItem(response) : default(T);
 		}
 
 		public T Get(int id)
 		{
-			var response = Get<TWrapperResponse>(EntityTypeType, Actions.Get, LoggedUser.User.Token, null, id);
+			var response = Get<TWrapperResponse>(EntityType, Actions.Get, LoggedUser.User.Token, null, id);
 			return response != null ? GetItem(response) : default(T);
 		}
 
 		public bool Delete(int id)
 		{
-			return Delete(EntityTypeType, Actions.Delete, LoggedUser.User.Token, id);
+			return Delete(EntityType, Actions.Delete, LoggedUser.User.Token, id);
 		}
 
 		public T Update(T item)
 		{
-			var response = Put<TWrapperResponse>(EntityTypeType, Actions.Update, WrapObject(item), LoggedUser.User.Token, item.Id);
+			var response = Put<TWrapperResponse>(EntityType, Actions.Update, WrapObject(item), LoggedUser.User.Token, item.Id);
 			return response != null ? GetItem(response) : default(T);
 		}
 
@@ -85,7 +85,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 			{
 				parameters.Add("since", since.Value.ToString("O"));
 			}
-			var response = Get<IdsWrapper>(EntityTypeType, Actions.GetDeleted, LoggedUser.User.Token, parameters);
+			var response = Get<IdsWrapper>(EntityType, Actions.GetDeleted, LoggedUser.User.Token, parameters);
 			return response != null ? response.Ids.ToList() : new List<int>();
 		}
 	}

@@ -14,7 +14,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 	{
 		public ImageContract(IRestApi restApi, ILoggedUser loggedUser) : base(restApi, loggedUser) {}
 
-		protected override EntityTypes EntityTypeType => EntityTypes.Images;
+		protected override EntityTypes EntityType => EntityTypes.Images;
 
 		protected override IList<Image> GetList(ImageIndexResponse indexResponse)
 		{
@@ -40,14 +40,14 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 			{
 				content.Add(new StringContent(JsonConvert.SerializeObject(WrapObject(image))), "image");
 				content.Add(new ByteArrayContent(File.ReadAllBytes(image.LocalPath)), "file", Path.GetFileName(image.LocalPath));
-				var response = RestApi.PostContent<ImageResponse>(BuildActionForEntity(EntityTypeType, Actions.Upload, null), LoggedUser.User.Token, content);
+				var response = RestApi.PostContent<ImageResponse>(BuildActionForEntity(EntityType, Actions.Upload, null), LoggedUser.User.Token, content);
 				return response != null ? GetItem(response) : default(Image);
 			}
 		}
 
 		public ImageUrlResponse GetPublicUrl(int id)
 		{
-			return Get<ImageUrlResponse>(EntityTypeType, Actions.GetPublicUrl, LoggedUser.User.Token, null, id);
+			return Get<ImageUrlResponse>(EntityType, Actions.GetPublicUrl, LoggedUser.User.Token, null, id);
 		}
 	}
 }

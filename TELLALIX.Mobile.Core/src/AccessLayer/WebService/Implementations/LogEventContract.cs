@@ -14,7 +14,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 	{
 		public LogEventContract(IRestApi restApi, ILoggedUser loggedUser) : base(restApi, loggedUser) {}
 
-		protected override EntityTypes EntityTypeType => EntityTypes.LogEvents;
+		protected override EntityTypes EntityType => EntityTypes.LogEvents;
 
 		protected override IList<LogEvent> GetList(LogEventIndexResponse indexResponse)
 		{

@@ -14,7 +14,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 	{
 		public LogHeaderContract(IRestApi restApi, ILoggedUser loggedUser) : base(restApi, loggedUser) {}
 
-		protected override EntityTypes EntityTypeType => EntityTypes.LogHeaders;
+		protected override EntityTypes EntityType => EntityTypes.LogHeaders;
 
 		protected override IList<DailyLogHeader> GetList(LogHeaderIndexResponse indexResponse)
 		{

@@ -10,7 +10,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 	{
 		public PoiContract(IRestApi restApi, ILoggedUser loggedUser) : base(restApi, loggedUser) {}
 
-		protected override EntityTypes EntityTypeType => EntityTypes.Pois;
+		protected override EntityTypes EntityType => EntityTypes.Pois;
 
 		protected override IList<POI> GetList(PoiIndexWrapper indexResponse)
 		{

@@ -10,7 +10,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 	{
 		public TripCheckinContract(IRestApi restApi, ILoggedUser loggedUser) : base(restApi, loggedUser) {}
 
-		protected override EntityTypes EntityTypeType => EntityTypes.TripCheckins;
+		protected override EntityTypes EntityType => EntityTypes.TripCheckins;
 
 		protected override IList<TripCheckin> GetList(TripCheckinIndexWrapper indexResponse)
 		{

@@ -10,7 +10,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 	{
 		public TripOrderContractV2(IRestApi restApi, ILoggedUser loggedUser) : base(restApi, loggedUser) {}
 
-		protected override EntityTypes EntityTypeType => EntityTypes.TripOrders;
+		protected override EntityTypes EntityType => EntityTypes.TripOrders;
 
 		protected override IList<TripOrder> GetList(TripOrderIndexWrapper indexResponse)
 		{

@@ -10,7 +10,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 	{
 		public TripStopContractV2(IRestApi restApi, ILoggedUser loggedUser) : base(restApi, loggedUser) {}
 
-		protected override EntityTypes EntityTypeType => EntityTypes.TripStops;
+		protected override EntityTypes EntityType => EntityTypes.TripStops;
 
 		protected override IList<TripStop> GetList(TripStopIndexWrapper indexResponse)
 		{
@@ -30,7 +30,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 		public IList<TripStop> Index(int tripId)
 		{
 			var parameters = new Dictionary<string, string> { { "tripId", tripId.ToString() } };
-			var response = Get<TripStopIndexWrapper>(EntityTypeType, Actions.Index, LoggedUser.User.Token, parameters);
+			var response = Get<TripStopIndexWrapper>(EntityType, Actions.Index, LoggedUser.User.Token, parameters);
 			return response != null ? GetList(response) : new List<TripStop>();
 		}
 	}
