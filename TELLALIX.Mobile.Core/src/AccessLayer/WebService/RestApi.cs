@@ -64,8 +64,8 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService {
                 var sr = new StringReader(jsonString);
                 var reader = new JsonTextReader(sr);
 
-                var rezul = serializer.Deserialize<T>(reader);
-                return rezul;
+                var result = serializer.Deserialize<T>(reader);
+                return result;
             } catch (Exception ex) { throw new DeserializationException(ex); }
         }
 
@@ -186,9 +186,9 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService {
 
             var newUri = new Uri(url);
 
-            var postAsync = httpClient.GetAsync(newUri);
+            var getAsync = httpClient.GetAsync(newUri);
 
-            var result = postAsync.Result;
+            var result = getAsync.Result;
             return result;
         }
 
@@ -199,8 +199,8 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService {
             if (!string.IsNullOrWhiteSpace(Token))
                 httpClient.DefaultRequestHeaders.Authorization =
                     new AuthenticationHeaderValue("Bearer", Token);
-            var postAsync = httpClient.DeleteAsync(newUri);
-            var result = postAsync.Result;
+            var deleteAsync = httpClient.DeleteAsync(newUri);
+            var result = deleteAsync.Result;
 
             var httpCode = (int) result.StatusCode;
             var isSuccessStatusCode = httpCode == 204;
@@ -255,8 +255,8 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService {
             var s = string.Format("{0}", url);
             s.Debug("belrania.belrania.WebRequest");
 
-            var postAsync = httpClient.PutAsync(newUri, httpContent);
-            var result = postAsync.Result;
+            var putAsync = httpClient.PutAsync(newUri, httpContent);
+            var result = putAsync.Result;
             return result;
         }
 
