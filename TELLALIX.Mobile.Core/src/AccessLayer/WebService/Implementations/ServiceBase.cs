@@ -63,8 +63,7 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
                 var stream = readAsStreamAsync.Result;
                 stream.CopyTo(ret);
                 stream.Dispose();
-                var array = ret.ToArray();
-                return array;
+                return ret.ToArray();
             }
         }
     }
