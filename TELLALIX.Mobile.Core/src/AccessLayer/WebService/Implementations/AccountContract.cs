@@ -52,13 +52,13 @@ namespace TELLALIX.Mobile.Core.AccessLayer.WebService.Implementations
 
 		public bool? CompleteGuestRegistration(string currentLogin, string password, string newEmail)
 		{
-		    var anonymousObject = new
+		    var request = new
 		    {
                 currentLogin,
                 password,
                 newLogin = newEmail
             };
-            var json = JsonConvert.SerializeObject(anonymousObject);
+            var json = JsonConvert.SerializeObject(request);
             var content = new StringContent(json, Encoding.UTF8, "application/json");
 		    var results = RestApi.PostReturnIsSuccessOrUndefined($"{Settings.Url}/account/CompleteGuestRegistration", null, content);
 		    return results;
