@@ -20,9 +20,9 @@ namespace TELLALIX.Mobile.Core.DataLayer
 
         #region CTOR
 
-        public DriverLogsDataLayer(ILogEventService logEventServiceService, ILoggedUser loggedUser, ITimeZoneService timeZoneService, IUserInfoService userInfoService)
+        public DriverLogsDataLayer(ILogEventService logEventService, ILoggedUser loggedUser, ITimeZoneService timeZoneService, IUserInfoService userInfoService)
         {
-            _logEventService = logEventServiceService;
+            _logEventService = logEventService;
             _loggedUser = loggedUser;
             _timeZoneService = timeZoneService;
             _userInfoService = userInfoService;
