@@ -48,8 +48,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
 
         private void TimerCallback()
         {
-            Location location = _currentLocation.Location;
-            OnLocationChanged(location);
+            OnLocationChanged(_currentLocation.Location);
         }
 
         private void OnLocationChanged(Location newLocation)
@@ -120,9 +119,9 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
             lock (_watchlistLock)
             {
                 UnRegisterWithoutLock(tripId);
-                var watchList2 =
+                var stopsToWatch =
                     tripStops.Select(tripStop => new {tripStop, poi = tripStop.PointOfInterest})
-                        .Select(d => new {d, tripStopId = d.tripStop.TripId})
+                        .Select(d => new {d, stopTripId = d.tripStop.TripId})
                         .Select(d => new {d, poiId = d.d.poi.Id})
                         .Select(d => new
                                      {
@@ -139,15 +138,14 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
                                                         }
                                      })
                         .Where(d => d.d.d.d.tripStop.TripId == tripId)
-                        .Select(d => new Tuple<int, ShortPoiData>(d.d.d.tripStopId, d.shortPoiData));
-                _watchlist.AddRange(watchList2);
+                        .Select(d => new Tuple<int, ShortPoiData>(d.d.d.stopTripId, d.shortPoiData));
+                _watchlist.AddRange(stopsToWatch);
             }
         }
 
         private void UnRegisterWithoutLock(int tripId)
         {
-            var id = tripId;
-            var tuples = _watchlist.Where(t => t.Item1 == id).ToList();
+            var tuples = _watchlist.Where(t => t.Item1 == tripId).ToList();
             foreach (var tuple in tuples)
             {
                 _watchlist.Remove(tuple);
