@@ -71,7 +71,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
             events = events.OrderBy(e => e.Date).ThenBy(e => e.Id).ToArray();
             if (!events.Any())
                 return events;
-            var latestEvent = events.MinBy(e => e.Date);
+            var earliestEvent = events.MinBy(e => e.Date);
 
             //// populate from x to (x + 1)
             var durations = new List<DriverStatuses>();
@@ -85,7 +85,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
                 var currentUtc = current.DateUtc;
                 var nextUtc = next.DateUtc;
 
-                if (current == latestEvent && latestEvent.Date < date)
+                if (current == earliestEvent && earliestEvent.Date < date)
                 {
                     currentUtc = utcDate;
                     current.RealDuration = next.DateUtc - current.DateUtc;
@@ -103,10 +103,10 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
             }
 
             var last = events.Last();
-            if (last == latestEvent && latestEvent.Date < date)
+            if (last == earliestEvent && earliestEvent.Date < date)
             {
-                latestEvent.Date = date;
-                latestEvent.DateUtc = utcDate;
+                earliestEvent.Date = date;
+                earliestEvent.DateUtc = utcDate;
             }
 
             //// last event: duration is until midnight
@@ -120,10 +120,10 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
                 : TimeSpan.FromMinutes(1440 - lastEventTime);
             durations.Add(last);
 
-            if (latestEvent.Date < date)
+            if (earliestEvent.Date < date)
             {
-                latestEvent.Date = date;
-                latestEvent.DateUtc = utcDate;
+                earliestEvent.Date = date;
+                earliestEvent.DateUtc = utcDate;
             }
             return durations;
         }
@@ -132,9 +132,9 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
         {
             date = date.Date;
             var utcDate = date.FromHomeToUtc();
-            var driverStatuseses = events.ToList();
+            var eventList = events.ToList();
 
-            var saved = await _logEventService.SetLocalDriverLogs(utcDate, driverStatuseses);
+            var saved = await _logEventService.SetLocalDriverLogs(utcDate, eventList);
 
             if (!saved)
                 throw new DriverLogsNotSaved();
