@@ -29,8 +29,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
             logHeader.Created = DateTime.UtcNow;
             logHeader.Date = date;
             logHeader.Id = -1;
-            var odometerEnd = logHeader.OdometerEnd;
-            logHeader.OdemeterStart = odometerEnd != null ? odometerEnd.GetValueOrDefault() : 0;
+            logHeader.OdemeterStart = logHeader.OdometerEnd ?? 0;
             logHeader.OdometerEnd = 0;
             logHeader.ShippingNumber = string.Empty;
             logHeader.IsSigned = false;
