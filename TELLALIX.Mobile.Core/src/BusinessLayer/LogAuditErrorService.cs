@@ -44,7 +44,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
 						HasErrorsUpdated?.Invoke(this, EventArgs.Empty);
 						return;
 					}
-					bool conAnyErrors = false;
+					bool hasAnyErrors = false;
 					for (int dayCount = 0; dayCount < 14; dayCount++)
 					{
 						try
@@ -57,7 +57,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
 							_dateHasErrors[date] = resultViewModel.HasErrors;
 							if (resultViewModel.HasErrors)
 							{
-								conAnyErrors = true;
+								hasAnyErrors = true;
 								HasErrorsInLast14Days = true;
 							}
 							HasErrorsUpdated?.Invoke(this, EventArgs.Empty);
@@ -67,7 +67,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
 							ex.Log();
 						}
 					}
-					if (!conAnyErrors)
+					if (!hasAnyErrors)
 					{
 						HasErrorsInLast14Days = false;
 						HasErrorsUpdated?.Invoke(this, EventArgs.Empty);
