@@ -50,8 +50,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer.Reports
         {
             try
             {
-                var orderedDates = dates;
-                var pdfModel = _pdfReportHelper.CreateModel(orderedDates);
+                var pdfModel = _pdfReportHelper.CreateModel(dates);
                 var result = _pdfGenerator.PrintPdf(pdfModel);
                 return result;
             }
