@@ -123,7 +123,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer.Reports
             var diff = (log.Date - prevLog.Date).TotalMinutes;
             diff = Math.Round(diff);
             var durationInMinutes = Convert.ToInt32(diff);
-            if (durationInMinutes < 1)
+            if (durationInMinutes < Utility.Configuration.Pdf.SkipLogsLesserThanMinutes)
               continue;
           }
 
@@ -146,8 +146,8 @@ namespace TELLALIX.Mobile.Core.BusinessLayer.Reports
       logEvents = logEvents.OrderByDescending(e => e.Date);
       foreach (var logEvent in logEvents)
       {
-        var d = Convert.ToInt32((limitTime - logEvent.Date).TotalMinutes);
-        if (d < 0)
+        var minutes = Convert.ToInt32((limitTime - logEvent.Date).TotalMinutes);
+        if (minutes < 0)
           continue;
 
         limitTime = logEvent.Date;
@@ -156,21 +156,21 @@ namespace TELLALIX.Mobile.Core.BusinessLayer.Reports
         switch (driverStatus)
         {
           case DriverStatus.OffDuty:
-            dutyStatus = 0;
+            dutyStatus = Utility.Configuration.Pdf.ValueOffDuty;
             break;
           case DriverStatus.Sleeper:
-            dutyStatus = 1;
+            dutyStatus = Utility.Configuration.Pdf.ValueSleeper;
             break;
           case DriverStatus.Driving:
-            dutyStatus = 2;
+            dutyStatus = Utility.Configuration.Pdf.ValueDriving;
             break;
           case DriverStatus.OnDuty:
-            dutyStatus = 3;
+            dutyStatus = Utility.Configuration.Pdf.ValueOnDuty;
             break;
         }
         
-        var eventsByMinutes = new int[d];
-        for (var i = 0; i < d; i++)
+        var eventsByMinutes = new int[minutes];
+        for (var i = 0; i < minutes; i++)
           eventsByMinutes[i] = dutyStatus;
         result.AddRange(eventsByMinutes);
       }
