@@ -83,7 +83,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
             {
                 var shiftCompleted = statistic.Shift >= statistic.ShiftMax;
                 var completed = shiftCompleted || statistic.Driving >= statistic.DrivingMax;
-                var overtimeHit = totalDrivingTimeNoBreak.TotalHours > 8.0;
+                var overtimeHit = totalDrivingTimeNoBreak.TotalHours > DailyTimeStatistic.DrivingBeforeBreak.TotalHours;
                 if (dutyCycle.RestartDriverStatuses.Contains((DriverStatus)se.DriverStatus))
                 {
                     totalDrivingTimeNoBreak = new TimeSpan(0);
@@ -132,9 +132,9 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
                     }
                     if (!overtimeHit)
                     {
-                        if ((totalDrivingTimeNoBreak + se.Duration).TotalHours > 8.0)
+                        if ((totalDrivingTimeNoBreak + se.Duration).TotalHours > DailyTimeStatistic.DrivingBeforeBreak.TotalHours)
                         {
-                            var diff = new TimeSpan(8, 0, 0) - (totalDrivingTimeNoBreak + se.Duration);
+                            var diff = DailyTimeStatistic.DrivingBeforeBreak - (totalDrivingTimeNoBreak + se.Duration);
                             statistic.BreakNeededAtUtc = se.EndedUtc + diff;
                         }
                     }
@@ -446,8 +446,8 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
             DriverStatuses lastStatus = null;
             foreach (var status in statuses)
             {
-                var lessThenThreshold = config.RestartDriverStatuses.Contains((DriverStatus)status.DriverStatus);
-                if (!lessThenThreshold)
+                var isRestartStatus = config.RestartDriverStatuses.Contains((DriverStatus)status.DriverStatus);
+                if (!isRestartStatus)
                 {
                     lastStatus = status;
                     minOffDuty = 0;
