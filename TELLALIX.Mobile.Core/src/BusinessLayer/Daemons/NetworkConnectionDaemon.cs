@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using TELLALIX.Mobile.Core.ServiceLayer.PlatformSpecific;
+using TELLALIX.Mobile.Core.Utility.Configuration;
 using TELLALIX.Mobile.Core.Utility.Extensions;
 
 namespace TELLALIX.Mobile.Core.BusinessLayer.Daemons
@@ -49,11 +50,11 @@ namespace TELLALIX.Mobile.Core.BusinessLayer.Daemons
                     return;
                 }
 
-                var dateTimeStr = _configurationService.GetString("lastBackgroundSyncTime", null);
+                var dateTimeStr = _configurationService.GetString(ConfigurationServiceKeys.LastBackgroundSyncTime, null);
                 var lastBackgroundSyncTime = default(DateTime);
                 if (!string.IsNullOrWhiteSpace(dateTimeStr) && !DateTime.TryParse(dateTimeStr, out lastBackgroundSyncTime))
                 {
-                    _configurationService.SetString("lastBackgroundSyncTime", null);
+                    _configurationService.SetString(ConfigurationServiceKeys.LastBackgroundSyncTime, null);
                     lastBackgroundSyncTime = default(DateTime);
                 }
                 if (lastBackgroundSyncTime > DateTime.UtcNow.AddHours(-1))
@@ -67,7 +68,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer.Daemons
                 }
 
                 _synchronize.DoSynchronize();
-                _configurationService.SetString("lastBackgroundSyncTime", DateTime.UtcNow.ToString());
+                _configurationService.SetString(ConfigurationServiceKeys.LastBackgroundSyncTime, DateTime.UtcNow.ToString());
             }
             catch (Exception ex)
             {
