@@ -21,9 +21,9 @@ namespace TELLALIX.Mobile.Core
         {
 		    try
 		    {
-                var loggedUser = _security.IsLogged;
-                LogExtensions.Message($"Has logged user: {loggedUser}", "belrania.belrania");
-		        if (loggedUser)
+                var hasLoggedUser = _security.IsLogged;
+                LogExtensions.Message($"Has logged user: {hasLoggedUser}", "belrania.belrania");
+		        if (hasLoggedUser)
 		        {
 		            ShowViewModel<MainViewModel>();
 		            return;

@@ -40,9 +40,9 @@ namespace TELLALIX.Mobile.Core.Entities
 
         string ToHourMinutesString(TimeSpan span)
         {
-            var test = Math.Round(span.TotalMinutes);
-            var hours = (int)test / 60;
-            var minutes = ((int)test % 60);
+            var totalMinutes = Math.Round(span.TotalMinutes);
+            var hours = (int)totalMinutes / 60;
+            var minutes = ((int)totalMinutes % 60);
             var result = hours.ToString("00") + ":" + minutes.ToString("00");
             return result;
         }

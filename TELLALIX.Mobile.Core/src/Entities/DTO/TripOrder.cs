@@ -82,9 +82,9 @@ namespace TELLALIX.Mobile.Core.Entities.DTO
 				{
 					return null;
 				}
-				var item = TripStops.Where(ts => ts.StopType == 4)
+				var pickUpDate = TripStops.Where(ts => ts.StopType == 4)
 				                    .Min(ts => ts.Arrival);
-				return item;
+				return pickUpDate;
 			}
 		}
 

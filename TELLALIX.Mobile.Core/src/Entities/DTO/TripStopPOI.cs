@@ -50,8 +50,8 @@ namespace TELLALIX.Mobile.Core.Entities.DTO
 		{
 			get
 			{
-				var togo = "(Stop " + Sequence + ")";
-				return togo;
+				var sequenceText = "(Stop " + Sequence + ")";
+				return sequenceText;
 			}
 		}
 		public string POI_City_State
