@@ -120,7 +120,7 @@ namespace TELLALIX.Mobile.Core.Entities.DTO
                 var minutesOf60Str = Math.Round((double)this.Duration.Minutes).ToString(TimeFormatter);
 
                 var hours = (this.Duration.TotalHours != 24)
-                                ? ((int)(this.Duration.Hours)).ToString(TimeFormatter)
+                                ? this.Duration.Hours.ToString(TimeFormatter)
                                 : this.Duration.TotalHours.ToString(TimeFormatter);
 
                 var result = String.Format("{0}:{1}", hours, minutesOf60Str);
