@@ -1,4 +1,5 @@
 using System;
+using TELLALIX.Mobile.Core.Entities.Enums;
 
 namespace TELLALIX.Mobile.Core.Entities.DB
 {
@@ -50,7 +51,7 @@ namespace TELLALIX.Mobile.Core.Entities.DB
         private int _dutyCycleRuleId;
         public int DutyCycleRuleId
         {
-            get { return _dutyCycleRuleId == 0 ? 1 : _dutyCycleRuleId; }
+            get { return _dutyCycleRuleId == 0 ? (int)DutyCycleType.Us70H8D : _dutyCycleRuleId; }
             set { _dutyCycleRuleId = value; }
         }
 

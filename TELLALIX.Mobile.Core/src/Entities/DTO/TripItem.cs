@@ -1,5 +1,6 @@
 namespace TELLALIX.Mobile.Core.Entities.DTO
 {
+    using TELLALIX.Mobile.Core.Entities.Enums;
     using TELLALIX.Mobile.Core.Utility.Configuration;
     using Cirrious.CrossCore.UI;
 
@@ -43,13 +44,13 @@ namespace TELLALIX.Mobile.Core.Entities.DTO
             {
                 switch(this.Status)
                 {
-                    case 2: //Upcoming
+                    case (int)TripOrderStatus.Assigned: //Upcoming
                         return "Next Trip:";
-                    case 3: //Current
+                    case (int)TripOrderStatus.InProgress: //Current
                         return "Current Trip:";
-                    case 4: //Past
+                    case (int)TripOrderStatus.Completed: //Past
                         return "Previous Trip:";
-                    case 9: // Pending
+                    case (int)TripOrderStatus.Pending:
                         return "Pending Trip:";
                 }
 

@@ -82,7 +82,7 @@ namespace TELLALIX.Mobile.Core.Entities.DTO
 				{
 					return null;
 				}
-				var pickUpDate = TripStops.Where(ts => ts.StopType == 4)
+				var pickUpDate = TripStops.Where(ts => ts.StopType == (int)TripStopType.Pickup)
 				                    .Min(ts => ts.Arrival);
 				return pickUpDate;
 			}
