@@ -1,6 +1,7 @@
 using System;
 using TELLALIX.Mobile.Core.BusinessLayer;
 using TELLALIX.Mobile.Core.Utility.Extensions;
+using TELLALIX.Mobile.Core.Utility.Strings;
 using TELLALIX.Mobile.Core.ViewModels;
 using Cirrious.MvvmCross.ViewModels;
 
@@ -22,7 +23,7 @@ namespace TELLALIX.Mobile.Core
 		    try
 		    {
                 var hasLoggedUser = _security.IsLogged;
-                LogExtensions.Message($"Has logged user: {hasLoggedUser}", "belrania.belrania");
+                LogExtensions.Message($"Has logged user: {hasLoggedUser}", LogTags.Application);
 		        if (hasLoggedUser)
 		        {
 		            ShowViewModel<MainViewModel>();

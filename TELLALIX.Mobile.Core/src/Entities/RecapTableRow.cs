@@ -1,4 +1,5 @@
 using System;
+using TELLALIX.Mobile.Core.Utility.Configuration;
 
 namespace TELLALIX.Mobile.Core.Entities
 {
@@ -22,7 +23,7 @@ namespace TELLALIX.Mobile.Core.Entities
 
         public string DateString
         {
-            get { return RowText ?? _date.ToString("MM/dd"); }
+            get { return RowText ?? _date.ToString(TimeFormats.RecapDateFormat); }
         }
 
         public TimeSpan TimeSpan
