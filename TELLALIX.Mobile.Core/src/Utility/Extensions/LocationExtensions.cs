@@ -69,14 +69,14 @@ namespace TELLALIX.Mobile.Core.Utility.Extensions
             }
 
             Location north = MathExtensions.CalculateDerivedPosition(center, radius, 0.0d);
-            Location west = MathExtensions.CalculateDerivedPosition(center, radius, 90.0d);
+            Location east = MathExtensions.CalculateDerivedPosition(center, radius, 90.0d);
             Location south = MathExtensions.CalculateDerivedPosition(center, radius, 180.0d);
-            Location east = MathExtensions.CalculateDerivedPosition(center, radius, 270.0d);
+            Location west = MathExtensions.CalculateDerivedPosition(center, radius, 270.0d);
 
-            var topLeft = new Location { Lat = north.Lat, Lng = west.Lng };
-            var bottomRight = new Location { Lat = south.Lat, Lng = east.Lng };
+            var topRight = new Location { Lat = north.Lat, Lng = east.Lng };
+            var bottomLeft = new Location { Lat = south.Lat, Lng = west.Lng };
 
-            var locationSquare = new LocationSquare(topLeft, bottomRight);
+            var locationSquare = new LocationSquare(topRight, bottomLeft);
 
             return locationSquare;
         }
