@@ -1,4 +1,5 @@
 using System;
+using TELLALIX.Mobile.Core.Utility.Configuration;
 
 namespace TELLALIX.Mobile.Core.Entities
 {
@@ -22,7 +23,7 @@ namespace TELLALIX.Mobile.Core.Entities
 
         public string DateString
         {
-            get { return RowText ?? _date.ToString("MM/dd"); }
+            get { return RowText ?? _date.ToString(TimeFormats.RecapDateFormat); }
         }
 
         public TimeSpan TimeSpan
@@ -40,9 +41,9 @@ namespace TELLALIX.Mobile.Core.Entities
 
         string ToHourMinutesString(TimeSpan span)
         {
-            var test = Math.Round(span.TotalMinutes);
-            var hours = (int)test / 60;
-            var minutes = ((int)test % 60);
+            var totalMinutes = Math.Round(span.TotalMinutes);
+            var hours = (int)totalMinutes / 60;
+            var minutes = ((int)totalMinutes % 60);
             var result = hours.ToString("00") + ":" + minutes.ToString("00");
             return result;
         }

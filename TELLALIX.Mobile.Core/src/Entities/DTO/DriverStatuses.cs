@@ -3,6 +3,7 @@ using Newtonsoft.Json;
 namespace TELLALIX.Mobile.Core.Entities.DTO
 {
     using TELLALIX.Mobile.Core.Entities.Enums;
+    using TELLALIX.Mobile.Core.Utility.Configuration;
     using TELLALIX.Mobile.Core.Utility.Extensions;
 
     using System;
@@ -91,7 +92,7 @@ namespace TELLALIX.Mobile.Core.Entities.DTO
         {
             get
             {
-                return this.Date.ToString("HH:mm");
+                return this.Date.ToString(TimeFormats.TimeFormat);
             }
         }
 
@@ -120,7 +121,7 @@ namespace TELLALIX.Mobile.Core.Entities.DTO
                 var minutesOf60Str = Math.Round((double)this.Duration.Minutes).ToString(TimeFormatter);
 
                 var hours = (this.Duration.TotalHours != 24)
-                                ? ((int)(this.Duration.Hours)).ToString(TimeFormatter)
+                                ? this.Duration.Hours.ToString(TimeFormatter)
                                 : this.Duration.TotalHours.ToString(TimeFormatter);
 
                 var result = String.Format("{0}:{1}", hours, minutesOf60Str);
