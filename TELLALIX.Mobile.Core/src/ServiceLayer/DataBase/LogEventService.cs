@@ -32,16 +32,16 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.DataBase
             {
                 DateTime logDateNextDay = logDate.AddDays(1);
                 int loggedUserId = _loggedUser.User.Id;
-                LogEvent[] objLogEvents = _logEventDataAccess.SelectWhere(x =>
+                LogEvent[] dayLogEvents = _logEventDataAccess.SelectWhere(x =>
                         x.CreatedBy == loggedUserId && (x.Started >= logDate) && (x.Started < logDateNextDay))
                         .ToArray();
 
-                foreach (LogEvent logEvent in objLogEvents)
+                foreach (LogEvent logEvent in dayLogEvents)
                 {
                     _logEventDataAccess.Delete(logEvent);
                 }
 
-                List<LogEvent> localObjLogEvents = statuses.Select(s => new LogEvent
+                List<LogEvent> newLogEvents = statuses.Select(s => new LogEvent
                 {
                     Status = s.DriverStatus,
                     Started = s.Date,
@@ -54,7 +54,7 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.DataBase
                     Created = DateTime.UtcNow
                 }).ToList();
 
-                _logEventDataAccess.InsertAll(localObjLogEvents);
+                _logEventDataAccess.InsertAll(newLogEvents);
                 var isConnected = await ToolsExtensions.IsInternetConnectionAvailableAsync();
                 if (isConnected)
                 {
@@ -76,63 +76,63 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.DataBase
             {
                 DateTime logDateNextDay = logDate.AddDays(1);
                 int loggedUserId = _loggedUser.User.Id;
-                LogEvent[] localObjLogEvents = _logEventDataAccess.SelectWhere(x =>
+                LogEvent[] userLogEvents = _logEventDataAccess.SelectWhere(x =>
                         x.CreatedBy == loggedUserId
                         )
                         .ToArray();
-                List<LogEvent> objLogEvents = localObjLogEvents
+                List<LogEvent> dayLogEvents = userLogEvents
                     .Where(x => (x.Started >= logDate) && (x.Started < logDateNextDay))
                     .OrderBy(l => l.Started)
                     .ThenBy(l => l.Id)
                     .ToList();
-                LogEvent objLogEvent = objLogEvents.MinBy(e => e.Started, false);
-                if (objLogEvent == null || objLogEvent.Started != logDate.StartOfDay())
+                LogEvent firstLogEvent = dayLogEvents.MinBy(e => e.Started, false);
+                if (firstLogEvent == null || firstLogEvent.Started != logDate.StartOfDay())
                 {
-                    LogEvent[] objLastLogEvents = localObjLogEvents.Where(x => x.Started < logDate)
+                    LogEvent[] earlierLogEvents = userLogEvents.Where(x => x.Started < logDate)
                         .ToArray();
-                    if (objLastLogEvents.Any())
+                    if (earlierLogEvents.Any())
                     {
-                        objLogEvent = objLastLogEvents.MaxBy(l => l.Started, true);
+                        firstLogEvent = earlierLogEvents.MaxBy(l => l.Started, true);
                     }
                     else
                     {
-                        objLogEvent = new LogEvent
+                        firstLogEvent = new LogEvent
                         {
                             Started = logDate,
-                            Status = 3
+                            Status = (int)Entities.Enums.DriverStatus.OffDuty
                         };
                     }
 
-                    objLogEvents.Insert(0, objLogEvent);
+                    dayLogEvents.Insert(0, firstLogEvent);
                 }
 
-                if (objLogEvents.Count() > 1)
+                if (dayLogEvents.Count() > 1)
                 {
-                    var list = new List<LogEvent>();
-                    foreach (LogEvent objLog in objLogEvents)
+                    var statusChanges = new List<LogEvent>();
+                    foreach (LogEvent logEvent in dayLogEvents)
                     {
-                        var lastItem = list.LastOrDefault();
+                        var lastItem = statusChanges.LastOrDefault();
                         var isAdd = false;
                         if (lastItem == null)
                         {
                             isAdd = true;
                         }
-                        else if (objLog.Status != lastItem.Status)
+                        else if (logEvent.Status != lastItem.Status)
                         {
                             isAdd = true;
                         }
 
                         if (isAdd)
                         {
-                            list.Add(objLog);
+                            statusChanges.Add(logEvent);
                         }
                     }
 
-                    objLogEvents.Clear();
-                    objLogEvents = list;
+                    dayLogEvents.Clear();
+                    dayLogEvents = statusChanges;
                 }
 
-                var result = objLogEvents.Select(e => new DriverStatuses
+                var result = dayLogEvents.Select(e => new DriverStatuses
                 {
                     City = e.City,
                     Date = e.Started,
