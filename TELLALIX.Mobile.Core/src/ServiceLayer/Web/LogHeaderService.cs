@@ -35,7 +35,7 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
 		{
 			try
 			{
-				var getHeader = new DriverLogHeader
+				var request = new DriverLogHeader
 				{
 					DriverId = userId,
 					Date = date,
@@ -45,27 +45,27 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
 				var header = _logHeaderDataAccess.SelectWhere(x => x.Date == date.Date && x.DriverId == userId).FirstOrDefault();
 				if (header == null)
 				{
-					var dbHeader = _driverContract.GetLogHeaderByDate(getHeader);
+					var serverHeader = _driverContract.GetLogHeaderByDate(request);
 					return new DailyLogHeader
 					{
-						CarrierHQAddress = dbHeader.CarrierHqAddress,
-						CarrierName = dbHeader.CarrierName,
-						CoDriver = dbHeader.CoDriver,
-						Date = dbHeader.Date,
-						DriverId = dbHeader.DriverId,
-						DutyCyclesId = dbHeader.DutyCyclesId,
-						FleetDriverId = dbHeader.FleetDriverId,
-						Id = dbHeader.Id,
-						Notes = dbHeader.Notes,
-						OdemeterStart = dbHeader.OdometerStart,
-						OdometerEnd = dbHeader.OdometerEnd,
-						ShippingNumber = dbHeader.ShippingNumber,
-						TrailerId = dbHeader.TrailerId,
-						TrailerNumber = dbHeader.TrailerNumber,
-						TripId = dbHeader.TripId,
-						VehicleId = dbHeader.VehicleId,
-						VehicleNumber = dbHeader.VehicleNumber,
-						TeamMiles = dbHeader.TeamMiles
+						CarrierHQAddress = serverHeader.CarrierHqAddress,
+						CarrierName = serverHeader.CarrierName,
+						CoDriver = serverHeader.CoDriver,
+						Date = serverHeader.Date,
+						DriverId = serverHeader.DriverId,
+						DutyCyclesId = serverHeader.DutyCyclesId,
+						FleetDriverId = serverHeader.FleetDriverId,
+						Id = serverHeader.Id,
+						Notes = serverHeader.Notes,
+						OdemeterStart = serverHeader.OdometerStart,
+						OdometerEnd = serverHeader.OdometerEnd,
+						ShippingNumber = serverHeader.ShippingNumber,
+						TrailerId = serverHeader.TrailerId,
+						TrailerNumber = serverHeader.TrailerNumber,
+						TripId = serverHeader.TripId,
+						VehicleId = serverHeader.VehicleId,
+						VehicleNumber = serverHeader.VehicleNumber,
+						TeamMiles = serverHeader.TeamMiles
 					};
 				}
 				return header.ToDto();
@@ -243,8 +243,8 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
 		{
 			var dateList = dates.Select(x => x.ToString(format: "MM/dd/yyyy", provider: Config.CultureInfo)).ToList();
 			var datesString = string.Join(",", dateList);
-			var catalog = Settings.SiteUrl;
-			var result = $"{catalog}Log/ExportToPDF?Date={encryption.DesEncrypt(datesString)}&DriverId={encryption.DesEncrypt(Convert.ToString(userId))}&Encrypted=true";
+			var siteUrl = Settings.SiteUrl;
+			var result = $"{siteUrl}Log/ExportToPDF?Date={encryption.DesEncrypt(datesString)}&DriverId={encryption.DesEncrypt(Convert.ToString(userId))}&Encrypted=true";
 
 			return result;
 		}
