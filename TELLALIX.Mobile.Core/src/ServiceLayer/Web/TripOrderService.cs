@@ -119,10 +119,10 @@ namespace TELLALIX.Mobile.Core.ServiceLayer.Web
             DateTime beginningOfThisWeek = FindBeginningOfThisWeek();
             DateTime endOfThisWeek = beginningOfThisWeek.AddDays(7);
 
-            IEnumerable<int> tripIdsForLastWeek = _tripStopDataAccess.SelectWhere(x => x.StopType == (int)Entities.Enums.TripStopType.Pickup && x.Arrival >= beginningOfThisWeek && x.Arrival < endOfThisWeek).Select(s => s.TripId).Distinct();
+            IEnumerable<int> tripIdsForThisWeek = _tripStopDataAccess.SelectWhere(x => x.StopType == (int)Entities.Enums.TripStopType.Pickup && x.Arrival >= beginningOfThisWeek && x.Arrival < endOfThisWeek).Select(s => s.TripId).Distinct();
            
             
-            return _tripDataAccess.SelectWhere(x => tripIdsForLastWeek.Contains(x.Id)).Select(t => t.ToDto()).ToList();
+            return _tripDataAccess.SelectWhere(x => tripIdsForThisWeek.Contains(x.Id)).Select(t => t.ToDto()).ToList();
         }
 
         private DateTime FindBeginningOfThisWeek()
