@@ -101,7 +101,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 		{
 			try
 			{
-				_locationId = Convert.ToInt32(locationId);
+				_locationId = locationId;
 				AtlasLocation location = _atlasLocationDataAccess.Select(_locationId);
 				InitData(location);
 			}
@@ -151,8 +151,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
 		private void DoCallByNumberCommand()
 		{
-			bool flag = CanExecuteCallByNumberCommand();
-			if (!flag)
+			if (!CanExecuteCallByNumberCommand())
 			{
 				"Current agent does not set telephone number.".ToastAsync();
 				return;
@@ -167,15 +166,14 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
 		private void DoPathOnMapCommand()
 		{
-			bool flag = CanExecutePathOnMapCommand();
-			if (!flag) { return; }
+			if (!CanExecutePathOnMapCommand()) { return; }
 			Entities.DTO.Location source = _currentLocation.Location;
 			ToolService.DrawPathOnExternalMap(source, LatLng);
 		}
 
 		private bool CanExecutePathOnMapCommand()
 		{
-			return !(LatLng == null);
+			return LatLng != null;
 		}
 
 		private void DoShowFullInfoCommand()
