@@ -456,18 +456,17 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
 		private static string GetYesNo(string str)
 		{
-			string text = "No";
+			string answer = "No";
 			if (string.IsNullOrEmpty(str))
-			{ return text; }
+			{ return answer; }
 			if (int.TryParse(str, out int i) && i > 0)
-			{ text = "Yes"; }
-			return text;
+			{ answer = "Yes"; }
+			return answer;
 		}
 
 		private static string GetEmptyOrValue(string str)
 		{
-			string text = string.IsNullOrEmpty(str) ? string.Empty : str.Trim();
-			return text;
+			return string.IsNullOrEmpty(str) ? string.Empty : str.Trim();
 		}
 
 		private void DoShowOnMapCommand()
@@ -515,9 +514,9 @@ namespace TELLALIX.Mobile.Core.ViewModels
 		{
 			Entities.DTO.Location location = LatLng;
 			bool defined = location != null && location.IsDefined();
-			string text = defined ? location.Lat.ToString(CultureInfo.InvariantCulture) : string.Empty;
-			string text2 = defined ? location.Lng.ToString(CultureInfo.InvariantCulture) : string.Empty;
-			string messageText = $"Location name: {Name}\nCoordinates: {text}, {text2}";
+			string latitude = defined ? location.Lat.ToString(CultureInfo.InvariantCulture) : string.Empty;
+			string longitude = defined ? location.Lng.ToString(CultureInfo.InvariantCulture) : string.Empty;
+			string messageText = $"Location name: {Name}\nCoordinates: {latitude}, {longitude}";
 			DoShowViewModel<SendFeedbackViewModel>(new
 			{
 				body = messageText,
