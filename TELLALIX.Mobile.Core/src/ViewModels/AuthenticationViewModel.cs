@@ -234,7 +234,7 @@ namespace TELLALIX.Mobile.Core.ViewModels {
 		    }
 		    catch (Exception ex)
 		    {
-			    var toastMessage = String.Format("Sorry, some error occurred during registration, try later\n{0}", (object)ex.Message);
+			    var toastMessage = String.Format("Sorry, some error occurred during registration, try later\n{0}", ex.Message);
 			    DialogServiceExtensions.ToastAsync(toastMessage);
 		    }
 		    finally
@@ -298,7 +298,7 @@ namespace TELLALIX.Mobile.Core.ViewModels {
 				}
 				catch (ErrorOnRegistrationException ex) 
 				{
-					var toastMessage = String.Format("Sorry, some error occurred during registration, try later\n{0}", (object)ex.Message);
+					var toastMessage = String.Format("Sorry, some error occurred during registration, try later\n{0}", ex.Message);
 					DialogServiceExtensions.ToastAsync(toastMessage);
 					_hasErrors = true;
 				}
@@ -413,7 +413,7 @@ namespace TELLALIX.Mobile.Core.ViewModels {
 	        catch (Exception ex)
 	        {
 		        ex.LogWithContext("General exception during login sync");
-		        ValidationSummary = String.Format("Sorry, some error occurred during authorization, try later\n{0}", (object)ex.Message);
+		        ValidationSummary = String.Format("Sorry, some error occurred during authorization, try later\n{0}", ex.Message);
 	        }
 	        finally
 	        {
