@@ -98,17 +98,17 @@ namespace TELLALIX.Mobile.Core.ViewModels
         private void RetrieveGeocode(object sender, EventArgs e)
         {
             _locationService.LocationUpdated -= RetrieveGeocode;
-            var _currentLocation = this._currentLocation.Location;
-            if (!_currentLocation.IsDefined())
+            var location = _currentLocation.Location;
+            if (!location.IsDefined())
             {
                 return;
             }
-            var adress = _geocoder.GetFromLocation(_currentLocation.Lat, _currentLocation.Lng);
-            if (!adress.Any())
+            var addresses = _geocoder.GetFromLocation(location.Lat, location.Lng);
+            if (!addresses.Any())
             {
                 return;
             }
-            var first = adress.First();
+            var first = addresses.First();
             City = first.City;
             State = first.State;
         }
@@ -240,11 +240,10 @@ namespace TELLALIX.Mobile.Core.ViewModels
         {
             try
             {
-                Location currentLocation;
-                currentLocation = _currentLocation.Location;
+                Location currentLocation = _currentLocation.Location;
 
                 var logDate = DateTime.UtcNow.FromUtcToHome().Date;
-                var life = logDate.Add(SelectedDriverStatusStartTime);
+                var statusStart = logDate.Add(SelectedDriverStatusStartTime);
                 var changeDriverStatusData = new ChangeDriverStatusData
                 {
                     City = !String.IsNullOrEmpty(_city) ? _city.Trim() : _city,
@@ -252,7 +251,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
                     Location = currentLocation,
                     Notes = !String.IsNullOrEmpty(_note) ? _note.Trim() : _note,
                     State = !String.IsNullOrEmpty(_state) ? _state.Trim() : _state,
-                    StatusTime = life.FromHomeToUtc()
+                    StatusTime = statusStart.FromHomeToUtc()
                 };
 
                 _loggedUser.ChangeStatus(changeDriverStatusData);
