@@ -152,7 +152,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
             {
                 return;
             }
-            var selector = new List<DateTime>();
+            var dates = new List<DateTime>();
             DateTime startDate;
             DateTime endDate;
             if (_endDate < _startDate)
@@ -166,12 +166,12 @@ namespace TELLALIX.Mobile.Core.ViewModels
                 startDate = _startDate;
             }
 
-            for (var i = startDate; i <= endDate; i = i.AddDays(1))
+            for (var day = startDate; day <= endDate; day = day.AddDays(1))
             {
-                selector.Add(i.Date);
+                dates.Add(day.Date);
             }
 
-            var inspectionData = _inspection.GetInspectionData(selector);
+            var inspectionData = _inspection.GetInspectionData(dates);
             inspectionData = inspectionData.OrderByDescending(d => d.Date);
 
             _inspectionData.Clear();
@@ -186,8 +186,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
         private bool CanExecuteMoveToNextDayCommand()
         {
-            bool result = CanMoveToInspectionData(_inspectionDataForTheDayPointer - 1);
-            return result;
+            return CanMoveToInspectionData(_inspectionDataForTheDayPointer - 1);
         }
 
 
@@ -198,8 +197,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
         private bool CanExecuteMoveToPrevDayCommand()
         {
-            bool result = CanMoveToInspectionData(_inspectionDataForTheDayPointer + 1);
-            return result;
+            return CanMoveToInspectionData(_inspectionDataForTheDayPointer + 1);
         }
 
         private void MoveToInspectionData(int pointer)
@@ -220,8 +218,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
         private bool CanMoveToInspectionData(int pointer)
         {
-            bool result = pointer >= 0 && pointer < _inspectionData.Count;
-            return result;
+            return pointer >= 0 && pointer < _inspectionData.Count;
         }
 
 
