@@ -70,8 +70,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
             DateTime result;
             try
             {
-                var time = string.IsNullOrEmpty(logDate) ? TimeZoneService.GetLoggedUserNow().Date : Convert.ToDateTime(logDate, Config.CultureInfo);
-                result = time;
+                result = string.IsNullOrEmpty(logDate) ? TimeZoneService.GetLoggedUserNow().Date : Convert.ToDateTime(logDate, Config.CultureInfo);
             }
             catch (Exception ex)
             {
@@ -83,9 +82,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
         protected DateTime GetUserDate()
         {
-            DateTime userDate = TimeZoneService.GetLoggedUserNow();
-            userDate = userDate.Date;
-            return userDate;
+            return TimeZoneService.GetLoggedUserNow().Date;
         }
 
         private void DoShowEditHeaderCommandNoSign()
