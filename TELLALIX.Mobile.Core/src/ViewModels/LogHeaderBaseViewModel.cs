@@ -310,7 +310,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
             CarrierName = header.CarrierName;
             CarrierHqAddress = header.CarrierHQAddress;
             Notes = header.Notes;
-            DutyCycles = LoggedUser.User.DutyCycleRuleId == 1 ? "US 70hr/8day" : "US 60hr/7day";
+            DutyCycles = LoggedUser.User.DutyCycleRuleId == (int)Entities.Enums.DutyCycleType.Us70H8D ? "US 70hr/8day" : "US 60hr/7day";
             HeaderId = header.Id;
             TeamMilesLong = header.TeamMiles;
             OdometerStartLong = header.OdemeterStart;
