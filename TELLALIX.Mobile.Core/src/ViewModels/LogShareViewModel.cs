@@ -77,11 +77,11 @@ namespace TELLALIX.Mobile.Core.ViewModels {
         private async void DoGetPdfEmailDataCommand() {
             if (await ToolsExtensions.IsInternetConnectionAvailableAsync()) {
                 if (DatesCount > 0) {
-                string databasePath, path;
-                    _pdfReports.DoGetPdfLink(SelectedDates, out databasePath, out path);
+                string link, subject;
+                    _pdfReports.DoGetPdfLink(SelectedDates, out link, out subject);
                     this.DoShowViewModel<LogShareEmailViewModel>(new {
-                        link = databasePath,
-                        subject = path
+                        link = link,
+                        subject = subject
                     });
                 } else {
                     DialogServiceExtensions.ShowAlertWithOkBtn("Please choose at least one day to print/send log!",
@@ -154,13 +154,13 @@ namespace TELLALIX.Mobile.Core.ViewModels {
         /// </summary>
         private void FillDates() {
             var dayInUserTimeZone = TimeZoneService.GetLoggedUserNow();
-            var logDate = dayInUserTimeZone.Date;
+            var today = dayInUserTimeZone.Date;
             Dates = new List<DatesItem>();
             var logDateField = LogDateField.Date;
             for (var i = 0; i < 15; i++) {
                 Dates.Add(new DatesItem {
-                    Date = logDate.AddDays(-i),
-                    Choosen = (logDate.AddDays(-i)).Date == logDateField
+                    Date = today.AddDays(-i),
+                    Choosen = (today.AddDays(-i)).Date == logDateField
                 });
             }
             if (Dates.FirstOrDefault(x => x.Date.Date == logDateField) == null) {
