@@ -334,8 +334,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
         private bool CanExecuteSignLogCommand()
         {
-            var result = CanHandleLogForCurrentDate();
-            return result;
+            return CanHandleLogForCurrentDate();
         }
 
         #endregion
