@@ -213,8 +213,8 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
 		protected bool CanMoveToPrevDay()
 		{
-			var daNavigationDate = LogDateField.AddDays(-MoveDaysSeed);
-			var canMoveToPrevDay = CanExecuteMoveToDayCommand(daNavigationDate);
+			var prevDate = LogDateField.AddDays(-MoveDaysSeed);
+			var canMoveToPrevDay = CanExecuteMoveToDayCommand(prevDate);
 			return canMoveToPrevDay;
 		}
 
@@ -297,8 +297,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 		{
 			var cacheLimitDate = TimeZoneService.GetCacheLimitDate();
       var internetAvailable = ToolService.IsInternetAvailable();
-      var data = internetAvailable || date > cacheLimitDate;
-      return data;
+      return internetAvailable || date > cacheLimitDate;
 		}
 
 		protected void DisplayWarningMessage()
