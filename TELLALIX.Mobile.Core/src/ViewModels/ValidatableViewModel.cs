@@ -60,8 +60,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 		{
 			try
 			{
-				bool flag = DoValidation();
-				if (!flag)
+				if (!DoValidation())
 				{ return; }
 				action();
 			}
