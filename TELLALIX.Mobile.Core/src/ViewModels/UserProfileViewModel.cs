@@ -226,8 +226,8 @@ namespace TELLALIX.Mobile.Core.ViewModels
 					return;
 				}
 
-				var needSync = _syncService.CheckIsSynced();
-				if (!needSync)
+				var isSynced = _syncService.CheckIsSynced();
+				if (!isSynced)
 				{
 					DialogServiceExtensions.ShowAlertWithYesNoBtns("Unsynchronized data exists. Would you like to synchronize and log out?",
 						"Warning", () =>
@@ -267,9 +267,9 @@ namespace TELLALIX.Mobile.Core.ViewModels
 					}
 				}
 
-				var logginOut =
+				var signedOut =
 					await DialogServiceExtensions.ShowPreloaderAsync(SignOutUser);
-				if (!logginOut)
+				if (!signedOut)
 					return;
 
 				//show auth screen
