@@ -47,8 +47,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
         private void ChangeStatus(TripOrderStatus newStatus,CancellationTokenSource cts)
         {
-            var status = DoChangeStatus(newStatus);
-            if (status) return;
+            if (DoChangeStatus(newStatus)) return;
             cts.Cancel();
         }
 
