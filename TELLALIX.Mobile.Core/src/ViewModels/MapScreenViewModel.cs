@@ -716,8 +716,8 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
 		private IEnumerable<AtlasTag> GetTagsList(string searchTagText)
 		{
-			var citiesList = _atlas.GetTagsList(searchTagText);
-			return citiesList;
+			var tagsList = _atlas.GetTagsList(searchTagText);
+			return tagsList;
 		}
 
 		private void ResetFilters()
