@@ -114,8 +114,8 @@ namespace TELLALIX.Mobile.Core.ViewModels
                     try
                     {
                         var foundLog = _driverLogHeader.GetLogHeader(forDay);
-                        var isLogged = _driverLogHeader.HasEverSignedLog();
-                        HasSigningError = forDay.Date >= _loggedUser.User.RegistrationDate.Date && isLogged && forDay != today && !foundLog.IsSigned;
+                        var hasEverSignedLog = _driverLogHeader.HasEverSignedLog();
+                        HasSigningError = forDay.Date >= _loggedUser.User.RegistrationDate.Date && hasEverSignedLog && forDay != today && !foundLog.IsSigned;
                     }
                     catch (Exception exception)
                     {
