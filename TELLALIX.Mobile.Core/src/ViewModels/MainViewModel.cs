@@ -65,32 +65,32 @@ namespace TELLALIX.Mobile.Core.ViewModels
 				_justRegisteredUser = justRegisteredUser;
 
 				var users = _userDataAccess.SelectAll().ToArray();
-				var uzer = users.FirstOrDefault();
+				var user = users.FirstOrDefault();
 
 				var appVersion = _appConfiguration.GetString("appVersion", string.Empty);
 
-				if (uzer != null && !string.IsNullOrWhiteSpace(appVersion))
+				if (user != null && !string.IsNullOrWhiteSpace(appVersion))
 				{
-					uzer.MobAppVersion = appVersion;
-					_userDataAccess.Update(uzer, true);
+					user.MobAppVersion = appVersion;
+					_userDataAccess.Update(user, true);
 
 					Task.Factory.StartNew(() =>
 					{
-						var result = _synchronize.SyncUserProfile(uzer, _authorize);
+						var result = _synchronize.SyncUserProfile(user, _authorize);
 
 						if (result ?? false)
 						{
-							uzer.SyncType = SyncType.None;
-							uzer.NeedSync = false;
+							user.SyncType = SyncType.None;
+							user.NeedSync = false;
 
-							_userDataAccess.Update(uzer, false);
+							_userDataAccess.Update(user, false);
 						}
 					});
 				}
 
-				_loggedUser.User = uzer;
+				_loggedUser.User = user;
 
-				if (uzer != null)
+				if (user != null)
 				{
 					DoGetUserInfo();
 					return;
