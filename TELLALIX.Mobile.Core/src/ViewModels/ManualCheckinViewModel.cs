@@ -230,7 +230,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
             try
             {
                 var loggedUserId = _loggedUser.User.Id;
-                var value = new Checkin
+                var checkin = new Checkin
                     {
                         CheckInType = _checkInType,
                         Created = DateTime.UtcNow,
@@ -242,7 +242,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
                         DriverId = loggedUserId,
                         Odometer = _odometer,
                     };
-                return await _manualCheckin.DoCheckin(value);
+                return await _manualCheckin.DoCheckin(checkin);
             }
             catch (Exception ex)
             {
