@@ -58,17 +58,17 @@ namespace TELLALIX.Mobile.Core.ViewModels
 
 		private void LoadFilters()
 		{
-			var mapSearchFilter = _atlas.AvailableFilters.ToList();
-			var features = mapSearchFilter.Where(f => f.Tag == "Features").OrderBy(f => f.Name).ToList();
-			var places = mapSearchFilter.Where(f => f.Tag == "Places").OrderBy(f => f.Name).ToList();
+			var filters = _atlas.AvailableFilters.ToList();
+			var features = filters.Where(f => f.Tag == "Features").OrderBy(f => f.Name).ToList();
+			var places = filters.Where(f => f.Tag == "Places").OrderBy(f => f.Name).ToList();
 			var placesDivider = new MapSearchFilter { Name = "Places", Tag = "Divider" };
 			places.Insert(0, placesDivider);
 			var featureDivider = new MapSearchFilter { Name = "Features", Tag = "Divider" };
 			features.Insert(0, featureDivider);
-			mapSearchFilter.Clear();
-			mapSearchFilter.AddRange(places);
-			mapSearchFilter.AddRange(features);
-			var allFilters = mapSearchFilter.Select(f => new MapFilterViewModel(f, _imageFactory));
+			filters.Clear();
+			filters.AddRange(places);
+			filters.AddRange(features);
+			var allFilters = filters.Select(f => new MapFilterViewModel(f, _imageFactory));
 			_allFilters = new ObservableCollection<MapFilterViewModel>(allFilters);
 		}
 
