@@ -506,7 +506,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
                 var message = exception.Message;
                 var title = "Can't load trip";
                 var ok = "OK";
-                OKPressed okPressed = DoTripListNavigation;
+                OKPressed okPressed = DoDashboardNavigation;
                 message.ShowAlert(title, ok, okPressed);
             }
             catch (Exception exception)
@@ -772,7 +772,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
             }
         }
 
-        private bool DoTripListNavigation()
+        private bool DoDashboardNavigation()
         {            
             this.DoShowViewModel<OverviewViewModel>();
             return true;
