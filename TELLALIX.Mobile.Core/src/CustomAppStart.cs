@@ -1,7 +1,6 @@
 using System;
 using TELLALIX.Mobile.Core.BusinessLayer;
 using TELLALIX.Mobile.Core.Utility.Extensions;
-using TELLALIX.Mobile.Core.Utility.Strings;
 using TELLALIX.Mobile.Core.ViewModels;
 using Cirrious.MvvmCross.ViewModels;
 
@@ -23,7 +22,7 @@ namespace TELLALIX.Mobile.Core
 		    try
 		    {
                 var hasLoggedUser = _security.IsLogged;
-                LogExtensions.Message($"Has logged user: {hasLoggedUser}", LogTags.Application);
+                LogExtensions.Message($"Has logged user: {hasLoggedUser}", "belrania.belrania");
 		        if (hasLoggedUser)
 		        {
 		            ShowViewModel<MainViewModel>();

@@ -31,9 +31,9 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
             }
             else
             {
-                login = _configurationService.GetString(ConfigurationServiceKeys.AutoLoginLogin, string.Empty);
-                password = _configurationService.GetString(ConfigurationServiceKeys.AutoLoginPassword, string.Empty);
-                facebookUserId = _configurationService.GetString(ConfigurationServiceKeys.FacebookUserId, string.Empty);
+                login = _configurationService.GetString("autoLoginLogin", string.Empty);
+                password = _configurationService.GetString("autoLoginPassword", string.Empty);
+                facebookUserId = _configurationService.GetString("facebookUserid", string.Empty);
             }
             if (string.IsNullOrWhiteSpace(facebookUserId))
             {
@@ -56,7 +56,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
         {
             SetCredentials(string.Empty, string.Empty);
             SetFacebookUserId(string.Empty);
-            _configurationService.SetString(ConfigurationServiceKeys.UserLogin, null);
+            _configurationService.SetString("userLogin", null);
         }
 
         public void SetCredentials(AutoLoginCredentials autoLoginCredentials)
@@ -71,9 +71,9 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
                 login = string.Empty;
                 password = string.Empty;
             }
-            _configurationService.SetString(ConfigurationServiceKeys.AutoLoginLogin, login);
-            _configurationService.SetString(ConfigurationServiceKeys.AutoLoginPassword, password);
-            _configurationService.SetString(ConfigurationServiceKeys.FacebookUserId, string.Empty);
+            _configurationService.SetString("autoLoginLogin", login);
+            _configurationService.SetString("autoLoginPassword", password);
+            _configurationService.SetString("facebookUserid", string.Empty);
         }
 
         public void SetFacebookUserId(string facebookUserId)
@@ -82,9 +82,9 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
             {
                 facebookUserId = string.Empty;
             }
-            _configurationService.SetString(ConfigurationServiceKeys.AutoLoginLogin, string.Empty);
-            _configurationService.SetString(ConfigurationServiceKeys.AutoLoginPassword, string.Empty);
-            _configurationService.SetString(ConfigurationServiceKeys.FacebookUserId, facebookUserId);
+            _configurationService.SetString("autoLoginLogin", string.Empty);
+            _configurationService.SetString("autoLoginPassword", string.Empty);
+            _configurationService.SetString("facebookUserid", facebookUserId);
         }
 
         #endregion

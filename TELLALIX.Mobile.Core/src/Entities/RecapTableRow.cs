@@ -1,5 +1,4 @@
 using System;
-using TELLALIX.Mobile.Core.Utility.Configuration;
 
 namespace TELLALIX.Mobile.Core.Entities
 {
@@ -23,7 +22,7 @@ namespace TELLALIX.Mobile.Core.Entities
 
         public string DateString
         {
-            get { return RowText ?? _date.ToString(TimeFormats.RecapDateFormat); }
+            get { return RowText ?? _date.ToString("MM/dd"); }
         }
 
         public TimeSpan TimeSpan

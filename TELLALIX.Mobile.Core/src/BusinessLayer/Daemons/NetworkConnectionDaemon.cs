@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using TELLALIX.Mobile.Core.ServiceLayer.PlatformSpecific;
-using TELLALIX.Mobile.Core.Utility.Configuration;
 using TELLALIX.Mobile.Core.Utility.Extensions;
 
 namespace TELLALIX.Mobile.Core.BusinessLayer.Daemons
@@ -50,11 +49,11 @@ namespace TELLALIX.Mobile.Core.BusinessLayer.Daemons
                     return;
                 }
 
-                var dateTimeStr = _configurationService.GetString(ConfigurationServiceKeys.LastBackgroundSyncTime, null);
+                var dateTimeStr = _configurationService.GetString("lastBackgroundSyncTime", null);
                 var lastBackgroundSyncTime = default(DateTime);
                 if (!string.IsNullOrWhiteSpace(dateTimeStr) && !DateTime.TryParse(dateTimeStr, out lastBackgroundSyncTime))
                 {
-                    _configurationService.SetString(ConfigurationServiceKeys.LastBackgroundSyncTime, null);
+                    _configurationService.SetString("lastBackgroundSyncTime", null);
                     lastBackgroundSyncTime = default(DateTime);
                 }
                 if (lastBackgroundSyncTime > DateTime.UtcNow.AddHours(-1))
@@ -68,7 +67,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer.Daemons
                 }
 
                 _synchronize.DoSynchronize();
-                _configurationService.SetString(ConfigurationServiceKeys.LastBackgroundSyncTime, DateTime.UtcNow.ToString());
+                _configurationService.SetString("lastBackgroundSyncTime", DateTime.UtcNow.ToString());
             }
             catch (Exception ex)
             {

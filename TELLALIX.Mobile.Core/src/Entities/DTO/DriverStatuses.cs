@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 namespace TELLALIX.Mobile.Core.Entities.DTO
 {
     using TELLALIX.Mobile.Core.Entities.Enums;
-    using TELLALIX.Mobile.Core.Utility.Configuration;
     using TELLALIX.Mobile.Core.Utility.Extensions;
 
     using System;
@@ -92,7 +91,7 @@ namespace TELLALIX.Mobile.Core.Entities.DTO
         {
             get
             {
-                return this.Date.ToString(TimeFormats.TimeFormat);
+                return this.Date.ToString("HH:mm");
             }
         }
 

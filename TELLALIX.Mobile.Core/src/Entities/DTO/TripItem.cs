@@ -32,9 +32,9 @@ namespace TELLALIX.Mobile.Core.Entities.DTO
             {
                 if (this.PickUpDate == null)
                 {
-                    return this.Created == null ? string.Empty : this.Created.Value.ToString(TimeFormats.DateFormat, Config.CultureInfo);
+                    return this.Created == null ? string.Empty : this.Created.Value.ToString("MM/dd/yyyy", Config.CultureInfo);
                 }
-                return this.PickUpDate.Value.ToString(TimeFormats.DateFormat, Config.CultureInfo);
+                return this.PickUpDate.Value.ToString("MM/dd/yyyy", Config.CultureInfo);
             }
         }
 
