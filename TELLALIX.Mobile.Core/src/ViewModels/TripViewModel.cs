@@ -489,8 +489,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
         {
             try
             {
-                var t = _driverTrips.GetTripDetails(_tripId);
-                _tripOrder = await t;
+                _tripOrder = await _driverTrips.GetTripDetails(_tripId);
             }
             catch (ErrorOnTripOrderLoadException exception)
             {
