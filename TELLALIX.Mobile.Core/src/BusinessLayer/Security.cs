@@ -109,7 +109,7 @@ namespace TELLALIX.Mobile.Core.BusinessLayer
 			}
 
 			var users = _userDataAccess.SelectAll();
-			if (!users.Any())
+			if (!users.Any(x => string.Equals(x.Login, login, StringComparison.CurrentCultureIgnoreCase)))
 			{
 				_syncService.DeleteAllData();
 			}

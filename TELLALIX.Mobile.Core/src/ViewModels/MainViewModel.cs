@@ -65,7 +65,7 @@ namespace TELLALIX.Mobile.Core.ViewModels
 				_justRegisteredUser = justRegisteredUser;
 
 				var users = _userDataAccess.SelectAll().ToArray();
-				var user = users.FirstOrDefault();
+				var user = users.FirstOrDefault(x => _loggedUser.User == null || x.Id == _loggedUser.User.Id);
 
 				var appVersion = _appConfiguration.GetString("appVersion", string.Empty);
 

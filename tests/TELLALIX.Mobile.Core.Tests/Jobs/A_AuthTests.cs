@@ -149,6 +149,27 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
         }
 
         [Fact]
+        public void ASecondDriverSigningUpWhereAnotherIsStoredRunsAsHimself()
+        {
+            var app = new AppHarness();
+            var login = app.Screen<AuthenticationViewModel>();
+            login.Login = "driver@example.com";
+            login.Password = "secret1";
+            login.WebAuthenticationCommand.Execute(null);
+            app.Screen<MainViewModel>();
+
+            var presenter = new Setup { BackendUrl = AppHarness.Backend, DataFolder = app.DataFolder, Output = app.Output }.Start();
+            presenter.WaitFor<AuthenticationViewModel>().ShowRegistrationCommand.Execute(null);
+            var registration = presenter.WaitFor<RegistrationViewModel>();
+            var email = $"second{Guid.NewGuid():N}@example.com";
+            registration.Login = email;
+            registration.Password = "secret1";
+            registration.SignUpCommand.Execute(null);
+            presenter.WaitFor<MainViewModel>().ShowAccount();
+            Assert.Equal(email, presenter.WaitFor<UserProfileViewModel>().Login);
+        }
+
+        [Fact]
         public void SignUpAndGuestLoginStayOnTheirScreenWhenTheFirstSyncFails()
         {
             var app = new AppHarness();
