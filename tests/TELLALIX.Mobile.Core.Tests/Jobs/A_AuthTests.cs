@@ -158,15 +158,9 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             login.WebAuthenticationCommand.Execute(null);
             app.Screen<MainViewModel>();
 
-            var presenter = new Setup { BackendUrl = AppHarness.Backend, DataFolder = app.DataFolder, Output = app.Output }.Start();
-            presenter.WaitFor<AuthenticationViewModel>().ShowRegistrationCommand.Execute(null);
-            var registration = presenter.WaitFor<RegistrationViewModel>();
-            var email = $"second{Guid.NewGuid():N}@example.com";
-            registration.Login = email;
-            registration.Password = "secret1";
-            registration.SignUpCommand.Execute(null);
-            presenter.WaitFor<MainViewModel>().ShowAccount();
-            Assert.Equal(email, presenter.WaitFor<UserProfileViewModel>().Login);
+            var second = new AppHarness(dataFolder: app.DataFolder);
+            second.SignUp().ShowAccount();
+            Assert.Equal(second.Email, second.Screen<UserProfileViewModel>().Login);
         }
 
         [Fact]

@@ -21,9 +21,10 @@ namespace TELLALIX.Mobile.Core.Tests.Jobs
             new Lazy<string>(() => StartBackend("--trips", Path.Combine(AppContext.BaseDirectory, "trips.json")));
 
         /// <param name="backend">The backend's URL; none: the one the tests share.</param>
-        public AppHarness(string answers = "", string backend = null)
+        /// <param name="dataFolder">The data folder of an earlier start; none: a fresh one.</param>
+        public AppHarness(string answers = "", string backend = null, string dataFolder = null)
         {
-            DataFolder = Path.Combine(Path.GetTempPath(), "tellalix-" + Guid.NewGuid().ToString("N"));
+            DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "tellalix-" + Guid.NewGuid().ToString("N"));
             Presenter = new Setup
             {
                 BackendUrl = backend ?? Backend, DataFolder = DataFolder, Input = new StringReader(answers), Output = Output
